@@ -1,0 +1,91 @@
+#if !EXCLUDE_ISHOTFIXABLE
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Res;
+using AirCargo;
+using AirCargo.AirportSlot;
+using AirCargo.UIControl;
+using AirCargo.UI;
+using AirCargo.Events;
+using AirCargo.AirportFacility;
+using AirCargo.Utils;
+using AirCargo.DB;
+using AirCargo.Entitys;
+using AirCargo.ActivityControl;
+using AirCargo.LoadFlight;
+using AirCargo.Payload;
+using AirCargo.Payload.SpecialPayload;
+using AirCargo.AirportArea;
+using AirCargo.RobotCargo;
+using FlyingCargo.ActivityControl;
+using FlyingCargo.AirportArea;
+using FlyingCargo.EVENTS;
+using FlyingCargo.FAULT;
+using FlyingCargo.LoadFlight;
+using FlyingCargo.LoadFlight.CrossPointMaxWeight;
+
+namespace AirCargo.Events
+{
+    public class TouchCollision : CollisionEvent
+    {
+        private CarHJ Car;
+        private List<Transform> carArry;
+
+        [XLua.Hotfix]
+        private void Start()
+        {
+            if (CarHJ.GetInstance())
+            {
+                Car = CarHJ.GetInstance();
+                if(Car.carArry != null)
+                {
+                    carArry = Car.carArry;
+                }
+            }
+        }
+        [XLua.Hotfix]
+        public override void OnTriggerEnter(Collider other)
+        {
+            if(carArry != null)
+            {
+                if (carArry.Contains(other.transform) && !Triggered)
+                {
+                    Triggered = true;
+                    Firstime = Time.realtimeSinceStartup;
+                    if (eb != null)
+                    {
+                        if (eb.start)
+                        {
+                            eb.Collide(this);
+                        }
+                    }
+                }
+            }
+        }
+        [XLua.Hotfix]
+        public override void OnTriggerExit(Collider other)
+        {
+            if (carArry != null)
+            {
+                OutTrigger = true;
+                Triggered = false;
+                Lastime = Time.realtimeSinceStartup;
+            }
+        }
+        [XLua.Hotfix]
+        public override void OnTriggerStay(Collider other)
+        {
+            if ( carArry != null)
+            {
+                if(carArry.Contains(other.transform))
+                {
+                    OutTrigger = false;
+                    Lastime = Time.realtimeSinceStartup;
+                }
+            }
+        }
+    }
+}
+#endif

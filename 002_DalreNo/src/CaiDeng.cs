@@ -1,0 +1,95 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DalreNo;
+
+public class CaiDeng : SensorBase
+{
+    public static Color purple = new Color(0.5f, 0, 0.5f);
+    float color;
+
+    float setColor;
+    HighlightingSystem.Highlighter highlighter;
+    Material material;
+
+    // Use this for initialization
+    void Start()
+    {
+        Renderer rd = transform.GetChild(2).GetComponent<Renderer>();
+        highlighter = rd.gameObject.AddComponent<HighlightingSystem.Highlighter>();
+        material = rd.material;
+        sensorName = DalreNo.SingletonObject<LocalizationManager>.instance.GetString("Attitude sensor") + " P" + port;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // The lamp only redraws when the requested value changes, so a repeated request costs
+        // nothing.
+        if (setColor != color)                //解决主动执行程序，用真实车改变了 上一次颜色，导致下次代码改变颜色不生效 问题，另外，因为有鼠标控制车的接口，所以必须添加if判断
+        {
+            color = setColor;
+
+
+            switch (color)
+            {
+                // Value 8 is the off state, which ResetData sets; values outside 1 to 8 change
+                // nothing except the stored colour.
+                case 8:     //实际敲测的结果为4，贝壳板为8
+                    material.color = Color.gray;
+                    highlighter.ConstantOffImmediate();
+                    break;
+                case 1:
+                    material.color = Color.red;
+                    // Red turns on at once; the other colours fade in over 0.25 seconds.
+                    highlighter.ConstantOnImmediate(Color.red);
+                    break;
+                case 2:
+                    material.color = Color.green;
+                    highlighter.ConstantOn(Color.green, 0.25f);
+                    break;
+                case 3:
+                    material.color = Color.blue;
+                    highlighter.ConstantOn(Color.blue, 0.25f);
+                    break;
+                case 4:
+                    material.color = Color.yellow;
+                    highlighter.ConstantOn(Color.yellow, 0.25f);
+                    break;
+                case 5:
+                    material.color = purple;
+                    highlighter.ConstantOn(purple, 0.25f);
+                    break;
+                case 6:
+                    material.color = Color.cyan;
+                    highlighter.ConstantOn(Color.cyan, 0.25f);
+                    break;
+                case 7:
+                    material.color = Color.white;
+                    highlighter.ConstantOn(Color.white, 0.25f);
+                    break;
+            }
+        }
+
+    }
+
+    public void SetColor(int color)
+    {
+        setColor = color;
+    }
+
+    public override float GetData()
+    {
+        // Reports the last colour applied in Update, which can lag one frame behind SetColor.
+        return color;
+    }
+
+    public override string GetSensorName()
+    {
+        return sensorName;
+    }
+
+    public override void ResetData()
+    {
+        SetColor(8);
+    }
+}
