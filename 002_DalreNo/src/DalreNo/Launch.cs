@@ -77,8 +77,8 @@ namespace DalreNo
 
 
         public static string clientDownloadUrl = Public.instance.downloadSoftware;
-        public static string clientVersionUrl = "https://oss.example/dalreno/appversion/update.dalreno.json.txt";    // 客户端版本检查Url
-        public static string resourceVersionUrl = "https://oss.example/dalreno/patchs/dalreno.patchs.info.json";   // 资源版本检查Url
+        public static string clientVersionUrl = Public.Setting("https://oss.example") + "/dalreno/appversion/update.dalreno.json.txt";    // 客户端版本检查Url
+        public static string resourceVersionUrl = Public.Setting("https://oss.example") + "/dalreno/patchs/dalreno.patchs.info.json";   // 资源版本检查Url
         public static string localResInfo = Application.streamingAssetsPath + "/ab";  // 本地资源信息路径
 
         bool doingHotfix;       // 正在执行热更

@@ -64,10 +64,20 @@ namespace DalreNo
             get
             {
                 #region 外网服务器-重启需要
-                return "https://sim-server.example";
+                return Setting("https://sim-server.example");
                 #endregion
             }
         }
+        /// <summary>
+        /// The DALRENO_SERVER setting, when set, takes the place of the given server address, so the
+        /// program talks to a server on this machine.
+        /// </summary>
+        public static string Setting(string address)
+        {
+            string local = Environment.GetEnvironmentVariable("DALRENO_SERVER");
+            return string.IsNullOrEmpty(local) ? address : local;
+        }
+
         public string oss
         {
             get
