@@ -163,7 +163,7 @@ public class AngleControl : Translatable
 
     private int IsSensor(Brick b)
     {
-        List<string> sensor = FindObjectOfType<ModelLibrary>().GetSort("chuanganqi");     //获取传感器
+        List<string> sensor = new List<string>(FindObjectOfType<ModelLibrary>().GetSort("chuanganqi"));     //获取传感器
         for (int i = 0; i < sensor.Count; i++)
         {
             string n = b.name.Replace("(Clone)", "");

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using MeshTools;
 using UnityEngine;
 
-public class BoundUtils {
+public static class BoundUtils {
     private static Dictionary<Transform, BoundEffect> effects = new Dictionary<Transform, BoundEffect>();
 
     private static BoundEffect InitBounds(Transform target) {
@@ -25,7 +25,7 @@ public class BoundUtils {
         }
     }
 
-    public static void ShowBounds(Transform target, Vector3[] points, Color c, MonoBehaviour monoBehaviour) {
+    public static void ShowBounds(this Transform target, Vector3[] points, Color c, MonoBehaviour monoBehaviour) {
         if (effects.ContainsKey(target)) {
             BoundEffect effect = effects[target];
             effect.SetEffect(points, c);
@@ -83,7 +83,7 @@ public class BoundUtils {
         yield return null;
     }
 
-    public static void HideBounds(Transform target) {
+    public static void HideBounds(this Transform target) {
         if (effects.ContainsKey(target))
             effects[target].renderer.enabled = false;
     }

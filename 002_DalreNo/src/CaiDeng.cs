@@ -4,7 +4,22 @@ using DalreNo;
 
 public class CaiDeng : SensorBase
 {
-    public static Color purple = new Color(0.5f, 0, 0.5f);
+    /// <summary>
+    /// The lamp's colour numbers, as SetColor takes them and GetData gives them.
+    /// </summary>
+    public enum Color
+    {
+        red = 1,
+        green = 2,
+        blue = 3,
+        yellow = 4,
+        purple = 5,
+        cyan = 6,
+        white = 7,
+        off = 8,
+    }
+
+    public static UnityEngine.Color purple = new UnityEngine.Color(0.5f, 0, 0.5f);
     float color;
 
     float setColor;
@@ -35,37 +50,37 @@ public class CaiDeng : SensorBase
                 // Value 8 is the off state, which ResetData sets; values outside 1 to 8 change
                 // nothing except the stored colour.
                 case 8:     //实际敲测的结果为4，贝壳板为8
-                    material.color = Color.gray;
+                    material.color = UnityEngine.Color.gray;
                     highlighter.ConstantOffImmediate();
                     break;
                 case 1:
-                    material.color = Color.red;
+                    material.color = UnityEngine.Color.red;
                     // Red turns on at once; the other colours fade in over 0.25 seconds.
-                    highlighter.ConstantOnImmediate(Color.red);
+                    highlighter.ConstantOnImmediate(UnityEngine.Color.red);
                     break;
                 case 2:
-                    material.color = Color.green;
-                    highlighter.ConstantOn(Color.green, 0.25f);
+                    material.color = UnityEngine.Color.green;
+                    highlighter.ConstantOn(UnityEngine.Color.green, 0.25f);
                     break;
                 case 3:
-                    material.color = Color.blue;
-                    highlighter.ConstantOn(Color.blue, 0.25f);
+                    material.color = UnityEngine.Color.blue;
+                    highlighter.ConstantOn(UnityEngine.Color.blue, 0.25f);
                     break;
                 case 4:
-                    material.color = Color.yellow;
-                    highlighter.ConstantOn(Color.yellow, 0.25f);
+                    material.color = UnityEngine.Color.yellow;
+                    highlighter.ConstantOn(UnityEngine.Color.yellow, 0.25f);
                     break;
                 case 5:
                     material.color = purple;
                     highlighter.ConstantOn(purple, 0.25f);
                     break;
                 case 6:
-                    material.color = Color.cyan;
-                    highlighter.ConstantOn(Color.cyan, 0.25f);
+                    material.color = UnityEngine.Color.cyan;
+                    highlighter.ConstantOn(UnityEngine.Color.cyan, 0.25f);
                     break;
                 case 7:
-                    material.color = Color.white;
-                    highlighter.ConstantOn(Color.white, 0.25f);
+                    material.color = UnityEngine.Color.white;
+                    highlighter.ConstantOn(UnityEngine.Color.white, 0.25f);
                     break;
             }
         }

@@ -43,7 +43,7 @@ public class ConfirmBox : Translatable
 	{
 		set
 		{
-			__XLua_Gen_Delegate6 @__Hotfix0_set_okAction = __Hotfix0_set_okAction;
+			__XLua_Gen_Delegate6 @__Hotfix0_set_okAction = ConfirmBox.__Hotfix0_set_okAction;
 			if (@__Hotfix0_set_okAction != null)
 			{
 				@__Hotfix0_set_okAction(this, value);
@@ -71,7 +71,7 @@ public class ConfirmBox : Translatable
 	{
 		set
 		{
-			__XLua_Gen_Delegate6 @__Hotfix0_set_cancelAction = __Hotfix0_set_cancelAction;
+			__XLua_Gen_Delegate6 @__Hotfix0_set_cancelAction = ConfirmBox.__Hotfix0_set_cancelAction;
 			if (@__Hotfix0_set_cancelAction != null)
 			{
 				@__Hotfix0_set_cancelAction(this, value);
@@ -95,7 +95,7 @@ public class ConfirmBox : Translatable
 	{
 		get
 		{
-			__XLua_Gen_Delegate8 @__Hotfix0_get_title = __Hotfix0_get_title;
+			__XLua_Gen_Delegate8 @__Hotfix0_get_title = ConfirmBox.__Hotfix0_get_title;
 			if (@__Hotfix0_get_title != null)
 			{
 				return @__Hotfix0_get_title(this);
@@ -104,7 +104,7 @@ public class ConfirmBox : Translatable
 		}
 		set
 		{
-			__XLua_Gen_Delegate6 @__Hotfix0_set_title = __Hotfix0_set_title;
+			__XLua_Gen_Delegate6 @__Hotfix0_set_title = ConfirmBox.__Hotfix0_set_title;
 			if (@__Hotfix0_set_title != null)
 			{
 				@__Hotfix0_set_title(this, value);
@@ -119,7 +119,7 @@ public class ConfirmBox : Translatable
 	{
 		get
 		{
-			__XLua_Gen_Delegate8 @__Hotfix0_get_message = __Hotfix0_get_message;
+			__XLua_Gen_Delegate8 @__Hotfix0_get_message = ConfirmBox.__Hotfix0_get_message;
 			if (@__Hotfix0_get_message != null)
 			{
 				return @__Hotfix0_get_message(this);
@@ -128,7 +128,7 @@ public class ConfirmBox : Translatable
 		}
 		set
 		{
-			__XLua_Gen_Delegate6 @__Hotfix0_set_message = __Hotfix0_set_message;
+			__XLua_Gen_Delegate6 @__Hotfix0_set_message = ConfirmBox.__Hotfix0_set_message;
 			if (@__Hotfix0_set_message != null)
 			{
 				@__Hotfix0_set_message(this, value);
@@ -141,7 +141,7 @@ public class ConfirmBox : Translatable
 	}
 	private void Start()
 	{
-		__XLua_Gen_Delegate0 @__Hotfix0_Start = __Hotfix0_Start;
+		__XLua_Gen_Delegate0 @__Hotfix0_Start = ConfirmBox.__Hotfix0_Start;
 		if (@__Hotfix0_Start != null)
 		{
 			@__Hotfix0_Start(this);
@@ -158,7 +158,7 @@ public class ConfirmBox : Translatable
 	}
 	private void Update()
 	{
-		__XLua_Gen_Delegate0 @__Hotfix0_Update = __Hotfix0_Update;
+		__XLua_Gen_Delegate0 @__Hotfix0_Update = ConfirmBox.__Hotfix0_Update;
 		if (@__Hotfix0_Update != null)
 		{
 			@__Hotfix0_Update(this);
@@ -170,7 +170,7 @@ public class ConfirmBox : Translatable
 	/// </summary>
 	public void Open()
 	{
-		__XLua_Gen_Delegate0 @__Hotfix0_Open = __Hotfix0_Open;
+		__XLua_Gen_Delegate0 @__Hotfix0_Open = ConfirmBox.__Hotfix0_Open;
 		if (@__Hotfix0_Open != null)
 		{
 			@__Hotfix0_Open(this);
@@ -187,7 +187,7 @@ public class ConfirmBox : Translatable
 	/// </summary>
 	public void Close(GameObject o)
 	{
-		__XLua_Gen_Delegate6 @__Hotfix0_Close = __Hotfix0_Close;
+		__XLua_Gen_Delegate6 @__Hotfix0_Close = ConfirmBox.__Hotfix0_Close;
 		if (@__Hotfix0_Close != null)
 		{
 			@__Hotfix0_Close(this, o);
@@ -213,7 +213,7 @@ public class ConfirmBox : Translatable
 	}
 	public ConfirmBox()
 	{
-		__XLua_Gen_Delegate0 @_c__Hotfix0_ctor = _c__Hotfix0_ctor;
+		__XLua_Gen_Delegate0 @_c__Hotfix0_ctor = ConfirmBox._c__Hotfix0_ctor;
 		@_c__Hotfix0_ctor?.Invoke(this);
 	}
 }

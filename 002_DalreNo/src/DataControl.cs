@@ -626,7 +626,7 @@ public class DataControl : Translatable
     }
     public void ResetPR()
     {
-        car.ResetPR();
+        car.ResetPR(false);
     }
     #endregion
 

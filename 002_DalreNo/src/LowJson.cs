@@ -14,7 +14,7 @@ internal class LowJson
 	{
 		// The hotfix delegate is read into a local once, so the null check and the call use the
 		// same value.
-		__XLua_Gen_Delegate0 @_c__Hotfix0_ctor = _c__Hotfix0_ctor;
+		__XLua_Gen_Delegate0 @_c__Hotfix0_ctor = LowJson._c__Hotfix0_ctor;
 		@_c__Hotfix0_ctor?.Invoke(this);
 	}
 }

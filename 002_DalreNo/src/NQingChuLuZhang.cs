@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using AirCargo.Events;
 using XLua;
 /// <summary>
 /// Roadblock task: the car starts it, and success comes when the barrier's bottom collider stops

@@ -14,7 +14,7 @@ public class ParserPoint
 	/// </summary>
 	public static FeaturePoint[] Parser(XmlElement point, Brick brick)
 	{
-		__XLua_Gen_Delegate17 @__Hotfix0_Parser = __Hotfix0_Parser;
+		__XLua_Gen_Delegate17 @__Hotfix0_Parser = ParserPoint.__Hotfix0_Parser;
 		if (@__Hotfix0_Parser != null)
 		{
 			return @__Hotfix0_Parser(point, brick);
@@ -203,7 +203,7 @@ public class ParserPoint
 	}
 	public ParserPoint()
 	{
-		__XLua_Gen_Delegate0 @_c__Hotfix0_ctor = _c__Hotfix0_ctor;
+		__XLua_Gen_Delegate0 @_c__Hotfix0_ctor = ParserPoint._c__Hotfix0_ctor;
 		@_c__Hotfix0_ctor?.Invoke(this);
 	}
 }

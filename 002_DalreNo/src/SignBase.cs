@@ -21,6 +21,7 @@ public class SignBase : Translatable
     public enum EvenState
     {
         NotStarted,
+        Undo = NotStarted,
         Ongoing,
         Done,
         Undone,

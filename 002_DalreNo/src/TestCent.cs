@@ -17,7 +17,7 @@ public class TestCent : MonoBehaviour
 	private static __XLua_Gen_Delegate0 _c__Hotfix0_ctor;
 	private void Update()
 	{
-		__XLua_Gen_Delegate0 @__Hotfix0_Update = __Hotfix0_Update;
+		__XLua_Gen_Delegate0 @__Hotfix0_Update = TestCent.__Hotfix0_Update;
 		if (@__Hotfix0_Update != null)
 		{
 			@__Hotfix0_Update(this);
@@ -31,7 +31,7 @@ public class TestCent : MonoBehaviour
 	}
 	public TestCent()
 	{
-		__XLua_Gen_Delegate0 @_c__Hotfix0_ctor = _c__Hotfix0_ctor;
+		__XLua_Gen_Delegate0 @_c__Hotfix0_ctor = TestCent._c__Hotfix0_ctor;
 		@_c__Hotfix0_ctor?.Invoke(this);
 	}
 }

@@ -22,7 +22,7 @@ public class TestFPSTime : MonoBehaviour
 	private static __XLua_Gen_Delegate0 _c__Hotfix0_ctor;
 	private void OnCollisionEnter(Collision other)
 	{
-		__XLua_Gen_Delegate6 @__Hotfix0_OnCollisionEnter = __Hotfix0_OnCollisionEnter;
+		__XLua_Gen_Delegate6 @__Hotfix0_OnCollisionEnter = TestFPSTime.__Hotfix0_OnCollisionEnter;
 		if (@__Hotfix0_OnCollisionEnter != null)
 		{
 			@__Hotfix0_OnCollisionEnter(this, other);
@@ -35,7 +35,7 @@ public class TestFPSTime : MonoBehaviour
 	}
 	private void OnCollisionStay(Collision other)
 	{
-		__XLua_Gen_Delegate6 @__Hotfix0_OnCollisionStay = __Hotfix0_OnCollisionStay;
+		__XLua_Gen_Delegate6 @__Hotfix0_OnCollisionStay = TestFPSTime.__Hotfix0_OnCollisionStay;
 		if (@__Hotfix0_OnCollisionStay != null)
 		{
 			@__Hotfix0_OnCollisionStay(this, other);
@@ -47,7 +47,7 @@ public class TestFPSTime : MonoBehaviour
 	}
 	private void OnCollisionExit(Collision other)
 	{
-		__XLua_Gen_Delegate6 @__Hotfix0_OnCollisionExit = __Hotfix0_OnCollisionExit;
+		__XLua_Gen_Delegate6 @__Hotfix0_OnCollisionExit = TestFPSTime.__Hotfix0_OnCollisionExit;
 		if (@__Hotfix0_OnCollisionExit != null)
 		{
 			@__Hotfix0_OnCollisionExit(this, other);
@@ -59,7 +59,7 @@ public class TestFPSTime : MonoBehaviour
 	}
 	private void OnTriggerEnter(Collider other)
 	{
-		__XLua_Gen_Delegate6 @__Hotfix0_OnTriggerEnter = __Hotfix0_OnTriggerEnter;
+		__XLua_Gen_Delegate6 @__Hotfix0_OnTriggerEnter = TestFPSTime.__Hotfix0_OnTriggerEnter;
 		if (@__Hotfix0_OnTriggerEnter != null)
 		{
 			@__Hotfix0_OnTriggerEnter(this, other);
@@ -71,7 +71,7 @@ public class TestFPSTime : MonoBehaviour
 	}
 	private void OnTriggerStay(Collider other)
 	{
-		__XLua_Gen_Delegate6 @__Hotfix0_OnTriggerStay = __Hotfix0_OnTriggerStay;
+		__XLua_Gen_Delegate6 @__Hotfix0_OnTriggerStay = TestFPSTime.__Hotfix0_OnTriggerStay;
 		if (@__Hotfix0_OnTriggerStay != null)
 		{
 			@__Hotfix0_OnTriggerStay(this, other);
@@ -83,7 +83,7 @@ public class TestFPSTime : MonoBehaviour
 	}
 	private void OnTriggerExit(Collider other)
 	{
-		__XLua_Gen_Delegate6 @__Hotfix0_OnTriggerExit = __Hotfix0_OnTriggerExit;
+		__XLua_Gen_Delegate6 @__Hotfix0_OnTriggerExit = TestFPSTime.__Hotfix0_OnTriggerExit;
 		if (@__Hotfix0_OnTriggerExit != null)
 		{
 			@__Hotfix0_OnTriggerExit(this, other);
@@ -95,7 +95,7 @@ public class TestFPSTime : MonoBehaviour
 	}
 	public TestFPSTime()
 	{
-		__XLua_Gen_Delegate0 @_c__Hotfix0_ctor = _c__Hotfix0_ctor;
+		__XLua_Gen_Delegate0 @_c__Hotfix0_ctor = TestFPSTime._c__Hotfix0_ctor;
 		@_c__Hotfix0_ctor?.Invoke(this);
 	}
 }

@@ -9,7 +9,7 @@ public class TestLoadAssetBundle : MonoBehaviour
 	private static __XLua_Gen_Delegate0 _c__Hotfix0_ctor;
 	private void Start()
 	{
-		__XLua_Gen_Delegate0 @__Hotfix0_Start = __Hotfix0_Start;
+		__XLua_Gen_Delegate0 @__Hotfix0_Start = TestLoadAssetBundle.__Hotfix0_Start;
 		if (@__Hotfix0_Start != null)
 		{
 			@__Hotfix0_Start(this);
@@ -23,7 +23,7 @@ public class TestLoadAssetBundle : MonoBehaviour
 	}
 	public TestLoadAssetBundle()
 	{
-		__XLua_Gen_Delegate0 @_c__Hotfix0_ctor = _c__Hotfix0_ctor;
+		__XLua_Gen_Delegate0 @_c__Hotfix0_ctor = TestLoadAssetBundle._c__Hotfix0_ctor;
 		@_c__Hotfix0_ctor?.Invoke(this);
 	}
 }

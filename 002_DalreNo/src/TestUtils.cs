@@ -26,7 +26,7 @@ public class TestUtils : MonoBehaviour
 	private static __XLua_Gen_Delegate0 _c__Hotfix0_ctor;
 	private void Start()
 	{
-		__XLua_Gen_Delegate0 @__Hotfix0_Start = __Hotfix0_Start;
+		__XLua_Gen_Delegate0 @__Hotfix0_Start = TestUtils.__Hotfix0_Start;
 		if (@__Hotfix0_Start != null)
 		{
 			@__Hotfix0_Start(this);
@@ -41,7 +41,7 @@ public class TestUtils : MonoBehaviour
 	}
 	private IEnumerator TTTTTTTTTTTTTT()
 	{
-		__XLua_Gen_Delegate1 @__Hotfix0_TTTTTTTTTTTTTT = __Hotfix0_TTTTTTTTTTTTTT;
+		__XLua_Gen_Delegate1 @__Hotfix0_TTTTTTTTTTTTTT = TestUtils.__Hotfix0_TTTTTTTTTTTTTT;
 		if (@__Hotfix0_TTTTTTTTTTTTTT != null)
 		{
 			return @__Hotfix0_TTTTTTTTTTTTTT(this);
@@ -63,7 +63,7 @@ public class TestUtils : MonoBehaviour
 	}
 	private void ParserXML()
 	{
-		__XLua_Gen_Delegate0 @__Hotfix0_ParserXML = __Hotfix0_ParserXML;
+		__XLua_Gen_Delegate0 @__Hotfix0_ParserXML = TestUtils.__Hotfix0_ParserXML;
 		if (@__Hotfix0_ParserXML != null)
 		{
 			@__Hotfix0_ParserXML(this);
@@ -134,7 +134,7 @@ public class TestUtils : MonoBehaviour
 	}
 	private void FeaturePointParser(string path)
 	{
-		__XLua_Gen_Delegate6 @__Hotfix0_FeaturePointParser = __Hotfix0_FeaturePointParser;
+		__XLua_Gen_Delegate6 @__Hotfix0_FeaturePointParser = TestUtils.__Hotfix0_FeaturePointParser;
 		if (@__Hotfix0_FeaturePointParser != null)
 		{
 			@__Hotfix0_FeaturePointParser(this, path);
@@ -193,7 +193,7 @@ public class TestUtils : MonoBehaviour
 	}
 	private void Parser()
 	{
-		__XLua_Gen_Delegate0 @__Hotfix0_Parser = __Hotfix0_Parser;
+		__XLua_Gen_Delegate0 @__Hotfix0_Parser = TestUtils.__Hotfix0_Parser;
 		if (@__Hotfix0_Parser != null)
 		{
 			@__Hotfix0_Parser(this);
@@ -203,7 +203,7 @@ public class TestUtils : MonoBehaviour
 	}
 	public TestUtils()
 	{
-		__XLua_Gen_Delegate0 @_c__Hotfix0_ctor = _c__Hotfix0_ctor;
+		__XLua_Gen_Delegate0 @_c__Hotfix0_ctor = TestUtils._c__Hotfix0_ctor;
 		@_c__Hotfix0_ctor?.Invoke(this);
 	}
 }

@@ -1,18 +1,65 @@
-// Stand-in for NGUI's UIEventListener (a plug-in not shipped here): holds the delegates that a click
-// on its object fires; NGUI's camera sends the OnClick message, a host may send it too.
+// Stand-in for NGUI's UIEventListener (a plug-in not shipped here): holds the delegates that a click,
+// hover, drag or tooltip on its object fires; NGUI's camera sends these messages, a host may send them too.
 using UnityEngine;
 
 public class UIEventListener : MonoBehaviour
 {
     public delegate void VoidDelegate(GameObject go);
+    public delegate void BoolDelegate(GameObject go, bool state);
+    public delegate void VectorDelegate(GameObject go, Vector2 delta);
 
     public VoidDelegate onClick;
+    public BoolDelegate onHover;
+    public BoolDelegate onTooltip;
+    public VoidDelegate onDragStart;
+    public VectorDelegate onDrag;
+    public VoidDelegate onDragEnd;
 
     void OnClick()
     {
         if (onClick != null)
         {
             onClick(gameObject);
+        }
+    }
+
+    void OnHover(bool isOver)
+    {
+        if (onHover != null)
+        {
+            onHover(gameObject, isOver);
+        }
+    }
+
+    void OnTooltip(bool show)
+    {
+        if (onTooltip != null)
+        {
+            onTooltip(gameObject, show);
+        }
+    }
+
+    void OnDragStart()
+    {
+        if (onDragStart != null)
+        {
+            onDragStart(gameObject);
+        }
+    }
+
+    void OnDrag(Vector2 delta)
+    {
+        if (onDrag != null)
+        {
+            onDrag(gameObject, delta);
+        }
+    }
+
+    void OnDragEnd()
+    {
+        if (onDragEnd != null)
+        {
+            onDragEnd(gameObject);
         }
     }
 

@@ -131,6 +131,19 @@ namespace UnityEngine
             Host.QuitRequested = true;
         }
 
+        // Granted unless the host says otherwise (Host.UserAuthorized); the answer is ready at once.
+        public static AsyncOperation RequestUserAuthorization(UserAuthorization mode)
+        {
+            AsyncOperation op = new AsyncOperation();
+            op.MarkDone();
+            return op;
+        }
+
+        public static bool HasUserAuthorization(UserAuthorization mode)
+        {
+            return Host.UserAuthorized;
+        }
+
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
             LogCallback threaded = logMessageReceivedThreaded;

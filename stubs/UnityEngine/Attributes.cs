@@ -143,14 +143,6 @@ namespace UnityEngine.Serialization
     }
 }
 
-namespace UnityEngine.UI
-{
-    // Unity's uGUI namespace; the project's UI is NGUI, so only the namespace is needed here.
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace UnityEngine
 {
     public enum RuntimeInitializeLoadType

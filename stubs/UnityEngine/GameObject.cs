@@ -146,6 +146,16 @@ namespace UnityEngine
             return null;
         }
 
+        // A unit cube: its mesh, a renderer with the default material, and a box collider.
+        public static GameObject CreatePrimitive(PrimitiveType type)
+        {
+            GameObject go = new GameObject(type.ToString());
+            go.AddComponent<MeshFilter>().sharedMesh = Mesh.Cube();
+            go.AddComponent<MeshRenderer>().sharedMaterial = Material.Default;
+            go.AddComponent<BoxCollider>();
+            return go;
+        }
+
         public static GameObject FindWithTag(string tag)
         {
             GameObject[] all = FindGameObjectsWithTag(tag);

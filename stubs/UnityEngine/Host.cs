@@ -15,7 +15,7 @@ namespace UnityEngine
 
         public static bool QuitRequested { get; internal set; }
 
-        // One frame in Unity's order: Start, FixedUpdate, Update, coroutines, LateUpdate, end-of-frame coroutines, Destroy.
+        // One frame in Unity's order: input, Start, FixedUpdate, the physics step (trigger messages), Update, coroutines, LateUpdate, end-of-frame coroutines, Destroy.
         public static void RunFrame()
         {
             Engine.RunFrame();
@@ -50,6 +50,49 @@ namespace UnityEngine
         public static void ClearResources()
         {
             Resources.Clear();
+        }
+
+        // Input state, as a keyboard and mouse would give it; presses and releases show as Down/Up in the next frame.
+        public static void SetKey(KeyCode key, bool down)
+        {
+            Input.SetKey(key, down);
+        }
+
+        public static void SetMouseButton(int button, bool down)
+        {
+            Input.SetMouseButton(button, down);
+        }
+
+        public static void SetMousePosition(Vector3 position)
+        {
+            Input.mousePosition = position;
+        }
+
+        // Holds an axis value (e.g. "Mouse ScrollWheel") until set again or Reset.
+        public static void SetAxis(string axisName, float value)
+        {
+            Input.SetAxis(axisName, value);
+        }
+
+        // The image Cursor.SetCursor last set (null: the system arrow).
+        public static Texture2D CursorTexture
+        {
+            get { return Cursor.texture; }
+        }
+
+        // The camera devices WebCamTexture.devices lists (one stand-in camera unless set).
+        public static string[] WebCamDevices { get; set; } = { "Stand-in Camera" };
+
+        // The picture a playing WebCamTexture shows (scaled to its size); null gives a plain grey frame.
+        public static Texture2D WebCamFrame { get; set; }
+
+        // What Application.HasUserAuthorization answers (the user's permission, e.g. for the webcam).
+        public static bool UserAuthorized { get; set; } = true;
+
+        // Sends OnCollisionEnter/Stay/Exit (message) to self's object, and its Rigidbody's object, about other.
+        public static void SendCollision(string message, Collider self, Collider other)
+        {
+            Physics.SendTo(self, message, new Collision(other));
         }
     }
 
@@ -146,6 +189,30 @@ namespace UnityEngine
             if (routine != null && !mb.destroyed && mb.gameObject.activeInHierarchy)
             {
                 StartCoroutine(mb, routine, null);
+            }
+        }
+
+        // To every behaviour on go, enabled or not (as Unity sends physics messages); a coroutine method is started.
+        internal static void SendToAll(GameObject go, string message, object value)
+        {
+            foreach (Component c in go.components.ToArray())
+            {
+                MonoBehaviour mb = c as MonoBehaviour;
+                if (mb == null || mb.destroyed || !go.activeInHierarchy)
+                {
+                    continue;
+                }
+                MethodInfo m = FindMethod(mb.GetType(), message, 1);
+                object result = m != null ? Invoke(mb, m, new[] { value }) : null;
+                if (m == null && (m = FindMethod(mb.GetType(), message, 0)) != null)
+                {
+                    result = Invoke(mb, m, null);
+                }
+                IEnumerator routine = result as IEnumerator;
+                if (routine != null && !mb.destroyed && go.activeInHierarchy)
+                {
+                    StartCoroutine(mb, routine, null);
+                }
             }
         }
 
@@ -615,9 +682,11 @@ namespace UnityEngine
                 RunInitializers();
             }
             Time.Advance(Host.FrameStep);
+            Input.BeginFrame();
             SceneManagement.SceneManager.CompletePendingLoads();
             RunStarts();
             SendToRunning("FixedUpdate");
+            Physics.Step();
             SendToRunning("Update");
             RaiseCompletedOperations();
             RunCoroutines(false);
@@ -640,6 +709,9 @@ namespace UnityEngine
             AssetBundle.UnloadAllAssetBundles(false);
             RenderTexture.active = null;
             Time.ResetClock();
+            Physics.ResetState();
+            Input.ResetState();
+            Cursor.SetCursor(null, Vector2.zero, CursorMode.Auto);
             SceneManagement.SceneManager.ResetScenes();
         }
     }

@@ -40,6 +40,18 @@ namespace UnityEngine
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
         public static Vector2 Scale(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
 
+        public void Set(float newX, float newY)
+        {
+            x = newX;
+            y = newY;
+        }
+
+        public static float Angle(Vector2 from, Vector2 to)
+        {
+            float d = Mathf.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
+            return d < 1e-15f ? 0f : Mathf.Acos(Mathf.Clamp(Dot(from, to) / d, -1f, 1f)) * Mathf.Rad2Deg;
+        }
+
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
         public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
@@ -122,6 +134,12 @@ namespace UnityEngine
         {
             float d = Mathf.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
             return d < 1e-15f ? 0f : Mathf.Acos(Mathf.Clamp(Dot(from, to) / d, -1f, 1f)) * Mathf.Rad2Deg;
+        }
+
+        public static Vector3 Project(Vector3 vector, Vector3 onNormal)
+        {
+            float n = Dot(onNormal, onNormal);
+            return n < Mathf.Epsilon ? zero : onNormal * (Dot(vector, onNormal) / n);
         }
 
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
@@ -212,6 +230,68 @@ namespace UnityEngine
         public static Quaternion Euler(Vector3 euler)
         {
             return Euler(euler.x, euler.y, euler.z);
+        }
+
+        // The shortest turn taking fromDirection onto toDirection.
+        public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
+        {
+            Vector3 a = fromDirection.normalized;
+            Vector3 b = toDirection.normalized;
+            float dot = Vector3.Dot(a, b);
+            if (dot < -0.999999f)
+            {
+                Vector3 axis = Vector3.Cross(Vector3.right, a);
+                if (axis.sqrMagnitude < 1e-6f)
+                {
+                    axis = Vector3.Cross(Vector3.up, a);
+                }
+                return AngleAxis(180f, axis);
+            }
+            Vector3 c = Vector3.Cross(a, b);
+            return Normalize(new Quaternion(c.x, c.y, c.z, 1f + dot));
+        }
+
+        // Forward along forward, up as near upwards as it can be.
+        public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+        {
+            Vector3 f = forward.normalized;
+            Vector3 r = Vector3.Cross(upwards, f);
+            if (r.sqrMagnitude < 1e-10f)
+            {
+                return FromToRotation(Vector3.forward, f);
+            }
+            r = r.normalized;
+            Vector3 u = Vector3.Cross(f, r);
+            // Rotation matrix with columns r, u, f, turned into a quaternion.
+            float trace = r.x + u.y + f.z;
+            Quaternion q;
+            if (trace > 0f)
+            {
+                float s = Mathf.Sqrt(trace + 1f) * 2f;
+                q = new Quaternion((u.z - f.y) / s, (f.x - r.z) / s, (r.y - u.x) / s, 0.25f * s);
+            }
+            else if (r.x > u.y && r.x > f.z)
+            {
+                float s = Mathf.Sqrt(1f + r.x - u.y - f.z) * 2f;
+                q = new Quaternion(0.25f * s, (u.x + r.y) / s, (f.x + r.z) / s, (u.z - f.y) / s);
+            }
+            else if (u.y > f.z)
+            {
+                float s = Mathf.Sqrt(1f + u.y - r.x - f.z) * 2f;
+                q = new Quaternion((u.x + r.y) / s, 0.25f * s, (f.y + u.z) / s, (f.x - r.z) / s);
+            }
+            else
+            {
+                float s = Mathf.Sqrt(1f + f.z - r.x - u.y) * 2f;
+                q = new Quaternion((f.x + r.z) / s, (f.y + u.z) / s, 0.25f * s, (r.y - u.x) / s);
+            }
+            return Normalize(q);
+        }
+
+        private static Quaternion Normalize(Quaternion q)
+        {
+            float n = Mathf.Sqrt(Dot(q, q));
+            return n < 1e-12f ? identity : new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
         }
 
         public static Quaternion Inverse(Quaternion q)

@@ -314,6 +314,12 @@ namespace UnityEngine
             return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
         }
 
+        // The engine's own components (colliders, renderers, bodies...) keep all their state in a copy, as Unity serializes it.
+        private static bool IsEngineComponent(Type t)
+        {
+            return t.Assembly == typeof(Object).Assembly && typeof(Component).IsAssignableFrom(t);
+        }
+
         public static IEnumerable<FieldInfo> SerializedFields(Type type)
         {
             List<Type> chain = new List<Type>();
@@ -325,7 +331,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (IsSerializedField(f))
+                    if (IsSerializedField(f) || (IsEngineComponent(t) && !f.IsStatic && !f.IsLiteral && !f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType)))
                     {
                         yield return f;
                     }

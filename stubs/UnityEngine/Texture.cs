@@ -96,6 +96,10 @@ namespace UnityEngine
             Resize(width, height);
         }
 
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) : this(width, height, textureFormat, mipChain)
+        {
+        }
+
         public TextureFormat format { get; private set; }
 
         public bool isReadable
@@ -378,8 +382,30 @@ namespace UnityEngine
         }
     }
 
+    public static class ScreenCapture
+    {
+        // Cameras render nothing, so the screen saved is the empty black frame, at the screen's size.
+        public static void CaptureScreenshot(string filename)
+        {
+            Texture2D shot = new Texture2D(Screen.width, Screen.height);
+            Color32[] black = new Color32[Screen.width * Screen.height];
+            for (int i = 0; i < black.Length; i++)
+            {
+                black[i] = new Color32(0, 0, 0, 255);
+            }
+            shot.SetPixels32(black);
+            System.IO.File.WriteAllBytes(filename, shot.EncodeToPNG());
+        }
+    }
+
     public static class Graphics
     {
+        // Copies every pixel of src onto dst (textures of one size).
+        public static void CopyTexture(Texture src, Texture dst)
+        {
+            dst.CopyScaled(src);
+        }
+
         // Copies source's pixels onto dest, scaled to dest's size; with no dest (the screen) nothing is kept.
         public static void Blit(Texture source, RenderTexture dest)
         {

@@ -4,6 +4,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    public enum Space
+    {
+        World = 0,
+        Self = 1
+    }
+
     public class Transform : Component, IEnumerable
     {
         private readonly List<Transform> children = new List<Transform>();
@@ -239,6 +245,35 @@ namespace UnityEngine
             return new Vector3(Divide(unrotated.x, localScale.x), Divide(unrotated.y, localScale.y), Divide(unrotated.z, localScale.z));
         }
 
+        public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
+        {
+            this.position = position;
+            this.rotation = rotation;
+        }
+
+        // Turns by angle degrees about the world axis through point, moving the position round with it.
+        public void RotateAround(Vector3 point, Vector3 axis, float angle)
+        {
+            Quaternion turn = Quaternion.AngleAxis(angle, axis);
+            position = point + turn * (position - point);
+            rotation = turn * rotation;
+        }
+
+        public void LookAt(Transform target)
+        {
+            LookAt(target.position, Vector3.up);
+        }
+
+        // Forward at the point, up as near worldUp as it can be.
+        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        {
+            Vector3 forward = worldPosition - position;
+            if (forward.sqrMagnitude > 1e-10f)
+            {
+                rotation = Quaternion.LookRotation(forward, worldUp);
+            }
+        }
+
         public Vector3 TransformDirection(Vector3 direction)
         {
             return rotation * direction;
@@ -257,6 +292,19 @@ namespace UnityEngine
         public void Rotate(Vector3 eulers)
         {
             localRotation = localRotation * Quaternion.Euler(eulers);
+        }
+
+        // By angle degrees about axis, given in world space (Space.World) or this transform's own (Space.Self).
+        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
+        {
+            if (relativeTo == Space.World)
+            {
+                rotation = Quaternion.AngleAxis(angle, axis) * rotation;
+            }
+            else
+            {
+                localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
+            }
         }
     }
 }

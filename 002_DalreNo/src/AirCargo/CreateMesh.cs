@@ -1,7 +1,6 @@
 #if !EXCLUDE_ISHOTFIXABLE
 using System.Linq;
 using System.Runtime;
-using Res;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Assertions;

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 namespace DalreNo
 {
     [LuaCallCSharp(XLua.GenFlag.No)]
-    public class AnimationEventToLua : DalreNo.Translatable
+    public class AnimationEventToLua : Translatable
     {
 
         public TextAsset luaScript;

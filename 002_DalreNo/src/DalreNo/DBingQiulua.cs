@@ -2,6 +2,7 @@ using XLua;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using AirCargo.Events;
 
 namespace DalreNo
 {

@@ -1,6 +1,7 @@
 using XLua;
 using System;
 using UnityEngine;
+using AirCargo.Events;
 
 namespace DalreNo
 {

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 namespace DalreNo
 {
     [LuaCallCSharp(XLua.GenFlag.No)]
-    public class EventBase2ToLua : DalreNo.EventBase2Lua
+    public class EventBase2ToLua : EventBase2Lua
     {
 
         public TextAsset luaScript;
@@ -28,6 +28,7 @@ namespace DalreNo
         Action<string> luaTaskFiled;
         Action luaResetEvent ;
         Action luaRoboLeave;
+        Action<string> luaSetTaskActive;
         LuaTable scriptEnv;
         LuaEnv luaEnv;
 
@@ -67,6 +68,7 @@ namespace DalreNo
             scriptEnv.Get("resetevent", out luaResetEvent );
 
             scriptEnv.Get("roboleave", out luaRoboLeave);
+            scriptEnv.Get("settaskactive", out luaSetTaskActive);
 
 
             // awake runs only after all hooks are bound, so it may rely on them.
@@ -185,6 +187,18 @@ namespace DalreNo
         public void BaseResetEvent()
         {
             base.ResetEvent();
+        }
+
+        /// <summary>
+        /// A task controller's button code for this task, handed to the script as its decimal
+        /// string, as the task bridges do.
+        /// </summary>
+        public void SetTaskActive(int flag)
+        {
+            if (luaSetTaskActive != null)
+            {
+                luaSetTaskActive(flag.ToString());
+            }
         }
     }
 }

@@ -39,7 +39,7 @@ namespace DalreNo
         private global::WHuoQuAnXinShiPinlua HuoQuAnXinShiPin;
 
         [SerializeField]
-        private global::WShiPinPeiSonglua ShiPinPeiSong;
+        private WShiPinPeiSonglua ShiPinPeiSong;
 
         [SerializeField]
         private global::WZhiNengHuanWeilua ZhiNengHuanWei;
@@ -48,10 +48,10 @@ namespace DalreNo
         private global::WJiSuJiuYuanlua JiSuJiuYuan;
 
         [SerializeField]
-        private global::WJiSuPeiSonglua JiSuPeiSong;
+        private WJiSuPeiSonglua JiSuPeiSong;
 
         [SerializeField]
-        private global::WTeGaoYaShuDianlua TeGaoYaShuDian;
+        private WTeGaoYaShuDianlua TeGaoYaShuDian;
 
         [SerializeField]
         private global::WZhiNengZhiZaolua ZhiNengZhiZao;
@@ -66,7 +66,7 @@ namespace DalreNo
         private global::WJianSheChaoXiFaDianZhanlua JianSheChaoXiFaDianZhan;
 
         [SerializeField]
-        private global::WXinNengYuanChongDianZhuanglua XinNengYuanChongDianZhuang;
+        private WXinNengYuanChongDianZhuanglua XinNengYuanChongDianZhuang;
 
         TaskList tasklist;
 

@@ -28,8 +28,8 @@ namespace DalreNo
         private LuaEnv luaEnv;
         #region Data
         public DalreNo.XCZXTaskControler Controler;
-        public DalreNo.CollisionEvent2 SheepTrigger;
-        public DalreNo.CollisionEvent TaskStartTrigger;
+        public CollisionEvent2 SheepTrigger;
+        public CollisionEvent TaskStartTrigger;
         public Rigidbody SheepRigidbody;
         public GameObject SheepOutside;
         public GameObject SheepOutway;

@@ -24,13 +24,13 @@ namespace DalreNo
         private LuaEnv luaEnv;
         #region Data
         public DalreNo.XCZXTaskControler Controler;
-        public DalreNo.CarCollision Trigger;
-        public DalreNo.CollisionEvent TaskStartTrigger;
+        public CarCollision Trigger;
+        public CollisionEvent TaskStartTrigger;
         public GameObject ShowApple;
         [HideInInspector]
-        public System.Collections.Generic.List<DalreNo.SensorBase> caidengs = new System.Collections.Generic.List<DalreNo.SensorBase>();
+        public System.Collections.Generic.List<SensorBase> caidengs = new System.Collections.Generic.List<SensorBase>();
         [HideInInspector]
-        public System.Collections.Generic.List<DalreNo.SensorBase> checkList = new System.Collections.Generic.List<DalreNo.SensorBase>();
+        public System.Collections.Generic.List<SensorBase> checkList = new System.Collections.Generic.List<SensorBase>();
         #endregion
         void Awake()
         {

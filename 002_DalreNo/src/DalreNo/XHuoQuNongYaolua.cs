@@ -24,14 +24,14 @@ namespace DalreNo
         private LuaEnv luaEnv;
         #region Data
         public DalreNo.XCZXTaskControler Controler;
-        public DalreNo.CollisionEvent TaskStartTrigger;
+        public CollisionEvent TaskStartTrigger;
         public GameObject ShowBucket;
         public GameObject[] Buckets;
         public float Lasttime;
         [HideInInspector]
-        public System.Collections.Generic.List<DalreNo.SensorBase> caidengs = new System.Collections.Generic.List<DalreNo.SensorBase>();
+        public System.Collections.Generic.List<SensorBase> caidengs = new System.Collections.Generic.List<SensorBase>();
         [HideInInspector]
-        public System.Collections.Generic.List<DalreNo.SensorBase> checkList = new System.Collections.Generic.List<DalreNo.SensorBase>();
+        public System.Collections.Generic.List<SensorBase> checkList = new System.Collections.Generic.List<SensorBase>();
         #endregion
         void Awake()
         {

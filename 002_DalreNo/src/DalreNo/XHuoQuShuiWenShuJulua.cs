@@ -1,7 +1,7 @@
 using UnityEngine; using System; using System.Collections.Generic; using System.Collections; using XLua;
 namespace DalreNo {
 [XLua.LuaCallCSharp(XLua.GenFlag.No)]
-public class XHuoQuShuiWenShuJulua : DalreNo.EventBase2Lua {
+public class XHuoQuShuiWenShuJulua : EventBase2Lua {
 public UnityEngine.TextAsset luaScript ;
 public DalreNo.Injection[] injections ;
 internal static float lastGCTime ;
@@ -19,9 +19,9 @@ private System.Action<string> luaSetTaskActive ;
 private XLua.LuaTable scriptEnv ;
 private XLua.LuaEnv luaEnv ;
 public DalreNo.XCZXTaskControler Controler ;
-public DalreNo.CollisionEvent TaskStartTrigger ;
-[UnityEngine.HideInInspector] public System.Collections.Generic.List<DalreNo.SensorBase> caidengs  = new System.Collections.Generic.List<DalreNo.SensorBase>() ;
-[UnityEngine.HideInInspector] public System.Collections.Generic.List<DalreNo.SensorBase> checkList  = new System.Collections.Generic.List<DalreNo.SensorBase>() ;
+public CollisionEvent TaskStartTrigger ;
+[UnityEngine.HideInInspector] public System.Collections.Generic.List<SensorBase> caidengs  = new System.Collections.Generic.List<SensorBase>() ;
+[UnityEngine.HideInInspector] public System.Collections.Generic.List<SensorBase> checkList  = new System.Collections.Generic.List<SensorBase>() ;
 /// <summary>
 /// When a replacement delegate is installed in the matching static field, it runs instead of this
 /// body, and none of the setup below happens.
@@ -186,7 +186,7 @@ if (_c__Hotfix0_ctor != null) { _c__Hotfix0_ctor (this); return; }
 /// <summary>
 /// The *BaseProxy methods reach the base implementations, not the overrides that forward to Lua.
 /// </summary>
-private void CollideBaseProxy(DalreNo.CollisionEvent collisionEvent) {
+private void CollideBaseProxy(CollisionEvent collisionEvent) {
  base.Collide(collisionEvent);
 }
 private void TaskStartRunBaseProxy() {

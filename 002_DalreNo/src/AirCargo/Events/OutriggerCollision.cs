@@ -2,28 +2,8 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using Res;
 using AirCargo;
-using AirCargo.AirportSlot;
-using AirCargo.UIControl;
-using AirCargo.UI;
 using AirCargo.Events;
-using AirCargo.AirportFacility;
-using AirCargo.Utils;
-using AirCargo.DB;
-using AirCargo.Entitys;
-using AirCargo.ActivityControl;
-using AirCargo.LoadFlight;
-using AirCargo.Payload;
-using AirCargo.Payload.SpecialPayload;
-using AirCargo.AirportArea;
-using AirCargo.RobotCargo;
-using FlyingCargo.ActivityControl;
-using FlyingCargo.AirportArea;
-using FlyingCargo.EVENTS;
-using FlyingCargo.FAULT;
-using FlyingCargo.LoadFlight;
-using FlyingCargo.LoadFlight.CrossPointMaxWeight;
 
 namespace AirCargo.Events
 {
