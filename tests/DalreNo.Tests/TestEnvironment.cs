@@ -1,0 +1,93 @@
+using System;
+using System.IO;
+using System.Linq;
+using DalreNo;
+using DalreNoServer;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace DalreNo.Tests
+{
+    /// <summary>
+    /// One scratch StreamingAssets and persistentDataPath for the whole run, and one update server, set
+    /// before any game type reads them.
+    /// </summary>
+    public static class TestEnvironment
+    {
+        public static readonly string StreamingAssets;
+        public static readonly UpdateServer Server;
+
+        static TestEnvironment()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "dalreno-tests-" + Guid.NewGuid().ToString("N"));
+            StreamingAssets = Path.Combine(root, "StreamingAssets");
+            CopyDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StreamingAssets"), StreamingAssets);
+            Environment.SetEnvironmentVariable("UNITY_STREAMING_ASSETS", StreamingAssets);
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", Path.Combine(root, "persistent"));
+
+            string repo = AppDomain.CurrentDomain.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(repo, "002_DalreNo")))
+            {
+                repo = Path.GetDirectoryName(repo.TrimEnd('/'));
+            }
+            int port = 20000 + new System.Random().Next(20000);
+            Server = new UpdateServer(port, Path.Combine(repo, "002_DalreNo", "Lua"));
+            Server.Start();
+            Environment.SetEnvironmentVariable("DALRENO_SERVER", Server.BaseUrl);
+        }
+
+        static void CopyDirectory(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (string file in Directory.GetFiles(from))
+            {
+                File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+            }
+            foreach (string dir in Directory.GetDirectories(from))
+            {
+                CopyDirectory(dir, Path.Combine(to, Path.GetFileName(dir)));
+            }
+        }
+
+        /// <summary>
+        /// A fresh Launch scene as a first start finds it: no installed patches, no running Lua.
+        /// </summary>
+        public static Launch FreshStart(string language)
+        {
+            Host.Reset();
+            foreach (string file in Directory.GetFiles(StreamingAssets))
+            {
+                File.Delete(file);
+            }
+            PlayerPrefs.DeleteAll();
+            if (language != null)
+            {
+                PlayerPrefs.SetString("defaultLanguage", language);
+            }
+            SingletonObject<LuaManager>.instance.LuaEnvInstance = null;
+            return Player.Program.BuildLaunchScene();
+        }
+
+        /// <summary>
+        /// Lua running from the installed patches, as the start leaves it; a scene of the test's own
+        /// comes next (the start's objects are gone).
+        /// </summary>
+        public static void StartLua()
+        {
+            if (SingletonObject<LuaManager>.instance.LuaEnvInstance == null || !File.Exists(Path.Combine(StreamingAssets, "ab00")))
+            {
+                FreshStart("en");
+                UIPanel login = Find<UIPanel>("LoginPanel");
+                Assert.True(Host.RunUntil(() => login.alpha == 1));
+            }
+            Host.Reset();
+        }
+
+        public static T Find<T>(string name) where T : Component
+        {
+            return Resources.FindObjectsOfTypeAll<T>().First(c => c.name == name);
+        }
+    }
+}
