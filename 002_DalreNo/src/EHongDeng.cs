@@ -34,7 +34,7 @@ public class EHongDeng : EventBase {
             // Checked before the motor scan, so moving in the frame the 1.9 s is reached still
             // passes.
             if (canNotMove && Time.realtimeSinceStartup - stopTime >= 1.9f) {
-                TaskSucess (T("red succees") + score);
+                TaskSucess (T("red success") + score);
             }
 
             List<Motor> modors = CarHJ.GetInstance ().motors.Values.ToList ();

@@ -16,8 +16,8 @@ public class JYouHaiWuZhi : EventBase2
     /// These fields are only scratch slots. Start, ResetEvent and StartRun overwrite them with each
     /// item's own components.
     /// </summary>
-    private TweenPosition TP = new TweenPosition();
-    private Rigidbody RB = new Rigidbody();
+    private TweenPosition TP;
+    private Rigidbody RB;
     [SerializeField]
     private TweenRotation trs;
 

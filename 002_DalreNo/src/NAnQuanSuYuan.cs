@@ -27,7 +27,7 @@ public class NAnQuanSuYuan : EventBase2 {
 
 	List<SensorBase> checkList = new List<SensorBase>();   //   当前正在检测的植物的彩灯传感器
 
-	CarHJ carHJ = new CarHJ ();
+	CarHJ carHJ;
 
 	EventDelegate.Callback OnFinish;
 

@@ -7,7 +7,7 @@ public class NFangMuGuanLi : EventBase2
     public GameObject cow; //场景中的物体，牛。
     Vector3 oriEul; //牛的初始旋转。
     Vector3 oriP; //牛的初始位置。
-    Rigidbody rd = new Rigidbody();
+    Rigidbody rd;
 
     public CollisionEvent2 TaskSuccessTrigger; //物体碰撞任务完成触发器。
     public CarCollision TaskStartTrigger; // 物体碰撞任务开始触发器。

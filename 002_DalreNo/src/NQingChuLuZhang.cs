@@ -12,7 +12,7 @@ public class NQingChuLuZhang : EventBase2
     public int defaultScore= 50;
     public GameObject Colliders;
     private List<Collider> colliders = new List<Collider>();
-    private CollisionEvent LineBottomCollision = new CollisionEvent();
+    private CollisionEvent LineBottomCollision;
     public CarCollision Cubecollision;
     public GameObject LuZhang;
     private Vector3 oriEul;

@@ -18,7 +18,7 @@ public class NShuiChanZengYang : EventBase2
     /// <summary>
     /// Replaced in Start by the singleton; the object made here is never used.
     /// </summary>
-    private CarHJ carHJ = new CarHJ();
+    private CarHJ carHJ;
     void Start()
     {
         tr1.enabled = false;

@@ -35,7 +35,7 @@ public class TestUtils : MonoBehaviour
 		// Starts the coroutine request and then sends a blocking Http.instance.Post with a
 		// different codes value.
 		StartCoroutine(TTTTTTTTTTTTTT());
-		string url = "http://billing.example//api/Home/index2/getBillFromCodes/";
+		string url = DalreNo.Public.Setting("http://billing.example") + "//api/Home/index2/getBillFromCodes/";
 		string param = "secret=YOUR_SECRET&codes=00022145203139483053500F0047002B";
 		Debug.Log(Http.instance.Post(url, param));
 	}
@@ -50,7 +50,7 @@ public class TestUtils : MonoBehaviour
 	}
 	private IEnumerator RequestBill()
 	{
-		string uri = "http://billing.example//api/Home/index2/getBillFromCodes/";
+		string uri = DalreNo.Public.Setting("http://billing.example") + "//api/Home/index2/getBillFromCodes/";
 		string param = "secret=YOUR_SECRET&codes=00022137203139483053500F0047002B";
 		UnityWebRequest www = UnityWebRequest.Post(uri, param);
 		// The timeout is in seconds.

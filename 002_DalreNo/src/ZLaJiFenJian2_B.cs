@@ -23,7 +23,7 @@ public class ZLaJiFenJian2_B : EventBase2
     private int setColor;
     //垃圾颜色
     public int color;
-    private int RubbishLife;
+    internal int RubbishLife;
     public TextMesh textMesh;
     private void Start()
     {

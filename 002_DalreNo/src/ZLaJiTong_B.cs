@@ -312,7 +312,7 @@ public class ZLaJiTong_B : EventBase2
                 }
                 // RubbishLife is read before the package is removed. A value of 1 or less means
                 // this was the last item, and that turns the sorting task off.
-                if (car.carPackage[0].GetComponentInParent<ZLaJiFenJian_B>().RubbishLife - 1 <= 0)
+                if (car.carPackage[0].GetComponentInParent<ZLaJiFenJian_B>().Rubbish.GetComponent<ZLaJiFenJian2_B>().RubbishLife - 1 <= 0)
                 {
                     ZhjnTaskControler.LaJiFenJianOff();
                 }
@@ -423,7 +423,7 @@ public class ZLaJiTong_B : EventBase2
                     MsgBox.ShowMsg(SingletonObject<LocalizationManager>.instance.GetString("zljt_throw_wrong"), 2f);
                     car.score -= 20;
                 }
-                if (car.carPackage[0].GetComponentInParent<ZLaJiFenJian_B>().RubbishLife - 1 <= 0)
+                if (car.carPackage[0].GetComponentInParent<ZLaJiFenJian_B>().Rubbish.GetComponent<ZLaJiFenJian2_B>().RubbishLife - 1 <= 0)
                 {
                     ZhjnTaskControler.LaJiFenJianOff();
                 }

@@ -267,7 +267,7 @@ public class ZLaJiTong_C : EventBase2
                     car.score -= 20;
                 }
                 // 垃圾分拣机减去生命值
-                if (car.carPackage[0].GetComponentInParent<ZLaJiFenJian_B>().RubbishLife - 1 <= 0)
+                if (car.carPackage[0].GetComponentInParent<ZLaJiFenJian_B>().Rubbish.GetComponent<ZLaJiFenJian2_B>().RubbishLife - 1 <= 0)
                 {
                     ZhjnTaskControler.LaJiFenJianOff();
                 }
@@ -378,7 +378,7 @@ public class ZLaJiTong_C : EventBase2
                     car.score -= 20;
                 }
                 // 垃圾分拣机减去生命值
-                if (car.carPackage[0].GetComponentInParent<ZLaJiFenJian_B>().RubbishLife - 1 <= 0)
+                if (car.carPackage[0].GetComponentInParent<ZLaJiFenJian_B>().Rubbish.GetComponent<ZLaJiFenJian2_B>().RubbishLife - 1 <= 0)
                 {
                     ZhjnTaskControler.LaJiFenJianOff();
                 }

@@ -42,6 +42,7 @@ namespace DalreNoServer
         public string ClientVersion { get; set; }
         public long ResourceVersion { get; set; }
         public List<PatchEntry> Patches { get; private set; }
+        public GameServer Game { get; private set; } = new GameServer();
 
         /// <summary>
         /// Builds the patch bundles from luaDir at once; a port of 0 or less picks a free one.
@@ -56,6 +57,21 @@ namespace DalreNoServer
             Patches = new List<PatchEntry>();
             Patches.Add(MakePatch("ab00", LuaAssets(luaDir)));
             Patches.Add(MakePatch("ab02", new Dictionary<string, byte[]> { { "background.png", BlankPng() } }));
+            // ab12: SoundTool's clips (the beep and the learner's numbered sounds), blank placeholder audio.
+            Dictionary<string, byte[]> sounds = new Dictionary<string, byte[]> { { "beep.mp3", new byte[0] } };
+            for (int i = 1; i <= 9; i++)
+            {
+                sounds.Add(i + ".mp3", new byte[0]);
+            }
+            Patches.Add(MakePatch("ab12", sounds));
+            // ab23: the brick models ModelItem spawns, one blank placeholder per brick of StreamingAssets/json.json.
+            Dictionary<string, byte[]> models = new Dictionary<string, byte[]>();
+            JsonData bricks = JsonMapper.ToObject(File.ReadAllText(System.IO.Path.Combine(luaDir, "..", "StreamingAssets", "json.json")))["bricks"];
+            for (int i = 0; i < bricks.Count; i++)
+            {
+                models.Add((string)bricks[i]["name"] + ".prefab", new byte[0]);
+            }
+            Patches.Add(MakePatch("ab23", models));
             listener.Prefixes.Add(BaseUrl + "/");
         }
 
@@ -111,6 +127,17 @@ namespace DalreNoServer
                         break;
                     case PatchListPath:
                         Send(context, 200, "application/json", Encoding.UTF8.GetBytes(PatchListJson()));
+                        break;
+                    case GameServer.GetRecordMonitorPath:
+                    case GameServer.RecordMonitorPath:
+                    case GameServer.SendCameraImgPath:
+                        Send(context, 200, "application/json", Encoding.UTF8.GetBytes(Game.Answer(path, context.Request)));
+                        break;
+                    case FaceCompare.Path:
+                        Send(context, 200, "application/json", Encoding.UTF8.GetBytes(FaceCompare.Answer(new StreamReader(context.Request.InputStream).ReadToEnd())));
+                        break;
+                    case Billing.Path:
+                        Send(context, 200, "application/json", Encoding.UTF8.GetBytes(Billing.Answer(new StreamReader(context.Request.InputStream).ReadToEnd())));
                         break;
                     default:
                         PatchEntry patch = path.StartsWith(PatchFilesPath) ? FindPatch(path.Substring(PatchFilesPath.Length)) : null;

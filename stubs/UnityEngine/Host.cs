@@ -15,7 +15,7 @@ namespace UnityEngine
 
         public static bool QuitRequested { get; internal set; }
 
-        // One frame in Unity's order: input, Start, FixedUpdate, the physics step (trigger messages), Update, coroutines, LateUpdate, end-of-frame coroutines, Destroy.
+        // One frame in Unity's order: input, Start, FixedUpdate, the physics step (trigger messages), Update, coroutines, LateUpdate, OnGUI, end-of-frame coroutines, Destroy.
         public static void RunFrame()
         {
             Engine.RunFrame();
@@ -691,6 +691,7 @@ namespace UnityEngine
             RaiseCompletedOperations();
             RunCoroutines(false);
             SendToRunning("LateUpdate");
+            SendToRunning("OnGUI");
             RunCoroutines(true);
             RunPendingDestroys();
         }

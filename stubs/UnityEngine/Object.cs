@@ -407,7 +407,9 @@ namespace UnityEngine
                 }
                 return copy;
             }
-            object instance = Activator.CreateInstance(t, true);
+            // A serializable class without a parameterless constructor is made as the serializer makes it, without one.
+            object instance = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true) : System.Runtime.Serialization.FormatterServices.GetUninitializedObject(t);
             foreach (FieldInfo f in SerializedFields(t))
             {
                 if (IsCopyable(f.FieldType))

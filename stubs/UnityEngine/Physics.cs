@@ -201,8 +201,9 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        // Unity's built-in layers; the project's own layers (engine settings, not written) get numbers from 8 on as their names are first asked.
-        private static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
+        // Unity's built-in layers and the project's layers whose numbers its code uses (Brick sets 9, "brick"); the project's
+        // other layers (engine settings, not written) get free numbers from 8 on as their names are first asked.
+        private static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, null, "brick" };
         private static readonly Dictionary<string, int> layers = new Dictionary<string, int>();
         private static int nextLayer = 8;
 
@@ -244,6 +245,10 @@ namespace UnityEngine
                     if (nextLayer > 31)
                     {
                         return -1;
+                    }
+                    while (nextLayer < names.Length && names[nextLayer] != null)
+                    {
+                        nextLayer++;
                     }
                     layer = nextLayer++;
                     layers[layerName] = layer;

@@ -62,7 +62,7 @@ namespace DalreNo.Tests
                 Assert.True(Host.RunUntil(() => box.alpha == 1));
 
                 Assert.StartsWith("Update failed", box.GetComponent<HotfixMessageBox>().message);
-                Assert.Empty(Directory.GetFiles(TestEnvironment.StreamingAssets));
+                Assert.Empty(Directory.GetFiles(TestEnvironment.StreamingAssets, "ab*"));
             }
             finally
             {

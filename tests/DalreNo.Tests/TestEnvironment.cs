@@ -57,7 +57,7 @@ namespace DalreNo.Tests
         public static Launch FreshStart(string language)
         {
             Host.Reset();
-            foreach (string file in Directory.GetFiles(StreamingAssets))
+            foreach (string file in Directory.GetFiles(StreamingAssets, "ab*"))
             {
                 File.Delete(file);
             }

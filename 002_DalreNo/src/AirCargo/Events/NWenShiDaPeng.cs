@@ -19,7 +19,7 @@ namespace AirCargo.Events
         private int defaultscore = 120;
         private List<SensorBase> caidengs = new List<SensorBase>();//盘点机器人上的所有采灯传感器
         private List<SensorBase> checkList = new List<SensorBase>();//存储采灯直到采灯绿灯通过，多个检测线程会按顺序配到不同的采灯，检测结束的采灯从checklist中移除
-        private CarHJ carHJ = new CarHJ();
+        private CarHJ carHJ;
         private EventDelegate.Callback OnFinish;
 
         private static int RedlightNum;

@@ -1,0 +1,278 @@
+// Tests of the traffic signs (issue 6, first half): first-generation signs (EventBase) and second-generation
+// signs (SignBase) on one road each, armed by CarHJ.Run and driven by a linked car whose motors the program sets.
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace DalreNo.Tests
+{
+    public class SignTests
+    {
+        static readonly Vector3 Square = new Vector3(3, 2, 4), Line = new Vector3(3, 2, 0.4f), Side = new Vector3(0.4f, 2, 4);
+        CarHJ car;
+        UILabel msg;
+
+        // The simulation scene as the map loading leaves it: a linked robot (two large motors, a colour LED)
+        // under the car, the MsgBox label, SoundTool, and the map's signs taken by DataControl.Init.
+        void BuildScene(System.Action buildMap)
+        {
+            TestEnvironment.StartLua();
+            SingletonObject<LocalizationManager>.instance.LoadLocalesFile("en");
+            GameObject robot = new GameObject("robot");
+            for (int port = 1; port <= 2; port++)
+            {
+                Brick motor = Child(robot, "BE-3570", Vector3.zero).AddComponent<Brick>();
+                motor.port = port;
+                Child(motor.gameObject, "axle", Vector3.zero).AddComponent<HingeJoint>();
+            }
+            Brick lamp = Child(robot, "BE-1530", Vector3.zero).AddComponent<Brick>();
+            lamp.port = 1;
+            for (int i = 0; i < 3; i++)
+            {
+                Child(lamp.gameObject, "part" + i, Vector3.zero).AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
+            }
+            RoboObj.robot = robot;
+            RoboObj.switchMap = true;
+            GameObject ui = new GameObject("UI");
+            ui.AddComponent<SoundTool>();
+            msg = Child(ui, "msg", Vector3.zero).AddComponent<UILabel>();
+            Set(ui.AddComponent<MsgBox>(), "lab", msg);
+            ui.AddComponent<PythonControl>().enabled = false;
+            DataControl data = ui.AddComponent<DataControl>();
+            data.enabled = false;
+            GameObject body = new GameObject("Car");
+            body.AddComponent<Rigidbody>();
+            body.AddComponent<BoxCollider>().size = new Vector3(1, 1, 1.5f);
+            car = body.AddComponent<CarHJ>();
+            buildMap();
+            data.Init();
+            for (int i = 0; i < 5; i++)
+            {
+                Host.RunFrame();
+            }
+            car.Run();
+        }
+
+        static GameObject Child(GameObject parent, string name, Vector3 local)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent == null ? null : parent.transform, false);
+            go.transform.localPosition = local;
+            return go;
+        }
+
+        // A trigger volume with its relay, as the sign prefabs hold them (the ground marking renders).
+        static T Zone<T>(Component sign, Vector3 local, Vector3 size) where T : CollisionEvent
+        {
+            GameObject go = Child(sign.gameObject, typeof(T).Name, local);
+            BoxCollider box = go.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = size;
+            go.AddComponent<MeshRenderer>();
+            return go.AddComponent<T>();
+        }
+
+        static T Sign<T>(float z) where T : SignBase
+        {
+            GameObject go = Child(null, typeof(T).Name, new Vector3(0, 0, z));
+            Child(go, "label", Vector3.up).AddComponent<TextMesh>();
+            return go.AddComponent<T>();
+        }
+
+        // The sign's own trigger (e.g. the line beyond a stop zone), on the sign's object.
+        static void OwnTrigger(Component sign, Vector3 center, Vector3 size)
+        {
+            BoxCollider box = sign.gameObject.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.center = center;
+            box.size = size;
+        }
+
+        static void AssertReset(params SignBase[] signs)
+        {
+            foreach (SignBase s in signs)
+            {
+                Assert.False(s.start);
+                Assert.Equal(SignBase.EvenState.NotStarted, s.eState);
+            }
+        }
+
+        static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        }
+
+        // The program sets both motors, the car moves a step each frame to target.
+        void Drive(float x, float z, int speed)
+        {
+            car.SetMotor(1, speed);
+            car.SetMotor(2, speed);
+            Vector3 target = new Vector3(x, car.transform.position.y, z);
+            while (car.transform.position != target)
+            {
+                car.transform.position = Vector3.MoveTowards(car.transform.position, target, 0.2f);
+                Host.RunFrame();
+            }
+            Host.RunFrame();
+        }
+
+        void Wait(float seconds)
+        {
+            car.Stop();
+            for (float t = 0; t < seconds; t += Host.FrameStep)
+            {
+                Host.RunFrame();
+            }
+        }
+
+        // Red light at z 6, speed bump at 14, left turn at 22, no-left-turn at 30.
+        void FirstGenerationMap(out EHongDeng red, out EJianSuDai bump, out EZuoZhuan left, out EJinZhiZuoZhuan noLeft)
+        {
+            red = Sign<EHongDeng>(6);
+            red.inCE = new CollisionEvent[] { Zone<CarCollision>(red, Vector3.back * 2, Line) };
+            red.outCE = new CollisionEvent[0];
+            red.bottom = Zone<BottomCollision>(red, Vector3.zero, Square);
+            Set(red, "lvDeng", Child(red.gameObject, "green", Vector3.up));
+            Set(red, "hongdeng", Child(red.gameObject, "red", Vector3.up));
+            bump = Sign<EJianSuDai>(14);
+            bump.inCE = bump.outCE = new CollisionEvent[] { Zone<CollisionEvent>(bump, Vector3.back * 2, Line), Zone<CarCollision>(bump, Vector3.forward * 2, Line) };
+            bump.bottom = Zone<BottomCollision>(bump, Vector3.zero, Square);
+            foreach (EventBase turn in new EventBase[] { left = Sign<EZuoZhuan>(22), noLeft = Sign<EJinZhiZuoZhuan>(30) })
+            {
+                turn.inCE = new CollisionEvent[] { Zone<CarCollision>(turn, Vector3.back * 2, Line) };
+                turn.bottom = Zone<BottomCollision>(turn, Vector3.zero, Square);
+            }
+            left.outCE = new CollisionEvent[] { Zone<CollisionEvent1>(left, Vector3.left * 2, Side) };
+            noLeft.outCE = new CollisionEvent[] { Zone<CollisionEvent1>(noLeft, Vector3.forward * 2, Line), Zone<CollisionEvent1>(noLeft, Vector3.right * 2, Side) };
+        }
+
+        [Fact]
+        public void FirstGenerationSignsScoreTheRun()
+        {
+            EHongDeng red = null;
+            EJianSuDai bump = null;
+            EZuoZhuan left = null;
+            EJinZhiZuoZhuan noLeft = null;
+            BuildScene(() => FirstGenerationMap(out red, out bump, out left, out noLeft));
+            Assert.Equal("+5", red.GetComponentInChildren<TextMesh>().text);
+            Assert.Equal("-3", noLeft.GetComponentInChildren<TextMesh>().text);
+            Assert.Equal(Color.red, noLeft.GetComponentInChildren<TextMesh>().color);
+
+            Drive(0, 6, 50);
+            Assert.Equal(SignBase.EvenState.Ongoing, red.eState);
+            Wait(2);
+            Assert.Equal(SignBase.EvenState.Done, red.eState);
+            Assert.Equal("Red light: passed, score: 5", msg.text);
+            Assert.True(red.transform.Find("green").gameObject.activeSelf);
+            Drive(0, 17, 30);
+            Assert.Equal("Speed bump: passed, score: 5", msg.text);
+            Drive(0, 22, 30);
+            Drive(-5, 22, 30);
+            Assert.Equal(SignBase.EvenState.Done, left.eState);
+            Assert.Equal("Left turn: passed, score: 5", msg.text);
+            Assert.Equal(15, car.score);
+
+            car.ResetPR(false);
+            AssertReset(red, bump, left);
+            Assert.False(red.transform.Find("green").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void FirstGenerationSignsFailWrongMoves()
+        {
+            EHongDeng red = null;
+            EJianSuDai bump = null;
+            EZuoZhuan left = null;
+            EJinZhiZuoZhuan noLeft = null;
+            BuildScene(() => FirstGenerationMap(out red, out bump, out left, out noLeft));
+
+            Drive(0, 10, 50);
+            Assert.Equal(SignBase.EvenState.Undone, red.eState);
+            Assert.Equal("Red light: failed, the car did not wait for the green light", msg.text);
+            Drive(0, 13, 50);
+            Assert.Equal(SignBase.EvenState.Undone, bump.eState);
+            Assert.Equal("Speed bump: failed, too fast", msg.text);
+            Drive(0, 26, 30);
+            Assert.Equal(SignBase.EvenState.Undone, left.eState);
+            Assert.Equal("Left turn: failed, the car did not turn left", msg.text);
+            Assert.Equal(0, car.score);
+            Drive(0, 30, 30);
+            Drive(-5, 30, 30);
+            Assert.Equal(SignBase.EvenState.Undone, noLeft.eState);
+            Assert.Equal("No left turn: failed, score: -3", msg.text);
+            Assert.Equal(-3, car.score);
+        }
+
+        // Red light at z 6 (stop zone, then its own line at 8.5), speed bump at 14, left turn at 22 (straight on
+        // reaches its own line at 24.5).
+        void SecondGenerationMap(out HongDeng red, out JianSuDai bump, out ZuoZhuan left)
+        {
+            red = Sign<HongDeng>(6);
+            OwnTrigger(red, Vector3.forward * 2.5f, Line);
+            Set(red, "bottom", Zone<CarCollision>(red, Vector3.zero, Square));
+            Set(red, "light", Child(red.gameObject, "red", Vector3.up).AddComponent<MeshRenderer>());
+            Set(red, "lvDeng", Child(red.gameObject, "green", Vector3.up));
+            bump = Sign<JianSuDai>(14);
+            Set(bump, "bottom", Zone<CollisionEvent>(bump, Vector3.zero, Square));
+            Set(bump, "outCollider", Zone<CarCollision>(bump, Vector3.forward * 2, Line));
+            left = Sign<ZuoZhuan>(22);
+            OwnTrigger(left, Vector3.forward * 2.5f, Line);
+            left.bottom = Zone<CarCollision>(left, Vector3.zero, Square);
+            left.left = Zone<CollisionEvent3>(left, Vector3.left * 2, Side);
+            CollisionEvent2 right = Zone<CollisionEvent2>(left, Vector3.right * 2, Side);
+            right.Rightful_ColliderMember = new System.Collections.Generic.List<Collider> { car.GetComponent<Collider>() };
+            left.right = right;
+        }
+
+        [Fact]
+        public void SecondGenerationSignsScoreTheRun()
+        {
+            HongDeng red = null;
+            JianSuDai bump = null;
+            ZuoZhuan left = null;
+            BuildScene(() => SecondGenerationMap(out red, out bump, out left));
+
+            Drive(0, 6, 50);
+            Wait(2.1f);
+            Assert.Equal(SignBase.EvenState.Done, red.eState);
+            Assert.Equal("Red light: passed, score: 5", msg.text);
+            Assert.False(red.gameObject.activeSelf);
+            GameObject green = GameObject.Find("green");
+            Assert.True(green.activeInHierarchy);
+            Drive(0, 17, 30);
+            Assert.Equal(SignBase.EvenState.Done, bump.eState);
+            Assert.Equal("Speed bump: passed, score: 10", msg.text);
+            Drive(0, 22, 30);
+            Drive(-5, 22, 30);
+            Assert.Equal(SignBase.EvenState.Done, left.eState);
+            Assert.Equal("Left turn: passed, score: 5", msg.text);
+            Assert.Equal(20, car.score);
+
+            car.ResetPR(false);
+            Assert.True(red.gameObject.activeSelf && left.gameObject.activeSelf);
+            Assert.False(green.activeInHierarchy);
+            AssertReset(red, bump, left);
+        }
+
+        [Fact]
+        public void SecondGenerationSignsFailWrongMoves()
+        {
+            HongDeng red = null;
+            JianSuDai bump = null;
+            ZuoZhuan left = null;
+            BuildScene(() => SecondGenerationMap(out red, out bump, out left));
+
+            Drive(0, 9, 50);
+            Assert.Equal(SignBase.EvenState.Undone, red.eState);
+            Assert.Equal("Red light: failed, the car did not wait for the green light", msg.text);
+            Drive(0, 13, 50);
+            Assert.Equal(SignBase.EvenState.Undone, bump.eState);
+            Assert.Equal("Speed bump: failed, too fast", msg.text);
+            Drive(0, 22, 30);
+            Drive(5, 22, 30);
+            Assert.Equal(SignBase.EvenState.Undone, left.eState);
+            Assert.Equal("Left turn: failed, the car did not turn left", msg.text);
+            Assert.Equal(0, car.score);
+        }
+    }
+}

@@ -1,0 +1,488 @@
+// Tests of the simulation (issue 4): the built robot linked into the car, the learner's Python program
+// run through DataControl's buttons and PythonControl, the robot API through UnityEngine.RCU, the HUD.
+// SimulationScene builds the robot as the build scene saves it and the simulation scene's objects; other
+// tests may reuse it.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using DalreNo;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace DalreNo.Tests
+{
+    /// <summary>
+    /// The robot as the build scene saves it (Toolbar.GoSimulation: RoboObj.SaveRobot, then the scene
+    /// "simulation"), and the simulation scene's objects as the scene and the map would give them.
+    /// </summary>
+    public class SimulationScene
+    {
+        public GameObject Ground;
+        public DataControl Data;
+        public PythonControl Python;
+        public UISprite SensorRows, StartBtn, DebugBtn, DataBtn;
+        public TimeAndScore TimeAndScore;
+        public UISprite[] TimeDigits;
+        public UILabel Fps;
+        public MessageBox MessageBox;
+        public GameObject MessageBoxPanel, ScorePanel;
+        public CarHJ Car;
+
+        /// <summary>
+        /// The robot of the tests: RCU BE-5148 with two large motors (M1, M2 inverse; a wheel on M1's
+        /// axle), light P1, ultrasonic P2, touch P3, colour LED P4 and colour sensor P5, each joined to
+        /// the RCU at a feature point, and one light sensor (P6) joined to nothing. Saved and taken
+        /// into the scene "simulation" as the build scene's Simulation button does.
+        /// </summary>
+        public static void SaveRobot(bool withRcu = true)
+        {
+            Scene.rcu = "BE-5148";
+            Vector3 down = new Vector3(0, 0, 90), ahead = new Vector3(0, 90, 0);
+            if (withRcu)
+            {
+                Brick("BE-5148", new Vector3(0, 0.5f, 0), Vector3.zero, -1, false, 0,
+                    Pin(-0.3f, 0.5f, 0), Pin(0.3f, 0.5f, 0), Pin(0, 0.5f, 0.3f), Pin(0, 0.5f, -0.3f), Pin(0, 0.8f, 0), Pin(0.3f, 0.5f, -0.3f), Pin(-0.3f, 0.5f, 0.3f));
+            }
+            Transform m1 = Brick("BE-3570", new Vector3(-0.5f, 0.5f, 0), Vector3.zero, 1, false, 0, Pin(-0.3f, 0.5f, 0), Axle(-0.7f, -1));
+            m1.GetChild(0).gameObject.AddComponent<Rigidbody>();
+            m1.GetChild(0).gameObject.AddComponent<HingeJoint>();
+            Transform m2 = Brick("BE-3570", new Vector3(0.5f, 0.5f, 0), Vector3.zero, 2, true, 0, Pin(0.3f, 0.5f, 0), Axle(0.7f, 1));
+            m2.GetChild(0).gameObject.AddComponent<Rigidbody>();
+            m2.GetChild(0).gameObject.AddComponent<HingeJoint>();
+            Brick("AA-7001", new Vector3(-0.8f, 0.5f, 0), Vector3.zero, -1, false, 2,
+                new FeaturePoint { feature = FeaturePoint.Feature.AxleHolder, position = new Vector3(-0.7f, 0.5f, 0) });
+            Brick("BE-1139", new Vector3(0, 0.5f, -0.5f), down, 1, false, 0, Pin(0, 0.5f, -0.3f))
+                .GetChild(0).gameObject.AddComponent<Light>();
+            Brick("BE-6306", new Vector3(0, 0.5f, 0.5f), ahead, 2, false, 2, Pin(0, 0.5f, 0.3f));
+            Brick("BE-1618", new Vector3(-0.3f, 0.5f, 0.5f), Vector3.zero, 3, false, 3, Pin(-0.3f, 0.5f, 0.3f))
+                .GetChild(2).gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.1f;
+            Transform led = Brick("BE-1530", new Vector3(0, 1.0f, 0), Vector3.zero, 4, false, 3, Pin(0, 0.8f, 0));
+            led.GetChild(2).gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
+            Brick("BE-1141", new Vector3(0.3f, 0.5f, -0.5f), down, 5, false, 0, Pin(0.3f, 0.5f, -0.3f));
+            Brick("BE-1139", new Vector3(3, 0.5f, 3), down, 6, false, 1, Pin(3, 0.5f, 2.8f));
+
+            Toolbar toolbar = new GameObject("Toolbar").AddComponent<Toolbar>();
+            toolbar.GoSimulation();
+            Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "simulation"));
+        }
+
+        static FeaturePoint Pin(float x, float y, float z)
+        {
+            return new FeaturePoint { feature = FeaturePoint.Feature.PinHolder, position = new Vector3(x, y, z) };
+        }
+
+        static FeaturePoint Axle(float x, float direction)
+        {
+            return new FeaturePoint { feature = FeaturePoint.Feature.Axle, isAxis = true, length = 0.2f, position = new Vector3(x, 0.5f, 0), direction = Vector3.right * direction };
+        }
+
+        /// <summary>
+        /// A brick as ModelItem.Create leaves it: the model (named as its clone, with children as the
+        /// model has them), Brick with a bounding box and its feature points; the points are given
+        /// in world space here and stored in the brick's space.
+        /// </summary>
+        static Transform Brick(string id, Vector3 position, Vector3 euler, int port, bool inverse, int children, params FeaturePoint[] points)
+        {
+            GameObject go = new GameObject(id + "(Clone)");
+            go.transform.position = position;
+            go.transform.eulerAngles = euler;
+            for (int i = 0; i < Math.Max(children, 1); i++)
+            {
+                new GameObject("part" + i).transform.SetParent(go.transform, false);
+            }
+            Brick brick = go.AddComponent<Brick>();
+            brick.boundingBox = new BoundingBox(brick) { vertexs = new Vector3[8] };
+            for (int i = 0; i < 8; i++)
+            {
+                brick.boundingBox.vertexs[i] = new Vector3((i & 1) == 0 ? 0.1f : -0.1f, (i & 2) == 0 ? 0.1f : -0.1f, (i & 4) == 0 ? 0.1f : -0.1f);
+            }
+            Quaternion back = Quaternion.Inverse(go.transform.rotation);
+            foreach (FeaturePoint point in points)
+            {
+                point.SetBrick(brick);
+                point.position = back * (point.position - position);
+                point.direction = back * point.direction;
+            }
+            brick.featurePoints = points;
+            brick.canChange = true;
+            brick.port = port;
+            brick.inverse = inverse;
+            return go.transform;
+        }
+
+        /// <summary>
+        /// The simulation scene's objects (HUD, program control, boxes, sound, the map's ground with
+        /// its texture, the starting point at (3, 0, 0) facing the map's x axis, the car prefab "Car3")
+        /// and the map loader's part: LoadGroundLua.ground, then DataControl.Init, which brings the car;
+        /// runs until the car has linked the robot.
+        /// </summary>
+        public static SimulationScene Build(Texture2D groundTexture, string groundName = "map-xx01")
+        {
+            SimulationScene s = new SimulationScene();
+            GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
+            camera.AddComponent<Camera>();
+            camera.transform.position = new Vector3(0, 10, -10);
+            new GameObject("3DUI");
+
+            s.Ground = new GameObject(groundName) { layer = LayerMask.NameToLayer("ground") };
+            s.Ground.transform.position = new Vector3(0, -0.55f, 0);
+            s.Ground.transform.localScale = new Vector3(10, 1, 10);
+            s.Ground.AddComponent<BoxCollider>();
+            Material ground = new Material(Shader.Find("Standard")) { mainTexture = groundTexture };
+            s.Ground.AddComponent<MeshRenderer>().sharedMaterial = ground;
+            StartingPoint start = new GameObject("StartingPoint").AddComponent<StartingPoint>();
+            start.transform.position = new Vector3(3, 0, 0);
+            start.transform.eulerAngles = new Vector3(0, 90, 0);
+
+            GameObject car = new GameObject("Car3");
+            car.SetActive(false);
+            car.AddComponent<Rigidbody>();
+            car.AddComponent<CarHJ>();
+            car.AddComponent<MoveCarUseMouse>();
+            Host.SetResource("Prefab/Car/Car3", car);
+            car.SetActive(true);
+            GameObject xiyi = new GameObject("xiyi");
+            xiyi.SetActive(false);
+            xiyi.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
+            xiyi.AddComponent<XiYi>();
+            Host.SetResource("Prefab/Ground/sign/xiyi/xiyi", xiyi);
+            xiyi.SetActive(true);
+
+            SoundTool sound = new GameObject("SoundTool").AddComponent<SoundTool>();
+            Set(sound, "audioSource", sound.gameObject.AddComponent<AudioSource>());
+            s.MessageBox = Box<MessageBox>("MessageBox", false);
+            Box<ConfirmBox>("ConfirmBox", true);
+            s.MessageBoxPanel = Panel("MessageBoxPanel", "Title", "Message", "OK");
+            s.ScorePanel = Panel("ScorePanel", "Score", "Time");
+
+            GameObject panel = new GameObject("DataPanel");
+            panel.SetActive(false);
+            s.Data = panel.AddComponent<DataControl>();
+            s.SensorRows = Widget<UISprite>("SensorData", panel.transform);
+            s.SensorRows.alpha = 0;
+            Widget<UISprite>("Switch", Widget<UISprite>("Bar", s.SensorRows.transform).transform);
+            UISprite content = Widget<UISprite>("Content", s.SensorRows.transform);
+            for (int i = 0; i < 14; i++)
+            {
+                UISprite row = Widget<UISprite>("Row" + i, content.transform);
+                Widget<UILabel>("Name", row.transform);
+                Widget<UILabel>("Value", Widget<UISprite>("ValueBg", row.transform).transform);
+            }
+            Set(s.Data, "sensorData", s.SensorRows);
+            Set(s.Data, "miniMap", Widget<UITexture>("MiniMap", panel.transform));
+            Set(s.Data, "sensorClose", Widget<UISprite>("SensorClose", panel.transform));
+            Set(s.Data, "sensorTitle", Widget<UILabel>("SensorTitle", panel.transform));
+            Set(s.Data, "userName", Widget<UILabel>("UserName", panel.transform));
+            Set(s.Data, "maps", Widget<UISprite>("Maps", panel.transform));
+            Set(s.Data, "uiCamera", Widget<Camera>("UICamera", panel.transform));
+            Set(s.Data, "confirmBox", UnityEngine.Object.FindObjectOfType<ConfirmBox>());
+            GameObject ai = Widget<UISprite>("AICameraUI", panel.transform).gameObject;
+            Set(s.Data, "aiCameraUI", ai);
+            foreach (string button in new[] { "startBtn", "dataBtn", "programBtn", "buildBtn", "debugBtn", "backBtn", "mapBtn" })
+            {
+                UISprite sprite = Widget<UISprite>(button, panel.transform);
+                sprite.spriteName = button.Replace("Btn", "");
+                sprite.gameObject.AddComponent<UIButton>();
+                sprite.gameObject.AddComponent<BoxCollider>();
+                Set(s.Data, button, sprite);
+            }
+            s.StartBtn = (UISprite)Get(s.Data, "startBtn");
+            s.DebugBtn = (UISprite)Get(s.Data, "debugBtn");
+            s.DataBtn = (UISprite)Get(s.Data, "dataBtn");
+            s.TimeAndScore = Widget<TimeAndScore>("TimeAndScore", panel.transform);
+            s.TimeDigits = Enumerable.Range(0, 6).Select(i => Widget<UISprite>("t" + i, s.TimeAndScore.transform)).ToArray();
+            Set(s.TimeAndScore, "times", s.TimeDigits);
+            Set(s.TimeAndScore, "scores", Enumerable.Range(0, 4).Select(i => Widget<UISprite>("s" + i, s.TimeAndScore.transform)).ToArray());
+            Set(s.TimeAndScore, "colon", new[] { Widget<UISprite>("colon", s.TimeAndScore.transform) });
+            Set(s.TimeAndScore, "timeBg", Widget<UISprite>("timeBg", s.TimeAndScore.transform));
+            Set(s.TimeAndScore, "scorebg", Widget<UISprite>("scoreBg", s.TimeAndScore.transform));
+            Set(s.Data, "timeAndScore", s.TimeAndScore);
+            s.Data.tvFpsInfo = s.Fps = Widget<UILabel>("FPS", panel.transform);
+            panel.SetActive(true);
+            s.Python = new GameObject("PythonControl").AddComponent<PythonControl>();
+
+            Host.RunFrame();
+            LuaManager.instance.DoString("LoadGroundLua.ground = CS.UnityEngine.GameObject.Find('" + groundName + "')");
+            s.Data.Init();
+            for (int i = 0; i < 6; i++)
+            {
+                Host.RunFrame();
+            }
+            s.Car = CarHJ.GetInstance();
+            return s;
+        }
+
+        /// <summary>
+        /// Sets the learner's program as the editor leaves it in Lua, clicks Start (or Debug), and
+        /// waits for the engine's start-up import that PythonControl.Start began.
+        /// </summary>
+        public void Run(string python, bool debug = false)
+        {
+            LuaManager.instance.LuaEnvInstance.Global.Set("pyText", python);
+            LuaManager.instance.DoString("Program.python = pyText");
+            Microsoft.Scripting.Hosting.ScriptScope scope = (Microsoft.Scripting.Hosting.ScriptScope)Get(Python, "scope");
+            Assert.True(Host.RunUntil(() => scope.ContainsVariable("ZALDANOThread"), 30));
+            (debug ? DebugBtn : StartBtn).gameObject.SendMessage("OnClick");
+        }
+
+        public UILabel Label(GameObject panel, string name)
+        {
+            return panel.transform.Find(name).GetComponent<UILabel>();
+        }
+
+        static T Box<T>(string name, bool cancel) where T : Component
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            go.AddComponent<UISprite>();
+            T box = go.AddComponent<T>();
+            Set(box, "titleLabel", Widget<UILabel>("Title", go.transform));
+            Set(box, "messageLabel", Widget<UILabel>("Message", go.transform));
+            UISprite ok = Widget<UISprite>("OK", go.transform);
+            Widget<UILabel>("Label", ok.transform);
+            Set(box, "okButton", ok);
+            if (cancel)
+            {
+                UISprite no = Widget<UISprite>("Cancel", go.transform);
+                Widget<UILabel>("Label", no.transform);
+                Set(box, "cancelButton", no);
+            }
+            go.SetActive(true);
+            return box;
+        }
+
+        static GameObject Panel(string name, params string[] labels)
+        {
+            GameObject go = new GameObject(name);
+            go.AddComponent<UIPanel>().alpha = 0;
+            foreach (string label in labels)
+            {
+                Widget<UILabel>(label, go.transform);
+            }
+            return go;
+        }
+
+        static T Widget<T>(string name, Transform parent) where T : Component
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            return go.AddComponent<T>();
+        }
+
+        public static T[] FindAll<T>() where T : UnityEngine.Object
+        {
+            return UnityEngine.Object.FindObjectsOfType<T>();
+        }
+
+        public static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        }
+
+        public static object Get(object target, string field)
+        {
+            return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+        }
+    }
+
+    public class SimulationTests : IDisposable
+    {
+        readonly List<string> log = new List<string>();
+
+        public SimulationTests()
+        {
+            TestEnvironment.StartLua();
+            RoboObj.robot = null;
+            RoboObj.carName = null;
+            Application.logMessageReceivedThreaded += Log;
+        }
+
+        public void Dispose()
+        {
+            PythonControl python = UnityEngine.Object.FindObjectOfType<PythonControl>();
+            if (python != null && python.running)
+            {
+                python.StopPy();
+            }
+            Application.logMessageReceivedThreaded -= Log;
+            Host.Reset();
+            RoboObj.robot = null;
+            RoboObj.DestroyOri();
+        }
+
+        void Log(string text, string stack, LogType type)
+        {
+            lock (log)
+            {
+                log.Add(text);
+            }
+        }
+
+        string LastLog(string prefix)
+        {
+            lock (log)
+            {
+                return log.LastOrDefault(l => l.StartsWith(prefix));
+            }
+        }
+
+        /// <summary>
+        /// A ground texture whose left half (x below 0 in the world) is dark and right half light.
+        /// </summary>
+        static Texture2D DarkAndLight()
+        {
+            Texture2D texture = new Texture2D(2, 1);
+            texture.SetPixel(0, 0, Color.black);
+            texture.SetPixel(1, 0, Color.white);
+            texture.Apply();
+            return texture;
+        }
+
+        [Fact]
+        public void LinkingKeepsTheConnectedBricksAndRegistersEachPartOnItsPort()
+        {
+            SimulationScene.SaveRobot();
+            SimulationScene s = SimulationScene.Build(DarkAndLight());
+            CarHJ car = s.Car;
+
+            Assert.Equal(new[] { 1, 2 }, car.motors.Keys.ToArray());
+            Assert.Equal("BE-3570(Clone)", car.motors[1].transform.parent.name);
+            Assert.NotNull(car.motors[1].GetComponent<HingeJoint>());
+            Assert.True(car.motors[2].inverse);
+            Assert.Equal(new[] { 1, 2, 3, 4, 5 }, car.pSensors.Keys.ToArray());
+            Assert.IsType<GuangDian>(car.pSensors[1]);
+            Assert.Equal("part1", car.pSensors[2].name);
+            Assert.IsType<ChaoShengBo>(car.pSensors[2]);
+            Assert.Equal("part2", car.pSensors[3].name);
+            Assert.IsType<ChuPeng>(car.pSensors[3]);
+            Assert.IsType<CaiDeng>(car.pSensors[4]);
+            Assert.IsType<YanSe>(car.pSensors[5]);
+            // The brick joined to nothing is dropped; the wheel follows the motor's hinge; no linking
+            // helper is left.
+            Assert.Equal(1, SimulationScene.FindAll<GuangDian>().Length);
+            Assert.Equal(9, car.GetComponentsInChildren<Brick>().Length);
+            Assert.Equal(car.motors[1].transform, car.GetComponentsInChildren<Brick>().First(b => b.name.StartsWith("AA-7001")).transform.parent);
+            Assert.Empty(SimulationScene.FindAll<LinkInfo>());
+            Assert.Empty(SimulationScene.FindAll<BuildTrigger>());
+            // On a "map-xx" ground the lizard light sits beside the RCU; the car stands on the start.
+            Assert.Single(RoboObj.robot.GetComponentsInChildren<XiYi>());
+            Assert.Equal(new Vector3(3, 0, 0), car.transform.position);
+            Assert.Same(car.transform, RoboObj.robot.transform.parent);
+        }
+
+        [Fact]
+        public void ThePythonProgramDrivesTheRobotThroughRcuAndTheHudShowsIt()
+        {
+            SimulationScene.SaveRobot();
+            SimulationScene s = SimulationScene.Build(DarkAndLight());
+            Transform sonar = s.Car.pSensors[2].transform;
+            GameObject wall = GameObject.CreatePrimitive(PrimitiveType.Cube);
+            wall.layer = LayerMask.NameToLayer("ground");
+            wall.transform.position = sonar.position + new Vector3(0, 0, 3f);
+            s.DataBtn.gameObject.SendMessage("OnClick");
+
+            s.Run(@"def main():
+    jmdrcu.SetMotor(1, 50)
+    jmdrcu.SetMotor(2, 50)
+    jmdrcu.Set3CLed(4, 2)
+    jmdrcu.SetLizard(3)
+    jmdrcu.SetMp3Play(2)
+    while True:
+        print('sensors %d %d' % (jmdrcu.GetUltrasound(2), jmdrcu.GetLightSensor(1)))
+        jmdrcu.SetWaitForTime(0.02)
+main()");
+            Assert.True(Host.RunUntil(() => LastLog("sensors 50 4095") != null, 30), string.Join("\n", log));
+            HingeJoint[] joints = s.Car.motors.Values.Select(m => m.GetComponent<HingeJoint>()).ToArray();
+            Assert.Equal(350f, joints[0].motor.targetVelocity);
+            Assert.Equal(-350f, joints[1].motor.targetVelocity);
+            Assert.Equal(Color.green, s.Car.pSensors[4].transform.GetChild(2).GetComponent<MeshRenderer>().material.color);
+            Assert.Equal(Color.blue, s.Car.GetColor());
+            Assert.Equal("2", SoundTool.GetInstance().AudioSource_Beep.clip.name);
+
+            // Over the dark half the light sensor reads 0.
+            s.Car.transform.position = new Vector3(-3, 0, 0);
+            Assert.True(Host.RunUntil(() => LastLog("sensors")?.EndsWith(" 0") == true, 10));
+            Host.RunFrame();
+            string[] rows = s.SensorRows.GetComponentsInChildren<UILabel>().Where(l => l.name == "Value").Select(l => l.text).ToArray();
+            Assert.Equal(new[] { "50", "50", "0   1", "888", "0", "2", "8" }, rows.Take(7).ToArray());
+            Assert.True(s.TimeAndScore.Time > 0);
+            Assert.Equal(((int)s.TimeAndScore.Time).ToString("0000"), string.Concat(s.TimeDigits.Take(4).Select(d => d.spriteName)));
+            Assert.True(Host.RunUntil(() => s.Fps.text == "50", 5));
+
+            Thread[] threads = RCU.threads.ToArray();
+            Assert.Single(threads);
+            s.StartBtn.gameObject.SendMessage("OnClick");
+            Assert.True(threads[0].Join(5000));
+            Assert.False(s.Python.running);
+            Assert.Equal(0f, joints[0].motor.targetVelocity);
+            Assert.Equal(1f, s.ScorePanel.GetComponent<UIPanel>().alpha);
+            Assert.Equal("0", s.Label(s.ScorePanel, "Score").text);
+            Assert.Equal(s.TimeAndScore.Time.ToString("0.00"), s.Label(s.ScorePanel, "Time").text);
+        }
+
+        [Fact]
+        public void AnEmptyProgramIsNotRunAndARaisingOneShowsItsError()
+        {
+            SimulationScene.SaveRobot();
+            SimulationScene s = SimulationScene.Build(DarkAndLight());
+
+            s.Run("");
+            Assert.False(s.Python.running);
+            Assert.Equal("The robot has not been programmed", s.MessageBox.message);
+
+            s.Run("def main():\n    pass\nraise ValueError('boom')\nmain()");
+            Assert.True(s.Python.running);
+            Assert.True(Host.RunUntil(() => s.MessageBoxPanel.GetComponent<UIPanel>().alpha == 1, 30));
+            Assert.Contains("ValueError: boom", s.Label(s.MessageBoxPanel, "Message").text);
+            Assert.False(s.Python.running);
+            Assert.Equal(0f, s.ScorePanel.GetComponent<UIPanel>().alpha);
+        }
+
+        [Fact]
+        public void TheRecursionGuardStopsTheRunAndTellsWhy()
+        {
+            SimulationScene.SaveRobot();
+            SimulationScene s = SimulationScene.Build(DarkAndLight());
+
+            s.Run("def down(n):\n    return down(n + 1)\ndef main():\n    print('going down')\n    down(0)\nmain()");
+
+            Assert.True(Host.RunUntil(() => s.MessageBoxPanel.GetComponent<UIPanel>().alpha == 1, 30));
+            Assert.False(s.Python.running);
+            Assert.StartsWith("Maximum recursion depth exceeded\ngoing down", s.Label(s.MessageBoxPanel, "Message").text);
+        }
+
+        [Fact]
+        public void ADebugRunLeavesTheCarWhereItIsAndEndsWithoutTheScorePanel()
+        {
+            SimulationScene.SaveRobot();
+            SimulationScene s = SimulationScene.Build(DarkAndLight());
+            s.Car.transform.position = new Vector3(1, 0, 2);
+
+            s.Run("def main():\n    while True:\n        jmdrcu.SetWaitForTime(0.02)\nmain()", true);
+            Assert.True(Host.RunUntil(() => RCU.threads.Count == 1, 30));
+            Assert.Equal("stop", s.DebugBtn.spriteName);
+            Assert.Equal(new Vector3(1, 0, 2), s.Car.transform.position);
+            s.DebugBtn.gameObject.SendMessage("OnClick");
+
+            Assert.False(s.Python.running);
+            Assert.Empty(RCU.threads);
+            Assert.Equal(0f, s.ScorePanel.GetComponent<UIPanel>().alpha);
+        }
+
+        [Fact]
+        public void WithoutAnRcuTheStartButtonAsksForOne()
+        {
+            SimulationScene.SaveRobot(false);
+            SimulationScene s = SimulationScene.Build(DarkAndLight());
+
+            s.Run("def main():\n    pass\nmain()");
+
+            Assert.False(s.Python.running);
+            Assert.Equal("Please add an RCU to the robot", s.MessageBox.message);
+            Assert.Empty(s.Car.GetComponentsInChildren<Brick>());
+        }
+    }
+}

@@ -1,0 +1,326 @@
+// Issue 6, second half: the path, story, farm and city task stations scoring as the car drives through them.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using DalreNo;
+using UnityEngine;
+using Xunit;
+
+namespace DalreNo.Tests
+{
+    public class TaskTests : IDisposable
+    {
+        CarHJ car;
+        UILabel msg;
+        PythonControl python;
+
+        /// <summary>
+        /// The simulation scene as the tasks see it: the message box, the sound tool, the data and
+        /// program panels (their run state only), and a car carrying the linked robot: a brick collider
+        /// and a colour lamp (BE-1530, port 1).
+        /// </summary>
+        public TaskTests()
+        {
+            Assert.NotNull(TestEnvironment.StreamingAssets);
+            Build();
+        }
+
+        void Build()
+        {
+            Host.Reset();
+            SingletonObject<LocalizationManager>.instance.LoadLocalesFile("en");
+            ZhjnTaskControler.ResetTaskControl();
+            GameObject box = new GameObject("MsgBox");
+            msg = box.AddComponent<UILabel>();
+            typeof(MsgBox).GetField("lab", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(box.AddComponent<MsgBox>(), msg);
+            new GameObject("SoundTool").AddComponent<SoundTool>();
+            GameObject panel = new GameObject("DataPanel");
+            python = panel.AddComponent<PythonControl>();
+            python.enabled = false;
+            panel.AddComponent<DataControl>().enabled = false;
+            panel.AddComponent<MoveCarUseMouse>().enabled = false;
+            GameObject robot = new GameObject("robot");
+            robot.AddComponent<BoxCollider>();
+            GameObject led = Child(robot, "BE-1530", Vector3.zero);
+            Child(led, "base", Vector3.zero);
+            Child(led, "shell", Vector3.zero);
+            Child(led, "light", Vector3.zero).AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
+            led.AddComponent<CaiDeng>().port = 1;
+            RoboObj.robot = robot;
+            GameObject c = new GameObject("Car1");
+            c.AddComponent<Rigidbody>();
+            car = c.AddComponent<CarHJ>();
+        }
+
+        public void Dispose()
+        {
+            Host.Reset();
+            RoboObj.robot = null;
+            ZhjnTaskControler.ResetTaskControl();
+        }
+
+        static GameObject Child(GameObject parent, string name, Vector3 local)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.parent = parent != null ? parent.transform : null;
+            go.transform.localPosition = local;
+            return go;
+        }
+
+        // A trigger volume with its relay, as a station's prefab holds them.
+        static T Relay<T>(GameObject station, Vector3 local) where T : CollisionEvent
+        {
+            GameObject go = Child(station, typeof(T).Name, local);
+            go.AddComponent<BoxCollider>().isTrigger = true;
+            return go.AddComponent<T>();
+        }
+
+        static T Station<T>(string name, Vector3 position) where T : EventBase2
+        {
+            T task = Child(null, name, position).AddComponent<T>();
+            task.inCE = task.outCE = new CollisionEvent[0];
+            return task;
+        }
+
+        // The map is loaded and the run starts: the robot links (two frames), the panel gathers the signs, ResetPR(true) arms them.
+        void Arm()
+        {
+            Run(0.1f);
+            UnityEngine.Object.FindObjectOfType<DataControl>().Init();
+            car.Run();
+        }
+
+        void Run(float seconds, Action<int> eachFrame = null)
+        {
+            for (int i = 0; i < Mathf.RoundToInt(seconds / Host.FrameStep); i++)
+            {
+                eachFrame?.Invoke(i);
+                Host.RunFrame();
+            }
+        }
+
+        void Drive(Vector3 to, float seconds, Action<int> eachFrame = null)
+        {
+            car.transform.position = to;
+            Run(seconds, eachFrame);
+        }
+
+        void Lamp(int colour)
+        {
+            car.Set3CLed(1, colour);
+        }
+
+        [Fact]
+        public void ZunYiMeetingRaisesTheFlagOnlyAfterTheCarHoldsAtThePole()
+        {
+            HZunYiHuiYi task = Station<HZunYiHuiYi>("HZunYiHuiYi", new Vector3(10, 0, 0));
+            task.IsTouchQiGan = Relay<CarCollision>(task.gameObject, Vector3.zero);
+            task.QiZhiMove = Child(task.gameObject, "flag", Vector3.zero).AddComponent<TweenPosition>();
+            Arm();
+
+            Drive(new Vector3(10, 0, 0), 2.5f);
+            Assert.Equal(SignBase.EvenState.NotStarted, task.eState);
+            Run(5.5f);
+
+            Assert.Equal(SignBase.EvenState.Done, task.eState);
+            Assert.Equal(100, car.score);
+            Assert.Equal("Zunyi Meeting: the flag is raised, score: 100", msg.text);
+        }
+
+        [Fact]
+        public void TraceabilityDoorsOpenByTheLampsColour()
+        {
+            NAnQuanSuYuan task = Station<NAnQuanSuYuan>("NAnQuanSuYuan", new Vector3(10, 0, 0));
+            task.TaskTrigger = Relay<CarCollision>(task.gameObject, Vector3.zero);
+            task.tp1 = Child(task.gameObject, "door1", Vector3.zero).AddComponent<TweenPosition>();
+            task.tp2 = Child(task.gameObject, "door2", Vector3.zero).AddComponent<TweenPosition>();
+            Arm();
+
+            Lamp(1);
+            Drive(new Vector3(10, 0, 0), 1.5f);
+            Assert.Equal(60, car.score);
+            Assert.Equal("A traceability door opened, score: 60", msg.text);
+            Assert.Equal(SignBase.EvenState.Ongoing, task.eState);
+            Assert.Equal(0f, task.tp2.timeScale);
+
+            Lamp(2);
+            Run(1.5f);
+            Assert.Equal(0f, task.tp1.timeScale);
+            Assert.Equal(SignBase.EvenState.Done, task.eState);
+            Assert.Equal(120, car.score);
+        }
+
+        NShouHuoNongChanPin Pickup(Vector3 at, out GameObject produce)
+        {
+            NShouHuoNongChanPin pick = Station<NShouHuoNongChanPin>("NShouHuoNongChanPin", at);
+            pick.Trigger = Relay<CarCollision>(pick.gameObject, Vector3.zero);
+            produce = pick.Nongchanpin = Child(pick.gameObject, "Nongchanpin", Vector3.zero);
+            pick.Jiazi = Child(pick.gameObject, "Jiazi", Vector3.zero);
+            ShowCarPackage show = Child(pick.gameObject, "show", Vector3.zero).AddComponent<ShowCarPackage>();
+            show.PackageObj = produce;
+            show.objName = "Produce";
+            return pick;
+        }
+
+        NCunChuNongChanPin Store(Vector3 at)
+        {
+            NCunChuNongChanPin store = Station<NCunChuNongChanPin>("NCunChuNongChanPin", at);
+            store.Trigger = Relay<CarCollision>(store.gameObject, Vector3.zero);
+            store.Nongchanpin = Child(store.gameObject, "Nongchanpin", Vector3.zero);
+            return store;
+        }
+
+        [Fact]
+        public void ProducePickedUpUnderARedLampIsCarriedAndStoredUnderAGreenOne()
+        {
+            GameObject produce;
+            NShouHuoNongChanPin pick = Pickup(new Vector3(10, 0, 0), out produce);
+            NCunChuNongChanPin store = Store(new Vector3(20, 0, 0));
+            Arm();
+
+            Lamp(1);
+            Drive(new Vector3(10, 0, 0), 4.5f);
+            Assert.Equal(SignBase.EvenState.Done, pick.eState);
+            Assert.Equal(new List<GameObject> { produce }, car.carPackage);
+            Assert.False(produce.activeSelf);
+            Assert.NotNull(car.transform.Find("Produce"));
+            Assert.Equal(100, car.score);
+
+            Lamp(2);
+            Drive(new Vector3(20, 0, 0), 4.5f);
+            Assert.Equal(SignBase.EvenState.Done, store.eState);
+            Assert.Empty(car.carPackage);
+            Assert.True(store.Nongchanpin.activeSelf);
+            Assert.Null(car.transform.Find("Produce"));
+            Assert.Equal(250, car.score);
+            Assert.Equal("Produce stored, score: 150", msg.text);
+        }
+
+        [Fact]
+        public void EndPointScoresOnceAndStopsTheRun()
+        {
+            TestEnvironment.StartLua();
+            Build();
+            SingletonObject<LuaManager>.instance.DoString("Program = Program or {} Program.python = 'pass'");
+            GameObject end = Child(null, "EndPoint", new Vector3(10, 0, 0));
+            end.AddComponent<BoxCollider>().isTrigger = true;
+            EndPoint point = end.AddComponent<EndPoint>();
+            Arm();
+            python.running = true;
+
+            Drive(new Vector3(10, 0, 0), 0.1f);
+            Assert.False(python.running);
+            Assert.Equal(SignBase.EvenState.Done, point.eState);
+            Assert.Equal(10, car.score);
+
+            python.running = true;
+            Drive(Vector3.zero, 0.1f);
+            Drive(new Vector3(10, 0, 0), 0.1f);
+            Assert.True(python.running);
+            Assert.Equal(10, car.score);
+        }
+
+        static List<Material> Colours()
+        {
+            List<Material> list = new List<Material>();
+            for (int i = 0; i < 4; i++)
+            {
+                list.Add(new Material(Shader.Find("Standard")));
+            }
+            return list;
+        }
+
+        // A rubbish pile (hazardous model: colours 3 and 4, eight pieces) with its rubbish, pickup trigger and label.
+        ZLaJiFenJian2_B Pile(Vector3 at)
+        {
+            ZLaJiFenJian_B pile = Station<ZLaJiFenJian_B>("pile", at);
+            pile.model = 2;
+            pile.LocalBlock = pile.gameObject;
+            pile.Rubbish = Child(pile.gameObject, "rubbish", Vector3.zero);
+            pile.Rubbish.AddComponent<MeshRenderer>();
+            ZLaJiFenJian2_B rubbish = pile.Rubbish.AddComponent<ZLaJiFenJian2_B>();
+            rubbish.inCE = rubbish.outCE = new CollisionEvent[0];
+            rubbish.colorList = Colours();
+            rubbish.ChuPengCollision = Relay<CarCollision>(pile.Rubbish, Vector3.zero);
+            rubbish.showBox = Child(pile.Rubbish, "box", Vector3.zero);
+            rubbish.textMesh = Child(pile.Rubbish, "label", Vector3.zero).AddComponent<TextMesh>();
+            return rubbish;
+        }
+
+        [Fact]
+        public void RubbishPickedUpAndBlinkedIntoItsBinScoresAndTheSortingGoesOn()
+        {
+            ZLaJiFenJian2_B rubbish = Pile(new Vector3(10, 0, 0));
+            ZLaJiTong_B bin = Station<ZLaJiTong_B>("bin", new Vector3(20, 0, 0));
+            bin.gameObject.AddComponent<MeshRenderer>();
+            bin.colorList = Colours();
+            bin.ChuPengCollision = Relay<CarCollision>(bin.gameObject, Vector3.zero);
+            Arm();
+
+            Drive(new Vector3(10, 0, 0), 2.5f);
+            Assert.Equal("Rubbish picked up", msg.text);
+            Assert.Equal(new List<GameObject> { rubbish.showBox }, car.carPackage);
+            Assert.Equal("7", rubbish.textMesh.text);
+            bin.SetColor = int.Parse(rubbish.showBox.name);
+
+            Lamp(1);
+            Drive(new Vector3(20, 0, 0), 4.5f, i => { if (i % 25 == 12) Lamp(4 - (int)car.pSensors[1].GetData()); });
+            Assert.Equal(SignBase.EvenState.Done, bin.eState);
+            Assert.Equal("Rubbish put in the right bin, score: +20", msg.text);
+            Assert.Equal(20, car.score);
+            Assert.Empty(car.carPackage);
+            Assert.True(ZhjnTaskControler.IsExistTask(rubbish));
+        }
+
+        [Fact]
+        public void SecondPileTakenWhileTheFirstIsBeingSortedFailsTheFirst()
+        {
+            ZLaJiFenJian2_B first = Pile(new Vector3(10, 0, 0));
+            ZLaJiFenJian2_B second = Pile(new Vector3(20, 0, 0));
+            Arm();
+
+            Drive(new Vector3(10, 0, 0), 2.5f);
+            Drive(new Vector3(20, 0, 0), 0.1f);
+            Assert.Equal("Sorting of hazardous rubbish failed: another task was started", msg.text);
+            Assert.False(first.gameObject.activeSelf);
+            Assert.Equal(SignBase.EvenState.Done, first.eState);
+            Assert.Empty(car.carPackage);
+
+            Run(2.5f);
+            Assert.Equal(new List<GameObject> { second.showBox }, car.carPackage);
+            Assert.True(ZhjnTaskControler.IsSameScript(second));
+        }
+
+        [Fact]
+        public void FarmStationsFailWithoutProduceAWrongLampOrLeavingEarly()
+        {
+            GameObject produce;
+            NShouHuoNongChanPin pick = Pickup(new Vector3(10, 0, 0), out produce);
+            NCunChuNongChanPin store = Store(new Vector3(20, 0, 0));
+            NAnQuanSuYuan trace = Station<NAnQuanSuYuan>("NAnQuanSuYuan", new Vector3(30, 0, 0));
+            trace.TaskTrigger = Relay<CarCollision>(trace.gameObject, Vector3.zero);
+            trace.tp1 = Child(trace.gameObject, "door1", Vector3.zero).AddComponent<TweenPosition>();
+            trace.tp2 = Child(trace.gameObject, "door2", Vector3.zero).AddComponent<TweenPosition>();
+            Arm();
+
+            Lamp(2);
+            Drive(new Vector3(20, 0, 0), 0.5f);
+            Assert.Equal(SignBase.EvenState.Undone, store.eState);
+            Assert.Equal("The car is carrying nothing to store", msg.text);
+
+            Lamp(1);
+            Drive(new Vector3(10, 0, 0), 1f);
+            Lamp(2);
+            Run(1f);
+            Assert.Equal(SignBase.EvenState.Undone, pick.eState);
+            Assert.Equal("The lamp did not stay red", msg.text);
+            Assert.Empty(car.carPackage);
+
+            Drive(new Vector3(30, 0, 0), 0.5f);
+            Drive(Vector3.zero, 0.5f);
+            Assert.Equal(SignBase.EvenState.Undone, trace.eState);
+            Assert.Equal("Left the traceability station too early", msg.text);
+            Assert.Equal(0, car.score);
+        }
+    }
+}
