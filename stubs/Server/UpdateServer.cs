@@ -6,7 +6,6 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using LitJson;
@@ -231,7 +230,7 @@ namespace DalreNoServer
                 ResId = resId,
                 Url = BaseUrl + PatchFilesPath + name,
                 Path = "/" + name,
-                Md5 = Md5Hex(data),
+                Md5 = Utils.GetMD5HashFromByte(data),
                 Data = data
             };
         }
@@ -270,19 +269,6 @@ namespace DalreNoServer
                 }
                 bitmap.Save(stream, ImageFormat.Png);
                 return stream.ToArray();
-            }
-        }
-
-        public static string Md5Hex(byte[] data)
-        {
-            using (MD5 md5 = MD5.Create())
-            {
-                var sb = new StringBuilder();
-                foreach (byte b in md5.ComputeHash(data))
-                {
-                    sb.Append(b.ToString("x2"));
-                }
-                return sb.ToString();
             }
         }
 

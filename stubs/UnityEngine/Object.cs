@@ -206,10 +206,16 @@ namespace UnityEngine
 
         public static Object[] FindObjectsOfType(Type type)
         {
+            return Collect(type, Engine.SceneObjects(), true);
+        }
+
+        // The objects of the type, and the live components of the type, on the objects given.
+        internal static Object[] Collect(Type type, IEnumerable<GameObject> objects, bool activeOnly)
+        {
             List<Object> found = new List<Object>();
-            foreach (GameObject go in Engine.SceneObjects())
+            foreach (GameObject go in objects)
             {
-                if (!go.activeInHierarchy)
+                if (activeOnly && !go.activeInHierarchy)
                 {
                     continue;
                 }

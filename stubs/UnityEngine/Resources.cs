@@ -144,22 +144,7 @@ namespace UnityEngine
         // Every loaded GameObject and component, active or not, in the scene or held as an asset.
         public static Object[] FindObjectsOfTypeAll(Type type)
         {
-            List<Object> found = new List<Object>();
-            foreach (GameObject go in Engine.AllObjects())
-            {
-                if (type.IsInstanceOfType(go))
-                {
-                    found.Add(go);
-                }
-                foreach (Component c in go.components)
-                {
-                    if (type.IsInstanceOfType(c) && !c.destroyed)
-                    {
-                        found.Add(c);
-                    }
-                }
-            }
-            return found.ToArray();
+            return Object.Collect(type, Engine.AllObjects(), false);
         }
 
         public static T[] FindObjectsOfTypeAll<T>() where T : Object
