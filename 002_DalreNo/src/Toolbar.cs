@@ -558,7 +558,7 @@ public class Toolbar : Translatable
     public void LoadCar(GameObject o)//load select car
     {
         string name = o.transform.parent.name;
-        GameObject obj = Instantiate(Resources.Load("/prefab/Car" + name)) as GameObject;
+        GameObject obj = Instantiate(Resources.Load("Prefab/Car/" + name)) as GameObject;
         obj.transform.position = Vector3.zero;
     }
 
