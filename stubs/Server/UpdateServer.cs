@@ -71,6 +71,15 @@ namespace DalreNoServer
                 models.Add((string)bricks[i]["name"] + ".prefab", new byte[0]);
             }
             Patches.Add(MakePatch("ab23", models));
+            // ab16: the low-poly brick models HandleLowFBX aligns, blank placeholders as in ab23.
+            Patches.Add(MakePatch("ab16", models));
+            // language: the locale texts, which LocalExample loads as a bundle.
+            Dictionary<string, byte[]> locales = new Dictionary<string, byte[]>();
+            foreach (string file in Directory.GetFiles(System.IO.Path.Combine(luaDir, "..", "StreamingAssets", "locales"), "*.txt"))
+            {
+                locales.Add(System.IO.Path.GetFileName(file), File.ReadAllBytes(file));
+            }
+            Patches.Add(MakePatch("language", locales));
             listener.Prefixes.Add(BaseUrl + "/");
         }
 
