@@ -34,10 +34,10 @@ namespace DalreNo.Tests
         /// <summary>
         /// The robot of the tests: RCU BE-5148 with two large motors (M1, M2 inverse; a wheel on M1's
         /// axle), light P1, ultrasonic P2, touch P3, colour LED P4 and colour sensor P5, each joined to
-        /// the RCU at a feature point, and one light sensor (P6) joined to nothing. Saved and taken
-        /// into the scene "simulation" as the build scene's Simulation button does.
+        /// the RCU at a feature point, and one light sensor (P6) joined to nothing, and a test's more.
+        /// Saved and taken into the scene "simulation" as the build scene's Simulation button does.
         /// </summary>
-        public static void SaveRobot(bool withRcu = true)
+        public static void SaveRobot(bool withRcu = true, Action more = null)
         {
             Scene.rcu = "BE-5148";
             Vector3 down = new Vector3(0, 0, 90), ahead = new Vector3(0, 90, 0);
@@ -64,12 +64,13 @@ namespace DalreNo.Tests
             Brick("BE-1141", new Vector3(0.3f, 0.5f, -0.5f), down, 5, false, 0, Pin(0.3f, 0.5f, -0.3f));
             Brick("BE-1139", new Vector3(3, 0.5f, 3), down, 6, false, 1, Pin(3, 0.5f, 2.8f));
 
+            more?.Invoke();
             Toolbar toolbar = new GameObject("Toolbar").AddComponent<Toolbar>();
             toolbar.GoSimulation();
             Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "simulation"));
         }
 
-        static FeaturePoint Pin(float x, float y, float z)
+        internal static FeaturePoint Pin(float x, float y, float z)
         {
             return new FeaturePoint { feature = FeaturePoint.Feature.PinHolder, position = new Vector3(x, y, z) };
         }
@@ -84,7 +85,7 @@ namespace DalreNo.Tests
         /// model has them), Brick with a bounding box and its feature points; the points are given
         /// in world space here and stored in the brick's space.
         /// </summary>
-        static Transform Brick(string id, Vector3 position, Vector3 euler, int port, bool inverse, int children, params FeaturePoint[] points)
+        internal static Transform Brick(string id, Vector3 position, Vector3 euler, int port, bool inverse, int children, params FeaturePoint[] points)
         {
             GameObject go = new GameObject(id + "(Clone)");
             go.transform.position = position;
@@ -265,7 +266,7 @@ namespace DalreNo.Tests
             return go;
         }
 
-        static T Widget<T>(string name, Transform parent) where T : Component
+        internal static T Widget<T>(string name, Transform parent) where T : Component
         {
             GameObject go = new GameObject(name);
             go.transform.SetParent(parent, false);
@@ -297,6 +298,8 @@ namespace DalreNo.Tests
             TestEnvironment.StartLua();
             RoboObj.robot = null;
             RoboObj.carName = null;
+            // The sensor panel's shown state outlives a test (PlayerPrefs); each test starts hidden.
+            PlayerPrefs.DeleteKey("SensorData_state");
             Application.logMessageReceivedThreaded += Log;
         }
 
@@ -483,6 +486,137 @@ main()");
             Assert.False(s.Python.running);
             Assert.Equal("Please add an RCU to the robot", s.MessageBox.message);
             Assert.Empty(s.Car.GetComponentsInChildren<Brick>());
+        }
+
+        // A mini servo (P4, its hinge in its first child) and the AI camera (preview camera, camera it
+        // reads), joined at the LED's pin.
+        static void ServoAndAiCamera()
+        {
+            Transform servo = SimulationScene.Brick("BE-9519", new Vector3(0, 1.1f, 0.3f), Vector3.zero, 4, false, 0, SimulationScene.Pin(0, 0.8f, 0));
+            servo.GetChild(0).gameObject.AddComponent<Rigidbody>();
+            servo.GetChild(0).gameObject.AddComponent<HingeJoint>();
+            Transform cam = SimulationScene.Brick("aicam", new Vector3(0, 1, 0.8f), Vector3.zero, -1, false, 2, SimulationScene.Pin(0, 0.8f, 0));
+            for (int i = 0; i < 2; i++)
+            {
+                cam.GetChild(i).gameObject.AddComponent<Camera>().targetTexture = new RenderTexture(256, 256, 0);
+            }
+        }
+
+        [Fact]
+        public void SteppersAndTheMiniServoStopWhenTheirJointHasMadeTheTravelAndHoldIt()
+        {
+            SimulationScene.SaveRobot(true, ServoAndAiCamera);
+            SimulationScene s = SimulationScene.Build(DarkAndLight());
+            s.Run("def main():\n    jmdrcu.SetMotorStraightAngle(1, 2, 50, 200)\n    jmdrcu.SetServo(1, 120)\n    print('set')\n    while True:\n        jmdrcu.SetWaitForTime(0.02)\nmain()");
+            Assert.True(Host.RunUntil(() => LastLog("set") != null, 30));
+            Host.RunFrame();
+            HingeJoint[] joints = { s.Car.motors[1].hj, s.Car.motors[2].hj, ((Motor)s.Car.pSensors[4]).hj };
+            Assert.Equal(new[] { 350f, -350f, -450.9375f }, joints.Select(j => j.motor.targetVelocity));
+
+            // The engine would turn each joint at its target velocity: the steppers stop once 200
+            // degrees are travelled, the servo at 120 (hinge -45); then the joint is held.
+            for (int f = 0; f < 40; f++)
+            {
+                foreach (HingeJoint j in joints)
+                {
+                    j.transform.Rotate(new Vector3(0, j.motor.targetVelocity * Time.deltaTime, 0));
+                }
+                Host.RunFrame();
+            }
+            Assert.Equal(new[] { 0f, 0f, 0f }, joints.Select(j => j.motor.targetVelocity));
+            Assert.Equal(new[] { 203f, 157f, 315f }, joints.Select(j => Mathf.Round(j.transform.localEulerAngles.y)));
+            joints[0].transform.Rotate(new Vector3(0, 30, 0));
+            Host.RunFrame();
+            Assert.Equal(203f, Mathf.Round(joints[0].transform.localEulerAngles.y));
+        }
+
+        [Fact]
+        public void TheProgramReadsTouchAiCameraClockAndRandomAndDrivesTheSound()
+        {
+            SimulationScene.SaveRobot(true, ServoAndAiCamera);
+            new GameObject("7").AddComponent<SignBase>().transform.position = new Vector3(3, 1, 3);
+            new GameObject("9").AddComponent<SignBase>().transform.position = new Vector3(3, 1, 0.5f);
+            SimulationScene s = SimulationScene.Build(DarkAndLight());
+            GameObject panel = (GameObject)SimulationScene.Get(s.Data, "aiCameraUI");
+            UITexture image = SimulationScene.Widget<UITexture>("Image", panel.transform);
+            UILabel value = SimulationScene.Widget<UILabel>("Value", image.transform);
+            UILabel title = SimulationScene.Widget<UILabel>("Title", panel.transform);
+            SimulationScene.Widget<UISprite>("Switch", panel.transform);
+            SimulationScene.Widget<UIWidget>("AI", panel.transform);
+            // The AI camera sees a dark line a little left of the middle.
+            Camera[] cameras = s.Car.pSensors[-1].GetComponentsInChildren<Camera>();
+            Texture2D line = new Texture2D(256, 1);
+            for (int x = 0; x < 256; x++)
+            {
+                line.SetPixel(x, 0, x >= 100 && x < 140 ? Color.black : Color.white);
+            }
+            Graphics.Blit(line, cameras[1].targetTexture);
+            s.DataBtn.gameObject.SendMessage("OnClick");
+            GameObject box = GameObject.CreatePrimitive(PrimitiveType.Cube);
+            box.layer = 8;
+            box.GetComponent<BoxCollider>().isTrigger = true;
+            box.transform.position = s.Car.pSensors[3].transform.position;
+
+            s.Run(@"def main():
+    jmdrcu.SetInBeep(1)
+    print('once %s %d %d' % (jmdrcu.DebugLog(7), jmdrcu.GetRandom(2, 2), jmdrcu.GetRandom(5, 1)))
+    while True:
+        print('now %d %d %d %d %d' % (jmdrcu.GetTouch(3), jmdrcu.GetAICamData(1), jmdrcu.GetAICamData(4), jmdrcu.GetAICamData(5), jmdrcu.GetSignID()))
+        jmdrcu.SetWaitForTime(0.02)
+main()");
+            // Offset = left part 28 - right part 11; sign 7 is the nearest in view (9 is behind).
+            Assert.True(Host.RunUntil(() => LastLog("now 1 17 11 28 7") != null, 30));
+            Assert.Equal("once False 2 0", LastLog("once"));
+            Assert.Equal("AI camera", title.text);
+            Assert.Equal("28 17 11 7", value.text);
+            AudioSource beep = SoundTool.GetInstance().AudioSource_Beep;
+            Assert.True(beep.isPlaying && beep.loop && beep.clip.name == "beep");
+            RCU.SetMp3Suspend();
+            Assert.True(Host.RunUntil(() => !beep.isPlaying, 1));
+
+            // The box leaves the touch sensor; a click on it presses it.
+            box.transform.position = Vector3.one * 50;
+            Assert.True(Host.RunUntil(() => LastLog("now ").StartsWith("now 0"), 10));
+            Host.SetMousePosition(Camera.main.WorldToScreenPoint(s.Car.pSensors[3].transform.position));
+            Host.SetMouseButton(0, true);
+            Assert.True(Host.RunUntil(() => LastLog("now ").StartsWith("now 1"), 10));
+            Host.SetMouseButton(0, false);
+            RCU.SetSysTime();
+            Host.RunFrame();
+            Assert.Equal(20f, RCU.GetSysTime());
+        }
+
+        [Fact]
+        public void LeavingTheTrackStopsTheRunWithItsMessage()
+        {
+            // The wheel's part on the ground has a mesh collider, as the model gives it.
+            SimulationScene.SaveRobot(true, () => SimulationScene.FindAll<Brick>().First(b => b.name.StartsWith("AA-7001")).transform.GetChild(1)
+                .gameObject.AddComponent<MeshCollider>().sharedMesh = new Mesh { bounds = new Bounds(Vector3.zero, new Vector3(0.2f, 1.2f, 0.2f)) });
+            MsgBox msg = new GameObject("MsgBox").AddComponent<MsgBox>();
+            SimulationScene.Set(msg, "lab", msg.gameObject.AddComponent<UILabel>());
+            SimulationScene.Widget<UILabel>("Value", new GameObject("FPSLabel").AddComponent<UILabel>().transform);
+            GameObject field = new GameObject("Field");
+            field.AddComponent<GroundInfo>().mapVersion = "";
+            GameObject track = GameObject.CreatePrimitive(PrimitiveType.Cube);
+            track.layer = LayerMask.NameToLayer("OffTrack");
+            track.transform.SetParent(field.transform);
+            track.transform.localScale = new Vector3(10, 0.01f, 10);
+            track.GetComponent<MeshRenderer>().material.mainTexture = DarkAndLight();
+            SimulationScene s = SimulationScene.Build(DarkAndLight());
+
+            s.Run("def main():\n    while True:\n        jmdrcu.SetWaitForTime(0.02)\nmain()");
+            Assert.True(Host.RunUntil(() => RCU.threads.Count == 1, 30));
+            // For 2 s the probes (wheel, above the car) learn what they rest on.
+            for (int f = 0; f < 110; f++)
+            {
+                Host.RunFrame();
+            }
+            Assert.True(s.Python.running && SimulationScene.FindAll<OffTrack>().Length == 2);
+            s.Car.transform.position = new Vector3(-3, 0, 0);
+            Host.RunFrame();
+            Host.RunFrame();
+            Assert.False(s.Python.running);
+            Assert.Equal("Off the road", msg.GetComponent<UILabel>().text);
         }
     }
 }
