@@ -10,6 +10,7 @@ using DalreNo;
 using UnityEngine;
 using XLua;
 using Xunit;
+using static DalreNo.Tests.TestEnvironment;
 
 namespace DalreNo.Tests
 {
@@ -47,21 +48,6 @@ namespace DalreNo.Tests
         static T Add<T>(string name, Transform parent = null) where T : Component
         {
             return Go(name, parent).AddComponent<T>();
-        }
-
-        // Sets a serialized field, as the scene asset would.
-        static void Set(object target, string field, object value)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (f != null)
-                {
-                    f.SetValue(target, value);
-                    return;
-                }
-            }
-            throw new ArgumentException(field);
         }
 
         static object Get(object target, string field)

@@ -8,6 +8,7 @@ using DalreNo;
 using UnityEngine;
 using XLua;
 using Xunit;
+using static DalreNo.Tests.TestEnvironment;
 
 namespace DalreNo.Tests
 {
@@ -68,37 +69,6 @@ namespace DalreNo.Tests
         {
             Host.Reset();
             RoboObj.robot = null;
-        }
-
-        static void Set(object target, string field, object value)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (f != null)
-                {
-                    f.SetValue(target, value);
-                    return;
-                }
-            }
-            throw new ArgumentException(field);
-        }
-
-        static GameObject Child(GameObject parent, string name, Vector3 local)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(parent == null ? null : parent.transform, false);
-            go.transform.localPosition = local;
-            return go;
-        }
-
-        static T Zone<T>(Component sign, Vector3 local, Vector3 size) where T : CollisionEvent
-        {
-            GameObject go = Child(sign.gameObject, typeof(T).Name, local);
-            BoxCollider box = go.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.size = size;
-            return go.AddComponent<T>();
         }
 
         // The map is loaded and the run starts: the robot links, the panel gathers the signs, Run arms them.

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static DalreNo.Tests.TestEnvironment;
 
 namespace DalreNo.Tests
 {
@@ -433,9 +434,5 @@ namespace DalreNo.Tests
             return go.AddComponent<T>();
         }
 
-        static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-        }
     }
 }

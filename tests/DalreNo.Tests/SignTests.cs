@@ -3,6 +3,7 @@
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static DalreNo.Tests.TestEnvironment;
 
 namespace DalreNo.Tests
 {
@@ -53,25 +54,6 @@ namespace DalreNo.Tests
             car.Run();
         }
 
-        static GameObject Child(GameObject parent, string name, Vector3 local)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(parent == null ? null : parent.transform, false);
-            go.transform.localPosition = local;
-            return go;
-        }
-
-        // A trigger volume with its relay, as the sign prefabs hold them (the ground marking renders).
-        static T Zone<T>(Component sign, Vector3 local, Vector3 size) where T : CollisionEvent
-        {
-            GameObject go = Child(sign.gameObject, typeof(T).Name, local);
-            BoxCollider box = go.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.size = size;
-            go.AddComponent<MeshRenderer>();
-            return go.AddComponent<T>();
-        }
-
         static T Sign<T>(float z) where T : SignBase
         {
             GameObject go = Child(null, typeof(T).Name, new Vector3(0, 0, z));
@@ -95,11 +77,6 @@ namespace DalreNo.Tests
                 Assert.False(s.start);
                 Assert.Equal(SignBase.EvenState.NotStarted, s.eState);
             }
-        }
-
-        static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
         }
 
         // The program sets both motors, the car moves a step each frame to target.

@@ -11,6 +11,7 @@ using DalreNo;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static DalreNo.Tests.TestEnvironment;
 
 namespace DalreNo.Tests
 {
@@ -276,11 +277,6 @@ namespace DalreNo.Tests
         public static T[] FindAll<T>() where T : UnityEngine.Object
         {
             return UnityEngine.Object.FindObjectsOfType<T>();
-        }
-
-        public static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
         }
 
         public static object Get(object target, string field)
@@ -593,7 +589,7 @@ main()");
             SimulationScene.SaveRobot(true, () => SimulationScene.FindAll<Brick>().First(b => b.name.StartsWith("AA-7001")).transform.GetChild(1)
                 .gameObject.AddComponent<MeshCollider>().sharedMesh = new Mesh { bounds = new Bounds(Vector3.zero, new Vector3(0.2f, 1.2f, 0.2f)) });
             MsgBox msg = new GameObject("MsgBox").AddComponent<MsgBox>();
-            SimulationScene.Set(msg, "lab", msg.gameObject.AddComponent<UILabel>());
+            Set(msg, "lab", msg.gameObject.AddComponent<UILabel>());
             SimulationScene.Widget<UILabel>("Value", new GameObject("FPSLabel").AddComponent<UILabel>().transform);
             GameObject field = new GameObject("Field");
             field.AddComponent<GroundInfo>().mapVersion = "";

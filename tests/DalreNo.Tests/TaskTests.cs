@@ -5,6 +5,7 @@ using System.Reflection;
 using DalreNo;
 using UnityEngine;
 using Xunit;
+using static DalreNo.Tests.TestEnvironment;
 
 namespace DalreNo.Tests
 {
@@ -57,14 +58,6 @@ namespace DalreNo.Tests
             Host.Reset();
             RoboObj.robot = null;
             ZhjnTaskControler.ResetTaskControl();
-        }
-
-        static GameObject Child(GameObject parent, string name, Vector3 local)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.parent = parent != null ? parent.transform : null;
-            go.transform.localPosition = local;
-            return go;
         }
 
         // A trigger volume with its relay, as a station's prefab holds them.

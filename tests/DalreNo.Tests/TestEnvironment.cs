@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using DalreNo;
 using DalreNoServer;
 using UnityEngine;
@@ -83,6 +84,40 @@ namespace DalreNo.Tests
                 Assert.True(Host.RunUntil(() => login.alpha == 1));
             }
             Host.Reset();
+        }
+
+        // Sets a serialized field (declared on the type or a base), as the scene asset would.
+        public static void Set(object target, string field, object value)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (f != null)
+                {
+                    f.SetValue(target, value);
+                    return;
+                }
+            }
+            throw new ArgumentException(field);
+        }
+
+        public static GameObject Child(GameObject parent, string name, Vector3 local)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent == null ? null : parent.transform, false);
+            go.transform.localPosition = local;
+            return go;
+        }
+
+        // A trigger volume with its relay, as the sign prefabs hold them (the ground marking renders).
+        public static T Zone<T>(Component sign, Vector3 local, Vector3 size) where T : CollisionEvent
+        {
+            GameObject go = Child(sign.gameObject, typeof(T).Name, local);
+            BoxCollider box = go.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = size;
+            go.AddComponent<MeshRenderer>();
+            return go.AddComponent<T>();
         }
 
         public static T Find<T>(string name) where T : Component

@@ -4,6 +4,7 @@ using System.Reflection;
 using DalreNoServer;
 using UnityEngine;
 using Xunit;
+using static DalreNo.Tests.TestEnvironment;
 
 namespace DalreNo.Tests
 {
@@ -61,11 +62,6 @@ namespace DalreNo.Tests
             GameObject go = new GameObject(name);
             go.transform.SetParent(parent.transform);
             return go.AddComponent<T>();
-        }
-
-        static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
         }
 
         /// <summary>
