@@ -50,11 +50,6 @@ namespace DalreNo.Tests
             return Go(name, parent).AddComponent<T>();
         }
 
-        static object Get(object target, string field)
-        {
-            return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-        }
-
         // The simulation scene's HUD, program and car (no robot bricks): what a run's start and stop use.
         void BuildSimulation()
         {

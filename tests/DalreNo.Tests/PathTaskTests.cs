@@ -88,20 +88,6 @@ namespace DalreNo.Tests
             }
         }
 
-        // The program sets both motors, the car moves a step each frame to the target.
-        void Drive(float x, float z, int speed = 30)
-        {
-            car.SetMotor(1, speed);
-            car.SetMotor(2, speed);
-            Vector3 target = new Vector3(x, car.transform.position.y, z);
-            while (car.transform.position != target)
-            {
-                car.transform.position = Vector3.MoveTowards(car.transform.position, target, 0.2f);
-                Host.RunFrame();
-            }
-            Host.RunFrame();
-        }
-
         // A station of the WLJJ map: it records the code the controller gives it and, while it is the running
         // task, reports on the robot's arrival (task 2 fails, the others succeed; the 6/7 pair reports both).
         const string Station = @"
@@ -215,11 +201,6 @@ namespace DalreNo.Tests
             Assert.Equal("3", code(1));
         }
 
-        static object Get(object target, string field)
-        {
-            return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-        }
-
         static readonly Vector3 AlongX = new Vector3(0.4f, 2, 4), AlongZ = new Vector3(4, 2, 0.4f);
 
         // Start and finish pad at the origin (sides along x), a turn at z 10 (entered from the south, left
@@ -240,15 +221,15 @@ namespace DalreNo.Tests
             track.taskCube = Zone<BottomCollision>(track, Vector3.zero, Vector3.one);
             Arm();
 
-            Drive(0, 10);
-            Drive(-5, 10);
+            Drive(car, 0, 10);
+            Drive(car, -5, 10);
             Assert.Equal(SignBase.EvenState.Done, turn.eState);
             Assert.Equal("Turned correctly, score: 5", msg.text);
-            Drive(-25, 10);
+            Drive(car, -25, 10);
             Assert.Equal(SignBase.EvenState.Done, track.eState);
             Assert.Equal("Passed through the block, score: 8", msg.text);
-            Drive(-25, 0);
-            Drive(0, 0);
+            Drive(car, -25, 0);
+            Drive(car, 0, 0);
             Assert.Equal(SignBase.EvenState.Ongoing, pad.eState);
             car.Stop();
             Run(1.5f);

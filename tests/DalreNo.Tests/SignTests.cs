@@ -79,20 +79,6 @@ namespace DalreNo.Tests
             }
         }
 
-        // The program sets both motors, the car moves a step each frame to target.
-        void Drive(float x, float z, int speed)
-        {
-            car.SetMotor(1, speed);
-            car.SetMotor(2, speed);
-            Vector3 target = new Vector3(x, car.transform.position.y, z);
-            while (car.transform.position != target)
-            {
-                car.transform.position = Vector3.MoveTowards(car.transform.position, target, 0.2f);
-                Host.RunFrame();
-            }
-            Host.RunFrame();
-        }
-
         void Wait(float seconds)
         {
             car.Stop();
@@ -135,16 +121,16 @@ namespace DalreNo.Tests
             Assert.Equal("-3", noLeft.GetComponentInChildren<TextMesh>().text);
             Assert.Equal(Color.red, noLeft.GetComponentInChildren<TextMesh>().color);
 
-            Drive(0, 6, 50);
+            Drive(car, 0, 6, 50);
             Assert.Equal(SignBase.EvenState.Ongoing, red.eState);
             Wait(2);
             Assert.Equal(SignBase.EvenState.Done, red.eState);
             Assert.Equal("Red light: passed, score: 5", msg.text);
             Assert.True(red.transform.Find("green").gameObject.activeSelf);
-            Drive(0, 17, 30);
+            Drive(car, 0, 17, 30);
             Assert.Equal("Speed bump: passed, score: 5", msg.text);
-            Drive(0, 22, 30);
-            Drive(-5, 22, 30);
+            Drive(car, 0, 22, 30);
+            Drive(car, -5, 22, 30);
             Assert.Equal(SignBase.EvenState.Done, left.eState);
             Assert.Equal("Left turn: passed, score: 5", msg.text);
             Assert.Equal(15, car.score);
@@ -163,18 +149,18 @@ namespace DalreNo.Tests
             EJinZhiZuoZhuan noLeft = null;
             BuildScene(() => FirstGenerationMap(out red, out bump, out left, out noLeft));
 
-            Drive(0, 10, 50);
+            Drive(car, 0, 10, 50);
             Assert.Equal(SignBase.EvenState.Undone, red.eState);
             Assert.Equal("Red light: failed, the car did not wait for the green light", msg.text);
-            Drive(0, 13, 50);
+            Drive(car, 0, 13, 50);
             Assert.Equal(SignBase.EvenState.Undone, bump.eState);
             Assert.Equal("Speed bump: failed, too fast", msg.text);
-            Drive(0, 26, 30);
+            Drive(car, 0, 26, 30);
             Assert.Equal(SignBase.EvenState.Undone, left.eState);
             Assert.Equal("Left turn: failed, the car did not turn left", msg.text);
             Assert.Equal(0, car.score);
-            Drive(0, 30, 30);
-            Drive(-5, 30, 30);
+            Drive(car, 0, 30, 30);
+            Drive(car, -5, 30, 30);
             Assert.Equal(SignBase.EvenState.Undone, noLeft.eState);
             Assert.Equal("No left turn: failed, score: -3", msg.text);
             Assert.Equal(-3, car.score);
@@ -209,18 +195,18 @@ namespace DalreNo.Tests
             ZuoZhuan left = null;
             BuildScene(() => SecondGenerationMap(out red, out bump, out left));
 
-            Drive(0, 6, 50);
+            Drive(car, 0, 6, 50);
             Wait(2.1f);
             Assert.Equal(SignBase.EvenState.Done, red.eState);
             Assert.Equal("Red light: passed, score: 5", msg.text);
             Assert.False(red.gameObject.activeSelf);
             GameObject green = GameObject.Find("green");
             Assert.True(green.activeInHierarchy);
-            Drive(0, 17, 30);
+            Drive(car, 0, 17, 30);
             Assert.Equal(SignBase.EvenState.Done, bump.eState);
             Assert.Equal("Speed bump: passed, score: 10", msg.text);
-            Drive(0, 22, 30);
-            Drive(-5, 22, 30);
+            Drive(car, 0, 22, 30);
+            Drive(car, -5, 22, 30);
             Assert.Equal(SignBase.EvenState.Done, left.eState);
             Assert.Equal("Left turn: passed, score: 5", msg.text);
             Assert.Equal(20, car.score);
@@ -239,14 +225,14 @@ namespace DalreNo.Tests
             ZuoZhuan left = null;
             BuildScene(() => SecondGenerationMap(out red, out bump, out left));
 
-            Drive(0, 9, 50);
+            Drive(car, 0, 9, 50);
             Assert.Equal(SignBase.EvenState.Undone, red.eState);
             Assert.Equal("Red light: failed, the car did not wait for the green light", msg.text);
-            Drive(0, 13, 50);
+            Drive(car, 0, 13, 50);
             Assert.Equal(SignBase.EvenState.Undone, bump.eState);
             Assert.Equal("Speed bump: failed, too fast", msg.text);
-            Drive(0, 22, 30);
-            Drive(5, 22, 30);
+            Drive(car, 0, 22, 30);
+            Drive(car, 5, 22, 30);
             Assert.Equal(SignBase.EvenState.Undone, left.eState);
             Assert.Equal("Left turn: failed, the car did not turn left", msg.text);
             Assert.Equal(0, car.score);

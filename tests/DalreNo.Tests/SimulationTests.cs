@@ -279,10 +279,6 @@ namespace DalreNo.Tests
             return UnityEngine.Object.FindObjectsOfType<T>();
         }
 
-        public static object Get(object target, string field)
-        {
-            return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
-        }
     }
 
     public class SimulationTests : IDisposable
@@ -533,7 +529,7 @@ main()");
             new GameObject("7").AddComponent<SignBase>().transform.position = new Vector3(3, 1, 3);
             new GameObject("9").AddComponent<SignBase>().transform.position = new Vector3(3, 1, 0.5f);
             SimulationScene s = SimulationScene.Build(DarkAndLight());
-            GameObject panel = (GameObject)SimulationScene.Get(s.Data, "aiCameraUI");
+            GameObject panel = (GameObject)Get(s.Data, "aiCameraUI");
             UITexture image = SimulationScene.Widget<UITexture>("Image", panel.transform);
             UILabel value = SimulationScene.Widget<UILabel>("Value", image.transform);
             UILabel title = SimulationScene.Widget<UILabel>("Title", panel.transform);

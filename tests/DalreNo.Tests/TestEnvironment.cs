@@ -101,6 +101,25 @@ namespace DalreNo.Tests
             throw new ArgumentException(field);
         }
 
+        public static object Get(object target, string field)
+        {
+            return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+        }
+
+        // The program sets both motors, the car moves a step each frame to the target.
+        public static void Drive(CarHJ car, float x, float z, int speed = 30)
+        {
+            car.SetMotor(1, speed);
+            car.SetMotor(2, speed);
+            Vector3 target = new Vector3(x, car.transform.position.y, z);
+            while (car.transform.position != target)
+            {
+                car.transform.position = Vector3.MoveTowards(car.transform.position, target, 0.2f);
+                Host.RunFrame();
+            }
+            Host.RunFrame();
+        }
+
         public static GameObject Child(GameObject parent, string name, Vector3 local)
         {
             GameObject go = new GameObject(name);
