@@ -30,6 +30,7 @@ namespace DalreNoServer
         public const string ClientVersionPath = "/dalreno/appversion/update.dalreno.json.txt";
         public const string PatchListPath = "/dalreno/patchs/dalreno.patchs.info.json";
         public const string PatchFilesPath = "/dalreno/patchs/files/";
+        public const string InstallerPath = "/download/DalreNoSetup.exe";
 
         private readonly HttpListener listener = new HttpListener();
         private Thread listenThread;
@@ -144,6 +145,10 @@ namespace DalreNoServer
                     case FaceCompare.Path:
                         Send(context, 200, "application/json", Encoding.UTF8.GetBytes(FaceCompare.Answer(new StreamReader(context.Request.InputStream).ReadToEnd())));
                         break;
+                    case InstallerPath:
+                        // The new client's installer: the build output of the stand-in in stubs/Installer.
+                        Send(context, 200, "application/octet-stream", File.ReadAllBytes(typeof(DalreNoSetup.Program).Assembly.Location));
+                        break;
                     case Billing.Path:
                         Send(context, 200, "application/json", Encoding.UTF8.GetBytes(Billing.Answer(new StreamReader(context.Request.InputStream).ReadToEnd())));
                         break;
@@ -207,8 +212,8 @@ namespace DalreNoServer
             {
                 name = "DalreNo",
                 version = ClientVersion,
-                url = BaseUrl + "/download/DalreNoSetup.exe",
-                win_url = BaseUrl + "/download/DalreNoSetup.exe",
+                url = BaseUrl + InstallerPath,
+                win_url = BaseUrl + InstallerPath,
                 forced = "0"
             };
             return JsonMapper.ToJson(json);

@@ -37,15 +37,20 @@ namespace DalreNo.Tests
         }
 
         [Fact]
-        public void NewerClientVersionOpensTheDownloadBox()
+        public void NewerClientIsDownloadedFromTheBoxAndItsInstallerStarted()
         {
             server.ClientVersion = "9.9.9";
             TestEnvironment.FreshStart("en");
             UIPanel box = TestEnvironment.Find<UIPanel>("DownloadBox");
 
             Assert.True(Host.RunUntil(() => box.alpha == 1));
-
             Assert.Contains("1.0.0<9.9.9", box.GetComponent<HotfixConfirmBox>().message);
+
+            ((UISprite)TestEnvironment.Get(box.GetComponent<HotfixConfirmBox>(), "okButton")).gameObject.SendMessage("OnClick");
+
+            Assert.True(Host.RunUntil(() => Host.QuitRequested));
+            Assert.True(File.Exists(Path.Combine(TestEnvironment.StreamingAssets, "DalreNoSetup.exe")));
+            Assert.Equal("Update succeeded", TestEnvironment.Find<UIPanel>("MessageBox").GetComponent<HotfixMessageBox>().message);
         }
 
         [Fact]
