@@ -375,6 +375,10 @@ namespace DalreNo.Tests
             Score score = Add<Score>("Score");
             EndPoint end = Add<EndPoint>("EndPoint");
             EmptySignBase blank = Add<EmptySignBase>("Blank");
+            blank.inCE = blank.outCE = new List<CollisionEvent>();
+            UIPanel scorePanel = Add<UIPanel>("ScorePanel");
+            UILabel shownScore = Add<UILabel>("Score", scorePanel.transform);
+            Add<UILabel>("Time", scorePanel.transform);
             LoadMapScene("map-score");
             Public.instance.eventInfo = new EventInfo { roundInfo = new RoundInfo { map_url = "https://maps.example/map-js.ab" } };
             try
@@ -402,9 +406,15 @@ namespace DalreNo.Tests
                 ground.mapVersion = "2.0";
                 Assert.Equal(6.5f, ground.GetFinalScore(40, 7), 3);
 
-                // "3.0": the map's own Lua.
+                // "3.0": the map's own Lua, which the score panel applies when a run stops.
                 ground.mapVersion = "3.0";
-                Assert.Equal(54f, ground.GetFinalScore(40, 7));
+                SingletonObject<LuaManager>.instance.DoString("LoadGroundLua.ground = CS.UnityEngine.GameObject.Find('Ground')");
+                ClickStart();
+                car.score = 7;
+                ClickStart();
+                Assert.False(python.running);
+                Assert.Equal(1f, scorePanel.alpha);
+                Assert.Equal(7 * 2 + UnityEngine.Object.FindObjectOfType<TimeAndScore>().Time, float.Parse(shownScore.text), 3);
             }
             finally
             {

@@ -1,5 +1,6 @@
 -- The score panel shown when a run stops: the scene's "ScorePanel" (kept active at alpha 0; child
--- labels "Score" and "Time"). PythonControl.Start calls Init; StopPy calls Show(score, time).
+-- labels "Score" and "Time"). PythonControl.Start calls Init; StopPy calls Show(score, time) with the
+-- car's score, which the loaded map's rules (GroundInfo.GetFinalScore) turn into the final score.
 ScorePanel = {}
 
 local function Label(name)
@@ -12,12 +13,17 @@ function ScorePanel:Init()
 end
 
 function ScorePanel:Show(score, time)
+    local ground = LoadGroundLua and LoadGroundLua.ground
+    local info = ground and ground:GetComponentInChildren(typeof(CS.GroundInfo))
+    if info ~= nil then
+        score = info:GetFinalScore(time, score)
+    end
     self.score = score
     self.time = time
     if self.panel == nil then
         return
     end
-    Label("Score").text = tostring(score)
+    Label("Score").text = string.format("%g", score)
     Label("Time").text = string.format("%.2f", time)
     self.panel:GetComponent(typeof(CS.UIPanel)).alpha = 1
 end
