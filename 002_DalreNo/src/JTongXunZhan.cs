@@ -145,10 +145,9 @@ public class JTongXunZhan : EventBase2
         while (eState.Equals(EvenState.Ongoing) && checkList.Contains(caideng))
         {
             float nostate = caideng.GetData();
-            // The light must switch to the colour green minus the current value after 0.3 s. For
-            // example, red becomes white and white becomes red, provided green equals red plus
-            // white.
-            nLinghtdata = (float)CaiDeng.Color.green - nostate;
+            // The light must switch to the other blink colour after 0.3 s: red becomes white and
+            // white becomes red.
+            nLinghtdata = (float)CaiDeng.Color.red + (float)CaiDeng.Color.white - nostate;
             yield return wait03Second;
             if (caideng.GetData() == nLinghtdata)
             {

@@ -180,9 +180,9 @@ public class JYouHaiWuZhi : EventBase2
         while (eState.Equals(EvenState.Ongoing) && checkList.Contains(caideng))
         {
             float nostate = caideng.GetData();
-            // The next colour expected after 0.5 s is red minus the current value, so the light
-            // swaps between white and yellow.
-            nLinghtdata = (float)CaiDeng.Color.red - nostate;
+            // The next colour expected after 0.5 s is the other blink colour, so the light swaps
+            // between white and yellow.
+            nLinghtdata = (float)CaiDeng.Color.white + (float)CaiDeng.Color.yellow - nostate;
             yield return wait05Second;
             if (caideng.GetData() == nLinghtdata)
             {

@@ -143,6 +143,56 @@ namespace DalreNo.Tests
             Assert.Equal(120, car.score);
         }
 
+        // A lamp task's station: the zone that starts it and, beside it, the zone (lever or turntable) the car holds in.
+        static T LampStation<T>(Vector3 at, string holdField) where T : EventBase2
+        {
+            T task = Station<T>(typeof(T).Name, at);
+            Relay<CollisionEvent>(task.gameObject, Vector3.zero);
+            Set(task, holdField, Relay<CarCollision>(task.gameObject, new Vector3(3, 0, 0)));
+            return task;
+        }
+
+        [Fact]
+        public void LampTasksPassWhenTheLampBlinksBetweenTheirTwoColoursAndNotWhenItStaysSteady()
+        {
+            JTongXunZhan steady = LampStation<JTongXunZhan>(new Vector3(10, 0, 0), "CaozuoganCollision");
+            Set(steady, "trs", new TweenRotation[0]);
+            JTongXunZhan antenna = LampStation<JTongXunZhan>(new Vector3(20, 0, 0), "CaozuoganCollision");
+            Set(antenna, "trs", new TweenRotation[0]);
+            JYouHaiWuZhi hazard = LampStation<JYouHaiWuZhi>(new Vector3(30, 0, 0), "ZhuanZhouCollision");
+            Transform[] loads = new Transform[2];
+            for (int i = 0; i < 2; i++)
+            {
+                loads[i] = Child(hazard.gameObject, "load" + i, Vector3.up * 5).transform;
+                loads[i].gameObject.AddComponent<TweenPosition>();
+                loads[i].gameObject.AddComponent<Rigidbody>();
+            }
+            Set(hazard, "YouHaiWuZhi", loads);
+            Set(hazard, "trs", Child(hazard.gameObject, "turntable", Vector3.up * 5).AddComponent<TweenRotation>());
+            Arm();
+
+            // Red held steady at the communication station.
+            Lamp(1);
+            Drive(new Vector3(10, 0, 0), 0.5f);
+            Drive(new Vector3(13, 0, 0), 3f);
+            Assert.Equal(SignBase.EvenState.Undone, steady.eState);
+            Assert.Equal("The lamp blinked at the wrong rhythm", msg.text);
+
+            // Red and white in turn every 0.3 s.
+            Drive(new Vector3(20, 0, 0), 0.5f);
+            Drive(new Vector3(23, 0, 0), 6f, i => { if (i % 15 == 7) Lamp(8 - (int)car.pSensors[1].GetData()); });
+            Assert.Equal(SignBase.EvenState.Done, antenna.eState);
+            Assert.Equal(80, car.score);
+
+            // White and yellow in turn every 0.5 s: both loads are released.
+            Lamp(7);
+            Drive(new Vector3(30, 0, 0), 0.5f);
+            Drive(new Vector3(33, 0, 0), 6f, i => { if (i % 25 == 12) Lamp(11 - (int)car.pSensors[1].GetData()); });
+            Assert.Equal(SignBase.EvenState.Done, hazard.eState);
+            Assert.Equal("Second hazardous load released, score: 40", msg.text);
+            Assert.Equal(160, car.score);
+        }
+
         NShouHuoNongChanPin Pickup(Vector3 at, out GameObject produce)
         {
             NShouHuoNongChanPin pick = Station<NShouHuoNongChanPin>("NShouHuoNongChanPin", at);
