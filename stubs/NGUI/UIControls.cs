@@ -99,6 +99,12 @@ public class UIInput : MonoBehaviour
             if (v != mValue)
             {
                 mValue = v;
+                // The input shows its value in its label, as NGUI's does.
+                UILabel label = GetComponentInChildren<UILabel>();
+                if (label != null)
+                {
+                    label.text = v;
+                }
                 EventDelegate.Execute(onChange);
             }
         }

@@ -140,6 +140,11 @@ namespace DalreNo.Tests
             Assert.Equal(new[] { "M1", "M2" }, ports.usedPorts);
             Assert.Equal("M2", ports.value);
 
+            // An angle typed into the Y input turns the brick to it once submitted.
+            ((UIInput)Get(angles, "yInput")).value = "0";
+            angles.OnYSubmit();
+            Assert.Equal(0f, left.transform.eulerAngles.y, 2);
+
             // Taking a used port moves it: the other motor loses it.
             ports.Set("M1", true);
             angles.SetPort();
