@@ -1,4 +1,4 @@
-// Stand-in for the game server (not rebuilt): the /back/Api2/Client endpoints the program calls, answering from what was posted.
+// Stand-in for the game server (not rebuilt): the /back/Api2/Client endpoints the program calls, answering from what was posted and the events it holds.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -15,6 +15,12 @@ namespace DalreNoServer
         public const string GetRecordMonitorPath = Api + "getRecordMonitor";
         public const string RecordMonitorPath = Api + "recordMonitor";
         public const string SendCameraImgPath = Api + "recBase64dataAndSave";
+        public const string GetEventListInfoPath = Api + "getEventListInfo";
+
+        /// <summary>
+        /// The events the server offers every learner (none unless the host adds some).
+        /// </summary>
+        public readonly List<DalreNo.EventInfo> Events = new List<DalreNo.EventInfo>();
 
         /// <summary>
         /// A round's proctoring record for one user: the good/bad tallies.
@@ -40,7 +46,20 @@ namespace DalreNoServer
                 body = reader.ReadToEnd();
             }
             Dictionary<string, string> form = Form(body);
-            string uid, round;
+            string uid, round, token;
+            if (path == GetEventListInfoPath)
+            {
+                if (!form.TryGetValue("uid", out uid) || !form.TryGetValue("token", out token) || uid == "" || token == "")
+                {
+                    return Result("-1", "uid and token are required");
+                }
+                lock (Events)
+                {
+                    JsonData answer = JsonMapper.ToObject(Result("1", ""));
+                    answer["data"] = JsonMapper.ToObject(JsonMapper.ToJson(Events));
+                    return answer.ToJson();
+                }
+            }
             if (!form.TryGetValue("uid", out uid) || !form.TryGetValue("round_id", out round) || uid == "" || round == "")
             {
                 return Result("-1", "uid and round_id are required");

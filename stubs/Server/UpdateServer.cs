@@ -140,6 +140,7 @@ namespace DalreNoServer
                     case GameServer.GetRecordMonitorPath:
                     case GameServer.RecordMonitorPath:
                     case GameServer.SendCameraImgPath:
+                    case GameServer.GetEventListInfoPath:
                         Send(context, 200, "application/json", Encoding.UTF8.GetBytes(Game.Answer(path, context.Request)));
                         break;
                     case FaceCompare.Path:

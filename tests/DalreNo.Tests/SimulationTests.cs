@@ -4,6 +4,7 @@
 // tests may reuse it.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -576,6 +577,47 @@ main()");
             RCU.SetSysTime();
             Host.RunFrame();
             Assert.Equal(20f, RCU.GetSysTime());
+        }
+
+        [Fact]
+        public void HomeButtonGoesBackToTheHomePageAndAsksForTheLearnersEvents()
+        {
+            SimulationScene.SaveRobot();
+            SimulationScene s = SimulationScene.Build(DarkAndLight());
+            WebCam webCam = new GameObject("WebCam").AddComponent<WebCam>();
+            Set(webCam, "titleLab", webCam.gameObject.AddComponent<UILabel>());
+            Set(webCam, "texture", webCam.gameObject.AddComponent<UITexture>());
+            Host.RunFrame();
+            Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "Temp"));
+            Server.Game.Events.Add(new EventInfo { event_id = "7", event_title = "City race" });
+            Public.instance.userInfo = new UserInfo { id = "42", token = "token-42" };
+            Public.instance.previousScene = new List<string> { "homepage" };
+            // The home scene's panel, as the scene asset gives it.
+            UIPanel home = null;
+            UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, LoadSceneMode> homeScene = (scene, mode) =>
+            {
+                home = new GameObject("HomePanel").AddComponent<UIPanel>();
+                home.alpha = 0;
+            };
+            SceneManager.sceneLoaded += homeScene;
+            try
+            {
+                s.Data.BackHomepage(s.Data.gameObject);
+
+                Assert.True(Host.RunUntil(() => home != null && home.alpha == 1));
+                Assert.Equal("homepage", SceneManager.GetActiveScene().name);
+                XLua.LuaTable panel = LuaManager.instance.Global.Get<XLua.LuaTable>("HomePanel");
+                LitJson.JsonData events = null;
+                Assert.True(Host.RunUntil(() => { panel.Get("events", out events); return events != null; }));
+                Assert.Equal("City race", (string)events[0]["event_title"]);
+            }
+            finally
+            {
+                SceneManager.sceneLoaded -= homeScene;
+                Server.Game.Events.Clear();
+                Public.instance.userInfo = null;
+                Public.instance.previousScene = null;
+            }
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 -- Entry of the program's Lua, required by Director.Init as 'Scripts/Lua/Main'.
 require 'Scripts/Lua/LoginPanel'
+require 'Scripts/Lua/HomePages'
 GameObject = CS.UnityEngine.GameObject
 require 'Scripts/Lua/Program'
 require 'Scripts/Lua/MessageBoxPanel'
