@@ -138,7 +138,7 @@ public class ELaoYing : EventBase {
 			changeColor = CaiDeng.purple;
 			break;
 		case 6:
-			changeColor = Color.magenta;
+			changeColor = Color.cyan;
 			break;
 		case 7:
 			changeColor = Color.white;

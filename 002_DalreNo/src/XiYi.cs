@@ -47,9 +47,8 @@ public class XiYi : MonoBehaviour
             color = setColor;
             switch (color)
             {
-                // Code 8 shows gray, while LaoYing maps 8 to black, so the two mappings disagree.
                 case 8f:
-                    material.color = Color.gray;
+                    material.color = Color.black;
                     break;
                 case 1f:
                     material.color = Color.red;

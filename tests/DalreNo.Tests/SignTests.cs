@@ -166,6 +166,48 @@ namespace DalreNo.Tests
             Assert.Equal(-3, car.score);
         }
 
+        [Fact]
+        public void EaglesPassWhenTheCarHoldsWithTheLizardLightInTheirColour()
+        {
+            ELaoYing first = null;
+            LaoYing second = null;
+            BuildScene(() =>
+            {
+                // On a "map-xx" ground the lizard light comes beside the RCU, as its prefab gives it.
+                Child(RoboObj.robot, "BE-5148", Vector3.zero);
+                GameObject xiyi = new GameObject("xiyi");
+                xiyi.SetActive(false);
+                xiyi.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
+                xiyi.AddComponent<XiYi>();
+                Host.SetResource("Prefab/Ground/sign/xiyi/xiyi", xiyi);
+                xiyi.SetActive(true);
+                new GameObject("map-xx-eagles");
+                LuaManager.instance.DoString("LoadGroundLua.ground = CS.UnityEngine.GameObject.Find('map-xx-eagles')");
+                first = Sign<ELaoYing>(6);
+                first.color = 6;
+                first.inCE = new CollisionEvent[] { Zone<CarCollision>(first, Vector3.zero, Square) };
+                first.outCE = new CollisionEvent[0];
+                first.bottom = Zone<BottomCollision>(first, Vector3.zero, Square);
+                second = Sign<LaoYing>(14);
+                second.color = 8;
+                Set(second, "bottom", Zone<CarCollision>(second, Vector3.zero, Square));
+                Set(second, "obj", Zone<CollisionEvent>(second, Vector3.forward * 3, Line));
+            });
+            new RCU();
+
+            RCU.SetLizard(6);
+            Drive(car, 0, 6, 30);
+            Wait(3.5f);
+            Assert.Equal(SignBase.EvenState.Done, first.eState);
+            Assert.Equal("Eagle: passed, score: 10", msg.text);
+
+            RCU.SetLizard(8);
+            Drive(car, 0, 14, 30);
+            Wait(3.5f);
+            Assert.Equal(SignBase.EvenState.Done, second.eState);
+            Assert.Equal(20, car.score);
+        }
+
         // Red light at z 6 (stop zone, then its own line at 8.5), speed bump at 14, left turn at 22 (straight on
         // reaches its own line at 24.5).
         void SecondGenerationMap(out HongDeng red, out JianSuDai bump, out ZuoZhuan left)
