@@ -29,7 +29,7 @@ public class JStart : StartingPoint
     }
     public override void RoboLeave()
     {
-        if (start)
+        if (start && eState.Equals(EvenState.NotStarted))
         {
             // Marks the point done; the score is added only when positive, so a negative value is
             // shown but never deducted.

@@ -263,6 +263,22 @@ namespace DalreNo.Tests
             Assert.Equal(10, car.score);
         }
 
+        [Fact]
+        public void RescueStartScoresOnlyTheFirstTimeTheCarLeavesIt()
+        {
+            JStart start = Child(null, "JStart", new Vector3(10, 0, 0)).AddComponent<JStart>();
+            Relay<BottomCollision>(start.gameObject, Vector3.zero);
+            Arm();
+
+            Drive(new Vector3(10, 0, 0), 0.5f);
+            Drive(Vector3.zero, 0.5f);
+            Assert.Equal(SignBase.EvenState.Done, start.eState);
+            Assert.Equal("Rescue team set off, score: 40", msg.text);
+            Drive(new Vector3(10, 0, 0), 0.5f);
+            Drive(Vector3.zero, 0.5f);
+            Assert.Equal(40, car.score);
+        }
+
         static List<Material> Colours()
         {
             List<Material> list = new List<Material>();
