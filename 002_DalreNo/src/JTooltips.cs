@@ -155,8 +155,6 @@ public class JTooltips : Translatable
 		}
 		else
 		{
-			// Only the first six U buttons are hidden here; UnfoldAll, FoldAll and MapBuildU have
-			// no hide case.
 			switch (go.name)
 			{
 				case "BackU":
@@ -175,6 +173,9 @@ public class JTooltips : Translatable
 					UGUIToolTip.HideTips();
 					break;
 				case "OpenU":
+				case "UnfoldAll":
+				case "FoldAll":
+				case "MapBuildU":
 					UGUIToolTip.HideTips();
 					break;
 			}

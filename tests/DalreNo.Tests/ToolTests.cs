@@ -232,6 +232,22 @@ namespace DalreNo.Tests
         }
 
         [Fact]
+        public void ToolbarTipShowsWhileThePointerIsOverItsButton()
+        {
+            SingletonObject<LocalizationManager>.instance.LoadLocalesFile("en");
+            GameObject button = new GameObject("MapBuildU");
+            JTooltips tips = new GameObject("Tooltips").AddComponent<JTooltips>();
+            TestEnvironment.Set(tips, "widgets", new UIWidget[] { button.AddComponent<UIWidget>() });
+            Host.RunFrame();
+
+            button.SendMessage("OnTooltip", true);
+            Assert.True(UGUIToolTip.visible);
+            Assert.Equal("Design map", UGUIToolTip.text);
+            button.SendMessage("OnTooltip", false);
+            Assert.False(UGUIToolTip.visible);
+        }
+
+        [Fact]
         public void AbcWrapsPastInt32MaxValue()
         {
             Assert.Equal(int.MinValue, PythonDLL.RCU.ABC(int.MaxValue, 1));
