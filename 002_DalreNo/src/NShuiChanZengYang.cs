@@ -16,7 +16,7 @@ public class NShuiChanZengYang : EventBase2
     private List<SensorBase> checkList = new List<SensorBase>();
     private WaitForSeconds wait0_5seconds = new WaitForSeconds(0.5f);
     /// <summary>
-    /// Replaced in Start by the singleton; the object made here is never used.
+    /// The car's singleton, taken in Start.
     /// </summary>
     private CarHJ carHJ;
     void Start()
