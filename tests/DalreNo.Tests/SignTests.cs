@@ -175,12 +175,7 @@ namespace DalreNo.Tests
             {
                 // On a "map-xx" ground the lizard light comes beside the RCU, as its prefab gives it.
                 Child(RoboObj.robot, "BE-5148", Vector3.zero);
-                GameObject xiyi = new GameObject("xiyi");
-                xiyi.SetActive(false);
-                xiyi.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
-                xiyi.AddComponent<XiYi>();
-                Host.SetResource("Prefab/Ground/sign/xiyi/xiyi", xiyi);
-                xiyi.SetActive(true);
+                LizardLightPrefab();
                 new GameObject("map-xx-eagles");
                 LuaManager.instance.DoString("LoadGroundLua.ground = CS.UnityEngine.GameObject.Find('map-xx-eagles')");
                 first = Sign<ELaoYing>(6);

@@ -147,12 +147,7 @@ namespace DalreNo.Tests
             car.AddComponent<MoveCarUseMouse>();
             Host.SetResource("Prefab/Car/Car3", car);
             car.SetActive(true);
-            GameObject xiyi = new GameObject("xiyi");
-            xiyi.SetActive(false);
-            xiyi.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
-            xiyi.AddComponent<XiYi>();
-            Host.SetResource("Prefab/Ground/sign/xiyi/xiyi", xiyi);
-            xiyi.SetActive(true);
+            LizardLightPrefab();
 
             SoundTool sound = new GameObject("SoundTool").AddComponent<SoundTool>();
             Set(sound, "audioSource", sound.gameObject.AddComponent<AudioSource>());

@@ -139,6 +139,17 @@ namespace DalreNo.Tests
             return go.AddComponent<T>();
         }
 
+        // The lizard light's prefab, which a "map-xx" ground brings beside the RCU.
+        public static void LizardLightPrefab()
+        {
+            GameObject xiyi = new GameObject("xiyi");
+            xiyi.SetActive(false);
+            xiyi.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
+            xiyi.AddComponent<XiYi>();
+            Host.SetResource("Prefab/Ground/sign/xiyi/xiyi", xiyi);
+            xiyi.SetActive(true);
+        }
+
         public static T Find<T>(string name) where T : Component
         {
             return Resources.FindObjectsOfTypeAll<T>().First(c => c.name == name);
