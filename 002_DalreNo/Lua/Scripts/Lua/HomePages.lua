@@ -1,19 +1,7 @@
 -- The screens of the scenes the learner comes from and goes back to (DataControl.LoadScene): the
 -- home page ("homepage": HomePanel), the practice page ("Practice": PracticePanel) and the main
 -- page ("Mainpage": MainPanel). Each scene keeps its panel object, named as its table, active with
--- alpha 0, as the login scene does; Show makes it visible.
-local function ShowPanel(name)
-    local go = CS.UnityEngine.GameObject.Find(name)
-    if go == nil then
-        CS.UnityEngine.Debug.LogError(name .. " not found")
-        return
-    end
-    local panel = go:GetComponent(typeof(CS.UIPanel))
-    if panel ~= nil then
-        panel.alpha = 1
-    end
-    CS.UnityEngine.Debug.Log(name .. " shown")
-end
+-- alpha 0, as the login scene does; Show makes it visible (ShowPanel, beside LoginPanel).
 
 HomePanel = HomePanel or {}
 PracticePanel = PracticePanel or {}
