@@ -285,15 +285,7 @@ namespace UnityEngine
             get
             {
                 Mesh mesh = RenderedMesh;
-                Bounds local = mesh != null ? mesh.bounds : new Bounds(Vector3.zero, Vector3.zero);
-                Vector3 lo = local.min;
-                Vector3 hi = local.max;
-                Bounds world = new Bounds(transform.TransformPoint(lo), Vector3.zero);
-                for (int i = 1; i < 8; i++)
-                {
-                    world.Encapsulate(transform.TransformPoint(new Vector3((i & 1) != 0 ? hi.x : lo.x, (i & 2) != 0 ? hi.y : lo.y, (i & 4) != 0 ? hi.z : lo.z)));
-                }
-                return world;
+                return transform.TransformBounds(mesh != null ? mesh.bounds : new Bounds(Vector3.zero, Vector3.zero));
             }
         }
     }

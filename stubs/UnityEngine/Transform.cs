@@ -231,6 +231,19 @@ namespace UnityEngine
             get { return rotation * Vector3.up; }
         }
 
+        // World-space box around the corners of a box in this transform's space (colliders' and renderers' bounds).
+        internal Bounds TransformBounds(Bounds local)
+        {
+            Vector3 lo = local.min;
+            Vector3 hi = local.max;
+            Bounds world = new Bounds(TransformPoint(lo), Vector3.zero);
+            for (int i = 1; i < 8; i++)
+            {
+                world.Encapsulate(TransformPoint(new Vector3((i & 1) != 0 ? hi.x : lo.x, (i & 2) != 0 ? hi.y : lo.y, (i & 4) != 0 ? hi.z : lo.z)));
+            }
+            return world;
+        }
+
         // Local point of this transform to world space: scale, rotate, offset, then on through the parents.
         public Vector3 TransformPoint(Vector3 point)
         {
