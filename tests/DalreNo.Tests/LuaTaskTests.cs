@@ -213,29 +213,6 @@ namespace DalreNo.Tests
             typeof(XHuoQuNongYaolua), typeof(XNongYaoPenSalua), typeof(XFangMuGuanLilua)
         };
 
-        // The TaskList panel with the TaskItem prefab its rows are made from.
-        TaskList BuildTaskList()
-        {
-            GameObject item = Go("TaskItem", null, false);
-            TaskListItem row = item.AddComponent<TaskListItem>();
-            foreach (string f in new[] { "idLab", "nameLab" })
-            {
-                Set(row, f, Add<UILabel>(f, item.transform));
-            }
-            Set(row, "itemSp", item.AddComponent<UISprite>());
-            Set(row, "statusSp", Add<UISprite>("status", item.transform));
-            Host.SetResource("Prefab/TaskItem", item);
-            item.SetActive(true);
-            TaskList list = Add<TaskList>("TaskList");
-            foreach (string f in new[] { "bg", "switchBtn", "bar" })
-            {
-                Set(list, f, Add<UISprite>(f, list.transform));
-            }
-            Set(list, "title", Add<UILabel>("title", list.transform));
-            Set(list, "uiCamera", Add<Camera>("UICamera"));
-            return list;
-        }
-
         [Fact]
         public void ControlerRunsItsSequenceThroughSuccessAndFailureAndARowChoosesTheTask()
         {
@@ -255,14 +232,6 @@ namespace DalreNo.Tests
             Add<XCZXTaskControler>("Controler", ground.transform);
             ground.gameObject.SetActive(true);
             LoadMapScene("map-xczx");
-            LuaTable codes = SingletonObject<LuaManager>.instance.Global.Get<LuaTable>("Codes");
-            Func<int, string> code = id =>
-            {
-                string c;
-                codes.Get(id, out c);
-                return c;
-            };
-            Func<string> rows = () => string.Join(",", list.GetComponentsInChildren<TaskListItem>().Select(r => ((UISprite)Get(r, "statusSp")).spriteName));
             Action<int> arrive = id =>
             {
                 car.transform.position = stations[id - 1].transform.position;
@@ -275,30 +244,30 @@ namespace DalreNo.Tests
             Assert.Equal(new[] { "1", "2", "3" }, list.GetComponentsInChildren<TaskListItem>().Select(r => ((UILabel)Get(r, "idLab")).text));
             ClickStart();
             Host.RunFrame();
-            Assert.Equal("ta,tuna,tuna", rows());
-            Assert.Equal("1", code(1));
-            Assert.Equal("3", code(2));
+            Assert.Equal("ta,tuna,tuna", TaskRows(list));
+            Assert.Equal("1", TaskCode(1));
+            Assert.Equal("3", TaskCode(2));
 
             arrive(3);
-            Assert.Equal("ta,tuna,tuna", rows());
+            Assert.Equal("ta,tuna,tuna", TaskRows(list));
             arrive(1);
-            Assert.Equal("ts,ta,tuna", rows());
-            Assert.Equal("2", code(1));
-            Assert.Equal("1", code(2));
+            Assert.Equal("ts,ta,tuna", TaskRows(list));
+            Assert.Equal("2", TaskCode(1));
+            Assert.Equal("1", TaskCode(2));
             Assert.Equal(10, car.score);
             click(3);
-            Assert.Equal("ts,ta,tuna", rows());
+            Assert.Equal("ts,ta,tuna", TaskRows(list));
             arrive(2);
-            Assert.Equal("ts,tf,ta", rows());
+            Assert.Equal("ts,tf,ta", TaskRows(list));
             arrive(3);
 
             Assert.False(python.running);
             Assert.Equal(20, car.score);
-            Assert.Equal("ta,tuna,tuna", rows());
+            Assert.Equal("ta,tuna,tuna", TaskRows(list));
             click(3);
-            Assert.Equal("tuna,tuna,ta", rows());
-            Assert.Equal("1", code(3));
-            Assert.Equal("3", code(1));
+            Assert.Equal("tuna,tuna,ta", TaskRows(list));
+            Assert.Equal("1", TaskCode(3));
+            Assert.Equal("3", TaskCode(1));
         }
 
         GroundInfo Ground(string version, int seconds, int failures)

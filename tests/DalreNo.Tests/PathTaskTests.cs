@@ -114,28 +114,6 @@ namespace DalreNo.Tests
             typeof(WXinNengYuanChongDianZhuanglua)
         };
 
-        // The TaskList panel with the TaskItem prefab its rows are made from.
-        static TaskList BuildTaskList()
-        {
-            GameObject item = new GameObject("TaskItem");
-            item.SetActive(false);
-            TaskListItem row = item.AddComponent<TaskListItem>();
-            Set(row, "idLab", Child(item, "id", Vector3.zero).AddComponent<UILabel>());
-            Set(row, "nameLab", Child(item, "name", Vector3.zero).AddComponent<UILabel>());
-            Set(row, "itemSp", item.AddComponent<UISprite>());
-            Set(row, "statusSp", Child(item, "status", Vector3.zero).AddComponent<UISprite>());
-            Host.SetResource("Prefab/TaskItem", item);
-            item.SetActive(true);
-            TaskList list = new GameObject("TaskList").AddComponent<TaskList>();
-            foreach (string f in new[] { "bg", "switchBtn", "bar" })
-            {
-                Set(list, f, Child(list.gameObject, f, Vector3.zero).AddComponent<UISprite>());
-            }
-            Set(list, "title", Child(list.gameObject, "title", Vector3.zero).AddComponent<UILabel>());
-            Set(list, "uiCamera", new GameObject("UICamera").AddComponent<Camera>());
-            return list;
-        }
-
         [Fact]
         public void WljjControlerRunsTheLinkedPairAsOneStepAndARowChoosesTheTask()
         {
@@ -161,14 +139,6 @@ namespace DalreNo.Tests
             }
             Child(ground, "Controler", Vector3.zero).AddComponent<WLJJTaskControler>();
             ground.SetActive(true);
-            LuaTable codes = SingletonObject<LuaManager>.instance.Global.Get<LuaTable>("Codes");
-            Func<int, string> code = id =>
-            {
-                string c;
-                codes.Get(id, out c);
-                return c;
-            };
-            Func<string> rows = () => string.Join(",", list.GetComponentsInChildren<TaskListItem>().Select(r => ((UISprite)Get(r, "statusSp")).spriteName));
             Action<int> arrive = id =>
             {
                 car.transform.position = new Vector3(20 * id, 0, 0);
@@ -179,26 +149,26 @@ namespace DalreNo.Tests
             Arm();
             Run(0.1f);
 
-            Assert.Equal("ta,tuna,tuna,tuna", rows());
-            Assert.Equal("1", code(1));
-            Assert.Equal("3", code(6));
-            Assert.Equal("3", code(13));
+            Assert.Equal("ta,tuna,tuna,tuna", TaskRows(list));
+            Assert.Equal("1", TaskCode(1));
+            Assert.Equal("3", TaskCode(6));
+            Assert.Equal("3", TaskCode(13));
             arrive(1);
-            Assert.Equal("ts,ta,ta,tuna", rows());
-            Assert.Equal("1", code(6));
-            Assert.Equal("1", code(7));
+            Assert.Equal("ts,ta,ta,tuna", TaskRows(list));
+            Assert.Equal("1", TaskCode(6));
+            Assert.Equal("1", TaskCode(7));
             arrive(7);
-            Assert.Equal("ts,ts,ts,ta", rows());
-            Assert.Equal("1", code(2));
+            Assert.Equal("ts,ts,ts,ta", TaskRows(list));
+            Assert.Equal("1", TaskCode(2));
             arrive(2);
 
             Assert.False(python.running);
             Assert.Equal(20, car.score);
-            Assert.Equal("ta,tuna,tuna,tuna", rows());
+            Assert.Equal("ta,tuna,tuna,tuna", TaskRows(list));
             list.GetComponentsInChildren<TaskListItem>()[3].GetComponent<UIEventListener>().onClick(null);
-            Assert.Equal("tuna,tuna,tuna,ta", rows());
-            Assert.Equal("1", code(2));
-            Assert.Equal("3", code(1));
+            Assert.Equal("tuna,tuna,tuna,ta", TaskRows(list));
+            Assert.Equal("1", TaskCode(2));
+            Assert.Equal("3", TaskCode(1));
         }
 
         static readonly Vector3 AlongX = new Vector3(0.4f, 2, 4), AlongZ = new Vector3(4, 2, 0.4f);

@@ -150,6 +150,42 @@ namespace DalreNo.Tests
             xiyi.SetActive(true);
         }
 
+        // The TaskList panel with the TaskItem prefab its rows are made from.
+        public static TaskList BuildTaskList()
+        {
+            GameObject item = new GameObject("TaskItem");
+            item.SetActive(false);
+            TaskListItem row = item.AddComponent<TaskListItem>();
+            Set(row, "idLab", Child(item, "id", Vector3.zero).AddComponent<UILabel>());
+            Set(row, "nameLab", Child(item, "name", Vector3.zero).AddComponent<UILabel>());
+            Set(row, "itemSp", item.AddComponent<UISprite>());
+            Set(row, "statusSp", Child(item, "status", Vector3.zero).AddComponent<UISprite>());
+            Host.SetResource("Prefab/TaskItem", item);
+            item.SetActive(true);
+            TaskList list = new GameObject("TaskList").AddComponent<TaskList>();
+            foreach (string f in new[] { "bg", "switchBtn", "bar" })
+            {
+                Set(list, f, Child(list.gameObject, f, Vector3.zero).AddComponent<UISprite>());
+            }
+            Set(list, "title", Child(list.gameObject, "title", Vector3.zero).AddComponent<UILabel>());
+            Set(list, "uiCamera", new GameObject("UICamera").AddComponent<Camera>());
+            return list;
+        }
+
+        // The task list's row statuses, in order.
+        public static string TaskRows(TaskList list)
+        {
+            return string.Join(",", list.GetComponentsInChildren<TaskListItem>().Select(r => ((UISprite)Get(r, "statusSp")).spriteName));
+        }
+
+        // The status code a controller's station (Lua task) last set in the Lua table Codes, by task id.
+        public static string TaskCode(int id)
+        {
+            string code;
+            SingletonObject<LuaManager>.instance.Global.Get<XLua.LuaTable>("Codes").Get(id, out code);
+            return code;
+        }
+
         public static T Find<T>(string name) where T : Component
         {
             return Resources.FindObjectsOfTypeAll<T>().First(c => c.name == name);
