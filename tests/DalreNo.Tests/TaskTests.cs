@@ -120,13 +120,20 @@ namespace DalreNo.Tests
             Assert.Equal("Zunyi Meeting: the flag is raised, score: 100", msg.text);
         }
 
-        [Fact]
-        public void TraceabilityDoorsOpenByTheLampsColour()
+        // The traceability station with its trigger and its two doors.
+        static NAnQuanSuYuan Traceability(Vector3 at)
         {
-            NAnQuanSuYuan task = Station<NAnQuanSuYuan>("NAnQuanSuYuan", new Vector3(10, 0, 0));
+            NAnQuanSuYuan task = Station<NAnQuanSuYuan>("NAnQuanSuYuan", at);
             task.TaskTrigger = Relay<CarCollision>(task.gameObject, Vector3.zero);
             task.tp1 = Child(task.gameObject, "door1", Vector3.zero).AddComponent<TweenPosition>();
             task.tp2 = Child(task.gameObject, "door2", Vector3.zero).AddComponent<TweenPosition>();
+            return task;
+        }
+
+        [Fact]
+        public void TraceabilityDoorsOpenByTheLampsColour()
+        {
+            NAnQuanSuYuan task = Traceability(new Vector3(10, 0, 0));
             Arm();
 
             Lamp(1);
@@ -356,10 +363,7 @@ namespace DalreNo.Tests
             GameObject produce;
             NShouHuoNongChanPin pick = Pickup(new Vector3(10, 0, 0), out produce);
             NCunChuNongChanPin store = Store(new Vector3(20, 0, 0));
-            NAnQuanSuYuan trace = Station<NAnQuanSuYuan>("NAnQuanSuYuan", new Vector3(30, 0, 0));
-            trace.TaskTrigger = Relay<CarCollision>(trace.gameObject, Vector3.zero);
-            trace.tp1 = Child(trace.gameObject, "door1", Vector3.zero).AddComponent<TweenPosition>();
-            trace.tp2 = Child(trace.gameObject, "door2", Vector3.zero).AddComponent<TweenPosition>();
+            NAnQuanSuYuan trace = Traceability(new Vector3(30, 0, 0));
             Arm();
 
             Lamp(2);
