@@ -319,11 +319,6 @@ public class AngleControl : Translatable
 
     public void OnZSubmit()
     {
-
-        var value = float.Parse(zLab.text);
-        var now = currentCoordinate.transform.eulerAngles.z;
-        currentCoordinate.transform.eulerAngles = new Vector3(currentCoordinate.transform.eulerAngles.x, currentCoordinate.transform.eulerAngles.y, value);
-        value = value - now;
         dragData.Clear();
         foreach (var item in scene.selected)
         {
@@ -332,6 +327,11 @@ public class AngleControl : Translatable
             t[1] = item.transform.localEulerAngles;
             dragData.Add(item, t);
         }
+
+        var value = float.Parse(zLab.text);
+        var now = currentCoordinate.transform.eulerAngles.z;
+        currentCoordinate.transform.eulerAngles = new Vector3(currentCoordinate.transform.eulerAngles.x, currentCoordinate.transform.eulerAngles.y, value);
+        value = value - now;
         scene.DragAngle(currentCoordinate.transform.position, currentCoordinate.transform.forward, value, currentCoordinate);
         bool success = scene.DragAngleEnd(dragData);
         if (success)

@@ -161,9 +161,8 @@ public class BoundingBox
 
         List<Vector2> left = CalculateConvexHull(v1s);
         List<Vector2> right = other.CalculateConvexHull(v2s);
-        // The result is true as soon as either hull finds no separating gap on its own edge
-        // normals.
-        return SeparatingAxis(left, right) || SeparatingAxis(right, left);
+        // The result is true only when neither hull finds a separating gap on its own edge normals.
+        return SeparatingAxis(left, right) && SeparatingAxis(right, left);
     }
 
     /// <summary>
@@ -343,11 +342,11 @@ public class BoundingBox
                 p = p1;
             }
         }
-        // The cached hull is reused whenever its first point has the same y as the new lowest
-        // point, even if the other points moved.
+        // The cached hull is reused whenever its first point is the new lowest point, even if the
+        // other points moved.
         if (convexHull != null && convexHull.Count > 0) {
             Vector2 screenBottom = convexHull[0];
-            if (p.y == screenBottom.y) {
+            if (p.x == screenBottom.x && p.y == screenBottom.y) {
                 return convexHull;
             }
         }

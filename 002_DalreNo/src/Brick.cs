@@ -48,21 +48,21 @@ public class Brick : MonoBehaviour
             }
         }
         float x = (int)(nearPoint.x / Scene.unit) * Scene.unit;
-        if (Mathf.Abs(nearPoint.x % Scene.unit) > 0.5f)
+        if (Mathf.Abs(nearPoint.x % Scene.unit) > Scene.unit / 2)
         {
-            x += nearPoint.x * Scene.unit > 0 ? 1 : -1;
+            x += nearPoint.x * Scene.unit > 0 ? Scene.unit : -Scene.unit;
         }
 
         float y = (int)(nearPoint.y / Scene.unit) * Scene.unit;
-        if (Mathf.Abs(nearPoint.y % Scene.unit) > 0.5f)
+        if (Mathf.Abs(nearPoint.y % Scene.unit) > Scene.unit / 2)
         {
-            y += nearPoint.y * Scene.unit > 0 ? 1 : -1;
+            y += nearPoint.y * Scene.unit > 0 ? Scene.unit : -Scene.unit;
         }
 
         float z = (int)(nearPoint.z / Scene.unit) * Scene.unit;
-        if (Mathf.Abs(nearPoint.z % Scene.unit) > 0.5f)
+        if (Mathf.Abs(nearPoint.z % Scene.unit) > Scene.unit / 2)
         {
-            z += nearPoint.z * Scene.unit > 0 ? 1 : -1;
+            z += nearPoint.z * Scene.unit > 0 ? Scene.unit : -Scene.unit;
         }
 
         return nearPoint - new Vector3(x, y, z);

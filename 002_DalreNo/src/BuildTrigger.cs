@@ -53,7 +53,7 @@ public class BuildTrigger : MonoBehaviour {
     private void OnTriggerExit(Collider other) {
         if (cbs.ContainsKey(other)) {
             if (!cbs[other].feature.Equals(FeaturePoint.Feature.Axle) || !axisBrick) {
-                colliders.Add(other);
+                colliders.Remove(other);
             }
         }
     }

@@ -255,14 +255,14 @@ public class Scene : MonoBehaviour {
             if (Input.GetMouseButtonUp(0)) {
                 if (clickedBrick != null) {
                     if (Input.GetKey(KeyCode.LeftShift)) {
-                        if (!selected.Contains(realtimeColliderBrick)) {
-                            AddSelected(realtimeColliderBrick);
+                        if (!selected.Contains(clickedBrick)) {
+                            AddSelected(clickedBrick);
                         } else {
-                            RemoveSelected(realtimeColliderBrick);
+                            RemoveSelected(clickedBrick);
                         }
                     } else {
                         ClearSelected();
-                        AddSelected(realtimeColliderBrick);
+                        AddSelected(clickedBrick);
                     }
 
                     clickedBrick = null;
@@ -871,9 +871,11 @@ public class Scene : MonoBehaviour {
                 rotateAxis = -axis;
             } else if (Input.GetKeyDown(KeyCode.R)) {
                 // reset
-                for (int i = 0; i < oriEul.Count; i++) {
+                for (int i = 0; i < selected.Count; i++) {
                     selected[i].transform.eulerAngles = Vector3.zero;
-                    oriEul[i] = Vector3.zero;
+                    if (i < oriEul.Count) {
+                        oriEul[i] = Vector3.zero;
+                    }
                 }
             } else if (Input.GetKeyDown(KeyCode.Delete)) {
                 foreach (Brick brick in selected) {

@@ -88,6 +88,59 @@ namespace DalreNo.Tests
                 Assert.Equal(0f, new Vector2(off.y, off.z).magnitude, 3);
             }
             Assert.Equal(new[] { -1, 1, 2, -1, -1 }, scene.AllBricks.Select(b => b.port));
+
+            // R turns every brick of a box selection back to no rotation.
+            Host.SetMousePosition(Vector3.one);
+            Host.SetMouseButton(0, true);
+            Host.RunFrame();
+            Host.SetMousePosition(new Vector3(Screen.width - 1, Screen.height - 1));
+            Host.RunFrame();
+            Host.SetMouseButton(0, false);
+            Host.RunFrame();
+            Assert.Equal(5, scene.selected.Count);
+            Key(KeyCode.R);
+            Assert.Equal(0f, Quaternion.Angle(Quaternion.identity, left.transform.rotation), 2);
+        }
+
+        [Fact]
+        public void BoxesOverlapOnScreenOnlyWhenNeitherOutlineShowsAGap()
+        {
+            Camera view = new GameObject("Camera").AddComponent<Camera>();
+            view.transform.position = new Vector3(0, 0, -10);
+            Brick square = BoxBrick(Vector3.zero), diamond = BoxBrick(new Vector3(2.2f, 2.2f, 0));
+            diamond.transform.eulerAngles = new Vector3(0, 0, 45);
+
+            // The diamond's lower edge passes beyond the square's corner: apart, though their
+            // rectangles overlap.
+            Assert.False(square.boundingBox.IntersectOnScreen(diamond.boundingBox, view));
+            // Moved across the screen onto the square's top edge, it overlaps.
+            diamond.transform.position = new Vector3(0, 2.2f, 0);
+            Assert.True(square.boundingBox.IntersectOnScreen(diamond.boundingBox, view));
+        }
+
+        [Fact]
+        public void BrickCentreMovesToTheGridPointNearestItsFeature()
+        {
+            Brick brick = BoxBrick(Vector3.zero);
+            brick.featurePoints = new[] { new FeaturePoint { position = new Vector3(1.8f, 0.2f, -0.7f) * U } };
+
+            brick.HandlePosition();
+
+            Assert.Equal(0f, Vector3.Distance(new Vector3(2, 0, -1) * U, brick.featurePoints[0].position), 4);
+            Assert.Equal(0f, Vector3.Distance(new Vector3(-0.2f, 0.2f, 0.3f) * U, brick.transform.position), 4);
+        }
+
+        // A brick with a 2 x 2 x 0.2 box.
+        static Brick BoxBrick(Vector3 position)
+        {
+            Brick brick = new GameObject("Box").AddComponent<Brick>();
+            brick.transform.position = position;
+            brick.boundingBox = new BoundingBox(brick) { vertexs = new Vector3[8] };
+            for (int i = 0; i < 8; i++)
+            {
+                brick.boundingBox.vertexs[i] = new Vector3((i & 1) == 0 ? 1 : -1, (i & 2) == 0 ? 1 : -1, (i & 4) == 0 ? 0.1f : -0.1f);
+            }
+            return brick;
         }
 
         [Fact]
@@ -130,6 +183,21 @@ namespace DalreNo.Tests
             collider.size = new Vector3(2 * U, 2 * U, 4 * U);
             Host.RunFrame();
 
+            // A click let go within a few pixels, just off the brick's edge, still selects it.
+            Vector3 edge = cam.WorldToScreenPoint(left.transform.position);
+            while (Physics.Raycast(cam.ScreenPointToRay(edge + Vector3.right), out RaycastHit hit, float.PositiveInfinity, 1 << left.gameObject.layer))
+            {
+                edge += Vector3.right;
+            }
+            Host.SetMousePosition(edge);
+            Host.RunFrame();
+            Host.SetMouseButton(0, true);
+            Host.RunFrame();
+            Host.SetMousePosition(edge + new Vector3(3, 0));
+            Host.SetMouseButton(0, false);
+            Host.RunFrame();
+            Assert.Equal(new[] { left }, scene.selected);
+
             Host.SetMousePosition(cam.WorldToScreenPoint(left.transform.position));
             Host.SetMouseButton(1, true);
             Host.RunFrame();
@@ -144,6 +212,10 @@ namespace DalreNo.Tests
             ((UIInput)Get(angles, "yInput")).value = "0";
             angles.OnYSubmit();
             Assert.Equal(0f, left.transform.eulerAngles.y, 2);
+            // A Z angle that would push it into the controller is refused and the brick turned back.
+            ((UIInput)Get(angles, "zInput")).value = "45";
+            angles.OnZSubmit();
+            Assert.Equal(0f, Quaternion.Angle(Quaternion.identity, left.transform.rotation), 2);
 
             // Taking a used port moves it: the other motor loses it.
             ports.Set("M1", true);

@@ -365,6 +365,30 @@ namespace DalreNo.Tests
         }
 
         [Fact]
+        public void ALinkTriggerForgetsAFeaturePointThatLeftIt()
+        {
+            BuildTrigger[] triggers = new[] { Vector3.zero, new Vector3(0.1f, 0, 0) }.Select(at =>
+            {
+                GameObject go = GameObject.CreatePrimitive(PrimitiveType.Cube);
+                go.transform.position = at;
+                go.transform.localScale = Vector3.one * 0.15f;
+                go.AddComponent<Rigidbody>().isKinematic = true;
+                Collider co = go.GetComponent<BoxCollider>();
+                co.isTrigger = true;
+                BuildTrigger.cbs.Add(co, SimulationScene.Pin(at.x, at.y, at.z));
+                return go.AddComponent<BuildTrigger>();
+            }).ToArray();
+            Collider other = triggers[1].GetComponent<Collider>();
+            Host.RunFrame();
+            Assert.Equal(new[] { other }, triggers[0].colliders);
+
+            other.transform.position = new Vector3(1, 0, 0);
+            Host.RunFrame();
+            Assert.Empty(triggers[0].colliders);
+            BuildTrigger.cbs.Clear();
+        }
+
+        [Fact]
         public void ThePythonProgramDrivesTheRobotThroughRcuAndTheHudShowsIt()
         {
             SimulationScene.SaveRobot();
