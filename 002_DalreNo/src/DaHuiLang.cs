@@ -48,6 +48,7 @@ public class DaHuiLang : SignBase
                     MsgBox.ShowMsg(T("Wolf failed2"), 2f);
                     CarHJ.GetInstance().failedNum++;
                     this.gameObject.SetActive(false);
+                    return;
                 }
                 // Copied to a list so the loop can count how many motors read exactly zero.
                 List<Motor> lstm = CarHJ.GetInstance().motors.Values.ToList();

@@ -33,9 +33,6 @@ public class EBanMaXian : EventBase {
             {
                 inCollision = collisionEvent;
                 TaskStartRun();
-                // Clearing running ends the walk loop when its 2 s hidden wait ends, so the
-                // pedestrian is not shown again.
-                running = false;
             }
         }
         else if (eState == EvenState.Ongoing)

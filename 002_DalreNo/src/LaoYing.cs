@@ -50,11 +50,10 @@ public class LaoYing : SignBase
                         isEventStart_AICam = false;
                         eState = EvenState.Undone;
                         MsgBox.ShowMsg(T("Eagle failed"), 2.0f);
-                        // Execution continues after this failure in the same frame, so the motor
-                        // check below can count a second failure.
                         CarHJ.GetInstance().failedNum++;
 
                         gameObject.SetActive(false);
+                        return;
                     }
 
                     List<Motor> list = CarHJ.GetInstance().motors.Values.ToList();

@@ -43,8 +43,6 @@ public class MangShe : SignBase
                 }
                 else if (eState == EvenState.Ongoing)
                 {
-                    // After this failure the object is inactive, but the checks below still run
-                    // for the rest of this frame.
                     if (msCollider.Triggered)
                     {
                         eState = EvenState.Undone;
@@ -52,6 +50,7 @@ public class MangShe : SignBase
                         CarHJ.GetInstance().failedNum++;
                         start = false;
                         gameObject.SetActive(false);
+                        return;
                     }
 
                     // Success is tested before the speed check, so a fast crossing still scores if

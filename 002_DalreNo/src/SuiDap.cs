@@ -33,8 +33,6 @@ public class SuiDap : SignBase
             }
             else if (eState.Equals(EvenState.Ongoing))
             {
-                // Several failures can be set and shown in one frame; the state is Undone once any
-                // of them hits.
                 foreach (var item in CarHJ.GetInstance().motors.Values)
                 {
                     if (Mathf.Abs((item.GetData())) > 30.0f)
@@ -42,7 +40,7 @@ public class SuiDap : SignBase
                         isEventStart_Collider = false;
                         eState = EvenState.Undone;
                         MsgBox.ShowMsg(T("Tunnel failed2"), 2.0f);
-                        break;
+                        return;
                     }
                 }
                 bool isExitColor = false;
@@ -61,10 +59,9 @@ public class SuiDap : SignBase
                     isEventStart_Collider = false;
                     eState = EvenState.Undone;
                     MsgBox.ShowMsg(T("Tunnel failed3"), 2.0f);
+                    return;
                 }
 
-                // This check also runs after a failure in the same frame, so it can overwrite
-                // Undone with Done and award points.
                 if (inCE.Triggered && outCE.Triggered)
                 {
                     isEventStart_Collider = false;

@@ -274,5 +274,74 @@ namespace DalreNo.Tests
             Assert.Equal("Left turn: failed, the car did not turn left", msg.text);
             Assert.Equal(0, car.score);
         }
+
+        // Zebra crossing at z 6, eagle at 14, snake at 22, tunnel at 30, wolf at 38: each attempt breaks a rule
+        // and scores one failure, also where two rules break in one frame.
+        [Fact]
+        public void StationsFailOnceWhenRulesBreak()
+        {
+            EBanMaXian zebra = null;
+            LaoYing eagle = null;
+            MangShe snake = null;
+            SuiDap tunnel = null;
+            DaHuiLang wolf = null;
+            BuildScene(() =>
+            {
+                zebra = Sign<EBanMaXian>(6);
+                zebra.inCE = new CollisionEvent[] { Zone<CarCollision>(zebra, Vector3.back * 2, Line) };
+                zebra.outCE = new CollisionEvent[] { Zone<CarCollision>(zebra, Vector3.forward * 2, Line) };
+                zebra.bottom = Zone<BottomCollision>(zebra, Vector3.zero, Square);
+                zebra.obj = Zone<CollisionEvent>(zebra, Vector3.right * 5, Line);
+                eagle = Sign<LaoYing>(14);
+                eagle.color = 7;
+                Set(eagle, "bottom", Zone<CarCollision>(eagle, Vector3.zero, Square));
+                Set(eagle, "obj", Zone<CollisionEvent>(eagle, Vector3.forward * 3, Line));
+                snake = Sign<MangShe>(22);
+                Set(snake, "inCollision", Zone<CarCollision>(snake, Vector3.back * 2, Line));
+                Set(snake, "outCollision", Zone<CarCollision>(snake, Vector3.forward * 2, Line));
+                Set(snake, "bottom", snake.gameObject.AddComponent<MeshRenderer>());
+                Set(snake, "msCollider", Zone<CollisionEvent>(snake, Vector3.back * 1.5f, new Vector3(3, 2, 1)));
+                tunnel = Sign<SuiDap>(30);
+                Set(tunnel, "inCE", Zone<CarCollision>(tunnel, Vector3.back * 2, Line));
+                Set(tunnel, "outCE", Zone<CarCollision>(tunnel, Vector3.forward * 2, Line));
+                wolf = Sign<DaHuiLang>(38);
+                Set(wolf, "bottom", Zone<CarCollision>(wolf, Vector3.zero, Square));
+                Set(wolf, "obj", Zone<CollisionEvent>(wolf, Vector3.forward * 2.5f, Line));
+            });
+
+            // The car enters while the pedestrian is hidden and is still on the crossing when he comes back.
+            Wait(5.1f);
+            Drive(car, 0, 5, 30);
+            Assert.Equal(SignBase.EvenState.Ongoing, zebra.eState);
+            Wait(2);
+            Assert.Equal(SignBase.EvenState.Undone, zebra.eState);
+            Assert.Equal("Zebra crossing: failed, the car did not give way", msg.text);
+            // The eagle's hold is broken by driving off into its object.
+            Drive(car, 0, 16, 30);
+            Wait(1);
+            Drive(car, 0, 17, 30);
+            Assert.Equal(SignBase.EvenState.Undone, eagle.eState);
+            Assert.Equal(1, car.failedNum);
+            // Too fast onto the snake just past the entry pad.
+            Drive(car, 0, 23, 50);
+            Assert.Equal(SignBase.EvenState.Undone, snake.eState);
+            Assert.Equal("Snake: failed", msg.text);
+            Assert.Equal(2, car.failedNum);
+            // Through the tunnel with the white light on, speeding up as the car reaches the exit pad.
+            car.Set3CLed(1, 7);
+            Drive(car, 0, 31, 30);
+            Assert.Equal(SignBase.EvenState.Ongoing, tunnel.eState);
+            Drive(car, 0, 33, 50);
+            Assert.Equal(SignBase.EvenState.Undone, tunnel.eState);
+            Assert.Equal("Tunnel: failed, too fast", msg.text);
+            // The wolf's wait is broken by driving off into its object.
+            Drive(car, 0, 39.5f, 30);
+            SoundTool.PlayLingDang();
+            Wait(0.2f);
+            Drive(car, 0, 41, 30);
+            Assert.Equal(SignBase.EvenState.Undone, wolf.eState);
+            Assert.Equal(3, car.failedNum);
+            Assert.Equal(0, car.score);
+        }
     }
 }
