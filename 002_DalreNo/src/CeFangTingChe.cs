@@ -45,9 +45,8 @@ public class CeFangTingChe : SignBase {
 					bottomRender.enabled = false;
 					Debug.Log ("任务失败: " + name);
 					gameObject.SetActive (false);
+					return;
 				}
-				// This is checked after the out trigger, so if both fire in one frame, both
-				// messages can show.
 				if (side.Triggered) {
 					gameObject.SetActive (false);
 					eState = EvenState.Done;

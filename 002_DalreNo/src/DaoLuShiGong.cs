@@ -51,15 +51,13 @@ public class DaoLuShiGong : SignBase
             }
             else if (eState == EvenState.Ongoing)
             {
-                // No return follows the failure, so the checks below still run this frame. Because
-                // they test only outCollider and the wheels, a later check in the same frame can
-                // overwrite the Undone state.
                 if (obj.Triggered)
                 {
                     bottom.Triggered = false;
                     bottomRender.enabled = false;
                     eState = EvenState.Undone;
                     MsgBox.ShowMsg(T("Construction failed1"), 2);
+                    return;
                 }
                 if (outCollider.Triggered)
                 {

@@ -52,9 +52,8 @@ public class HuangXian : SignBase
                     CarHJ.GetInstance().score += score;
 
                     MsgBox.ShowMsg(T("yellow line failed1") + score, 2);
+                    return;
                 }
-                // If the line and the exit both trigger in one frame, this branch runs after the
-                // failure and changes the state to Done.
                 if (outCollider.Triggered)
                 {
                     bottom.Triggered = false;

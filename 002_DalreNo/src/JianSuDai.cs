@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Speed-bump task: the exit is checked before the speed, so a fast wheel in the same frame can
-/// turn Done into Undone after the points have already been added.
+/// Speed-bump task: reaching the exit passes and scores; a wheel above 30 before that fails.
 /// </summary>
 public class JianSuDai : SignBase
 {
@@ -48,6 +47,7 @@ public class JianSuDai : SignBase
                     bottomRender.enabled = false;
                     CarHJ.GetInstance().score += score;
                     MsgBox.ShowMsg(T("speed bump success") + score, 2f);
+                    return;
                 }
 
                 foreach (var motor in CarHJ.GetInstance().motors.Values)

@@ -54,8 +54,7 @@ public class JinJiBiXian : SignBase
             }
             else if (eState == EvenState.Ongoing)
             {
-                // Triggering both colliders fails the task and hides it, but the code below still
-                // runs this frame.
+                // Triggering both colliders fails the task and hides it.
                 if (outCollider.Triggered && inCollider.Triggered)
                 {
                     bottom.Triggered = false;
@@ -63,6 +62,7 @@ public class JinJiBiXian : SignBase
                     MsgBox.ShowMsg(T("Avoid danger failed1"), 2);
                     bottomRender.enabled = false;
                     gameObject.SetActive(false);
+                    return;
                 }
 
                 // Passing needs no movement check beyond staying stopped: after 2.9 seconds from
@@ -74,6 +74,7 @@ public class JinJiBiXian : SignBase
                     eState = EvenState.Done;
                     MsgBox.ShowMsg(T("Avoid danger success") + score, 2);
                     CarHJ.GetInstance().score += score;
+                    return;
                 }
 
                 List<Motor> wheels = CarHJ.GetInstance().motors.Values.ToList();
