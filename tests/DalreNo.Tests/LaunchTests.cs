@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Threading;
 using DalreNo;
 using DalreNoServer;
 using UnityEngine;
@@ -16,7 +18,17 @@ namespace DalreNo.Tests
         {
             server.ClientVersion = "1.0.0";
             server.ResourceVersion = 1;
+            PlayerPrefs.DeleteKey("DontUpdateVersion");
             Host.Reset();
+        }
+
+        // The next start of the program: the same installed patches and settings, no running Lua.
+        static UIPanel StartAgain()
+        {
+            Host.Reset();
+            SingletonObject<LuaManager>.instance.LuaEnvInstance = null;
+            Player.Program.BuildLaunchScene();
+            return TestEnvironment.Find<UIPanel>("LoginPanel");
         }
 
         [Fact]
@@ -54,6 +66,28 @@ namespace DalreNo.Tests
         }
 
         [Fact]
+        public void NewerClientDeclinedForGoodStillGetsNewerResources()
+        {
+            server.ClientVersion = "9.9.9";
+            server.ResourceVersion = 4;
+            TestEnvironment.FreshStart("en");
+            UIPanel login = TestEnvironment.Find<UIPanel>("LoginPanel");
+            UIPanel box = TestEnvironment.Find<UIPanel>("DownloadBox");
+            Assert.True(Host.RunUntil(() => box.alpha == 1));
+
+            TestEnvironment.Find<UISprite>("Switch").gameObject.SendMessage("OnClick");
+            ((UISprite)TestEnvironment.Get(box.GetComponent<HotfixConfirmBox>(), "cancelButton")).gameObject.SendMessage("OnClick");
+            Assert.True(Host.RunUntil(() => login.alpha == 1));
+            Assert.Equal("4", Launch.GetLocalResInfo().version);
+
+            server.ResourceVersion = 5;
+            login = StartAgain();
+            Assert.True(Host.RunUntil(() => login.alpha == 1));
+            Assert.Equal("5", Launch.GetLocalResInfo().version);
+            Assert.Equal(0f, TestEnvironment.Find<UIPanel>("DownloadBox").alpha);
+        }
+
+        [Fact]
         public void PatchWithWrongMd5IsRefusedAndNotInstalled()
         {
             server.ResourceVersion = 2;
@@ -87,6 +121,53 @@ namespace DalreNo.Tests
             Assert.Equal("3", Launch.GetLocalResInfo().version);
             Assert.True(File.Exists(Path.Combine(TestEnvironment.StreamingAssets, "ab00")));
             Assert.True(SingletonMono<Director>.instance.Initialized);
+        }
+
+        [Fact]
+        public void PatchServedWithoutItsLengthIsStillInstalled()
+        {
+            // A file host that streams the first patch in chunks, so its answers carry no Content-Length.
+            PatchEntry patch = server.Patches[0];
+            string url = patch.Url;
+            HttpListener host = new HttpListener();
+            host.Prefixes.Add("http://127.0.0.1:" + (20000 + new System.Random().Next(20000)) + "/");
+            host.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        HttpListenerContext c = host.GetContext();
+                        c.Response.SendChunked = true;
+                        if (c.Request.HttpMethod == "GET")
+                        {
+                            c.Response.OutputStream.Write(patch.Data, 0, patch.Data.Length);
+                        }
+                        c.Response.Close();
+                    }
+                }
+                catch (HttpListenerException)
+                {
+                    // closed at the end of the test
+                }
+            }) { IsBackground = true }.Start();
+            patch.Url = host.Prefixes.First() + "ab00";
+            server.ResourceVersion = 6;
+            try
+            {
+                TestEnvironment.FreshStart("en");
+                UIPanel login = TestEnvironment.Find<UIPanel>("LoginPanel");
+
+                Assert.True(Host.RunUntil(() => login.alpha == 1));
+                Assert.Equal("6", Launch.GetLocalResInfo().version);
+                Assert.True(File.Exists(Path.Combine(TestEnvironment.StreamingAssets, "ab00")));
+            }
+            finally
+            {
+                patch.Url = url;
+                host.Close();
+            }
         }
     }
 }

@@ -199,9 +199,10 @@ namespace DalreNo
                     }
                     if (request.isDone)
                     {
-                        // long.Parse throws if the server omits Content-Length or sends a value
-                        // that is not a number.
-                        return long.Parse(request.GetResponseHeader("Content-Length"));
+                        // A missing Content-Length, or one that is not a number, gives 0.
+                        long length;
+                        long.TryParse(request.GetResponseHeader("Content-Length"), out length);
+                        return length;
                     }
                 }
             }

@@ -122,7 +122,8 @@ namespace DalreNo
 			{
                 if (PlayerPrefs.GetInt("DontUpdateVersion", 1) == 0)
                 {
-                    HotfixFinish();
+                    hotfixPanel.gameObject.SetActive(true);
+                    CheckResourceVersion();
                 }
                 else
                 {
@@ -212,7 +213,7 @@ namespace DalreNo
                                 PlayerPrefs.SetInt("DontUpdateVersion", 0);
                                 PlayerPrefs.Save();
                             }
-                            HotfixFinish();
+                            CheckResourceVersion();
                         });
                 }
                 else
