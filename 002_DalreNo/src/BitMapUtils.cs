@@ -81,7 +81,7 @@ public class BitMapUtils : MonoBehaviour
         }
         using (var mStream = new MemoryStream(byteArrayIn))
         {
-            var image = Image.FromStream(mStream);
+            var image = new Bitmap(Image.FromStream(mStream));
             mStream.Flush();
             return image;
         }
@@ -214,7 +214,7 @@ public class BitMapUtils : MonoBehaviour
             }
         }
 
-        if (right <= 560 && left >= 40 && top <= 560 && bottom >= 40)
+        if (bounds.size != Vector3.zero && right <= 560 && left >= 40 && top <= 560 && bottom >= 40)
         {
             target.transform.position -= Camera.main.transform.forward * 0.05f;
             SetSize(target);

@@ -19,6 +19,7 @@ namespace DalreNo.Tests
         public void Dispose()
         {
             Environment.CurrentDirectory = cwd;
+            Screen.SetResolution(1920, 1080, false);
             Host.Reset();
         }
 
@@ -118,11 +119,15 @@ namespace DalreNo.Tests
         public void BitMapUtilsWritesAnIconOfTheSizeAsked()
         {
             string icon = InScratchDirectory("C:\\Users\\lorlevo\\Desktop\\bmp\\Beam 3.png");
+            // The 600 x 600 view whose 40..560 margin the tool frames parts in.
+            Screen.SetResolution(600, 600, false);
             MainCameraLookingDown();
             Transform parts = new GameObject("Parts").transform;
             GameObject beam = GameObject.CreatePrimitive(PrimitiveType.Cube);
             beam.name = " Beam 3 ";
             beam.transform.parent = parts;
+            // A part with nothing to render (an empty group) is passed over without framing.
+            new GameObject("Group").transform.parent = parts;
             GameObject tool = new GameObject("BitMapUtils");
             tool.SetActive(false);
             BitMapUtils utils = tool.AddComponent<BitMapUtils>();
@@ -135,6 +140,7 @@ namespace DalreNo.Tests
             Assert.True(png.LoadImage(File.ReadAllBytes(icon)));
             Assert.Equal(150, png.width);
             Assert.Equal(150, png.height);
+            Assert.True(Host.RunUntil(() => File.Exists(icon.Replace("Beam 3", "Group"))));
         }
 
         [Fact]
@@ -245,6 +251,13 @@ namespace DalreNo.Tests
             Assert.Equal("Design map", UGUIToolTip.text);
             button.SendMessage("OnTooltip", false);
             Assert.False(UGUIToolTip.visible);
+        }
+
+        [Fact]
+        public void InputHelperRemapsAnAxisPastItsRangeToTheSignedOutputMaximum()
+        {
+            Assert.Equal(-0.5f, HighlightingSystem.Demo.InputHelper.Remap(-1.5f, 0.2f, 1f, 0f, 0.5f));
+            Assert.Equal(0.25f, HighlightingSystem.Demo.InputHelper.Remap(0.6f, 0.2f, 1f, 0f, 0.5f), 4);
         }
 
         [Fact]

@@ -110,7 +110,7 @@ namespace HighlightingSystem.Demo
                 return 0f;
             
             if (x > xMax)
-                return xMax;
+                return xSign * yMax;
             
             // Example: x = 0.5, xMin = 0.2, xMax = 0.8 gives factor 0.5, halfway from yMin to
             // yMax.
