@@ -147,11 +147,9 @@ public class ConfirmBox : Translatable
 			@__Hotfix0_Start(this);
 			return;
 		}
-		// Plain assignment clears any handler already on the buttons. An action set before Start
-		// is therefore dropped, and its stored field still refers to a handler that is no longer
-		// attached.
-		UIEventListener.Get(okButton.gameObject).onClick = Close;
-		UIEventListener.Get(cancelButton.gameObject).onClick = Close;
+		// Added beside any action set before Start, so that action stays attached.
+		UIEventListener.Get(okButton.gameObject).onClick += Close;
+		UIEventListener.Get(cancelButton.gameObject).onClick += Close;
 		// Button captions come from the Translatable lookup, so they follow the current language.
 		okButton.GetComponentInChildren<UILabel>().text = T("OK");
 		cancelButton.GetComponentInChildren<UILabel>().text = T("Cancel");
@@ -198,8 +196,8 @@ public class ConfirmBox : Translatable
 			mask.alpha = 0f;
 		}
 		GetComponent<UISprite>().alpha = 0f;
-		// Close is attached before the caller's handler, so this detach during the same click
-		// decides whether that handler still runs.
+		// Detaching during a click leaves the caller's handler to run for that click; it only keeps
+		// the handler from later clicks.
 		if (_func_ok != null)
 		{
 			UIEventListener.Get(okButton.gameObject).onClick -= _func_ok;

@@ -34,8 +34,8 @@ public class Http
     }
 
     /// <summary>
-    /// Milliseconds, used only by the blocking Get and Post; the coroutine form Post takes its own
-    /// timeout in seconds.
+    /// Milliseconds, used by the blocking Get and Post and by PostAsync with a form; the coroutine
+    /// form Post takes its own timeout in seconds.
     /// </summary>
     private int timeout = 15000;
     /// <summary>
@@ -70,9 +70,9 @@ public class Http
                     return "Http Timeout!";
                 }
                 state = 102;
-                // isDone is checked before the error flags, so a finished failed request returns
-                // its body text rather than the error text.
-                if (request.isDone)
+                // A finished request returns its body text only when it did not fail; a failed one
+                // returns the error text below.
+                if (request.isDone && !request.isHttpError && !request.isNetworkError)
                 {
                     return request.downloadHandler.text;
                 }
@@ -191,7 +191,7 @@ public class Http
                 {
                     return "Http Timeout!";
                 }
-                if (request.isDone)
+                if (request.isDone && !request.isHttpError && !request.isNetworkError)
                 {
                     return request.downloadHandler.text;
                 }
@@ -233,7 +233,7 @@ public class Http
                     {
                         return "Http Timeout!";
                     }
-                    if (request.isDone)
+                    if (request.isDone && !request.isHttpError && !request.isNetworkError)
                     {
                         return request.downloadHandler.text;
                     }
@@ -251,33 +251,23 @@ public class Http
     }
 
     /// <summary>
-    /// ss[0] is the url and ss[1] the body; fewer than two strings throws on the worker thread, and
-    /// the callback never runs.
+    /// ss[0] is the url and ss[1] the body; fewer than two strings throws.
     /// </summary>
     public void PostAsync(Action<object> Callback,params string[] ss )
     {
-        new Thread(() =>
+        // Unity creates web requests only on its main thread, so the request runs there as a
+        // coroutine on Loom; the callback runs there too, so it may touch scene objects.
+        Loom.Current.StartCoroutine(Post(ss[0], ss[1], result =>
         {
-            object result = Post(ss[0], ss[1]);
-
-            // Callback runs on Unity's main thread through Loom, so it may touch scene objects.
-            Loom.QueueOnMainThread(() =>
-            {
-                Callback?.Invoke(result);
-            });
-        }).Start();
+            Callback?.Invoke(result);
+        }));
     }
     public void PostAsync(Action<object> Callback, string url, WWWForm wf)
     {
-        new Thread(() =>
+        Loom.Current.StartCoroutine(Post(url, wf, result =>
         {
-            object result = Post(url, wf);
-
-            Loom.QueueOnMainThread(() =>
-            {
-                Callback?.Invoke(result);
-            });
-        }).Start();
+            Callback?.Invoke(result);
+        }, timeout / 1000));
     }
 
     /// <summary>

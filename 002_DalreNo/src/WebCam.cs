@@ -361,7 +361,8 @@ public class WebCam : Translatable
         var _url = DalreNo.Public.instance.sendCameraImg;
         var _roundId = DalreNo.Public.instance.eventInfo.roundInfo.round_id;
         var _postData = "uid=" + Public.instance.userInfo.id + "&group_id=" + Public.instance.eventInfo.gameInfo.group_id +
-            "&imgBase64data=" + base64Image + "&face_score=" + a + "&broken_duration=" + stopWorkingTime + "&round_id=" + _roundId;
+            "&imgBase64data=" + System.Net.WebUtility.UrlEncode(base64Image) + "&face_score=" + a.ToString(System.Globalization.CultureInfo.InvariantCulture) +
+            "&broken_duration=" + stopWorkingTime.ToString(System.Globalization.CultureInfo.InvariantCulture) + "&round_id=" + _roundId;
         // Downtime is cleared as soon as the request is built, so each stretch of downtime is
         // reported only once.
         stopWorkingTime = 0;

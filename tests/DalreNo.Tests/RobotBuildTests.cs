@@ -225,6 +225,21 @@ namespace DalreNo.Tests
         }
 
         [Fact]
+        public void ConfirmBoxKeepsAnActionSetBeforeItStarts()
+        {
+            ConfirmBox box = Box<ConfirmBox>(new GameObject("UI Root").transform);
+            bool confirmed = false;
+            box.okAction = o => confirmed = true;
+            box.Open();
+            Host.RunFrame();
+
+            box.okButton.gameObject.SendMessage("OnClick");
+
+            Assert.True(confirmed);
+            Assert.Equal(0f, box.GetComponent<UISprite>().alpha);
+        }
+
+        [Fact]
         public void RobotTooBigForTheRoundIsNotTakenToTheProgram()
         {
             BuildScene();

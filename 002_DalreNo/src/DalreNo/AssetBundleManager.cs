@@ -14,9 +14,14 @@ namespace DalreNo
     public class AssetBundleManager : SingletonMono<AssetBundleManager>
     {
         private Dictionary<string, AssetBundle> dict = new Dictionary<string, AssetBundle>();
-        private string path = Application.streamingAssetsPath + "/";
+        private string path;
         private AssetBundle mainAB;
         private AssetBundleManifest mainABManifest;
+
+        private void Awake()
+        {
+            path = Application.streamingAssetsPath + "/";
+        }
 
         /// <summary>
         /// Only one main bundle may be loaded at a time; Clear must be called before Init can run
@@ -63,6 +68,14 @@ namespace DalreNo
                         // Only loaded bundles are cached, so a failed name is tried again on every
                         // later request.
                         dict.Add(abName, ab);
+                        // The bundles its assets reference, as the main bundle's manifest lists them.
+                        if (mainABManifest != null)
+                        {
+                            foreach (string dependency in mainABManifest.GetAllDependencies(abName))
+                            {
+                                LoadAB(dependency);
+                            }
+                        }
                         return true;
                     }
                 }
