@@ -261,6 +261,11 @@ public class ModelLibrary : MonoBehaviour
 			mi.gameObject.SetActive (true);
 			if (mi.stateUsp.spriteName.Equals ("unfold")) {
 				SwitchCategory (mi.gameObject);		
+			} else {
+				// An open category's items may have been hidden by a search.
+				foreach (ModelItem item in modelItems [mi.name]) {
+					item.gameObject.SetActive (true);
+				}
 			}
 		}
 	}
@@ -338,7 +343,12 @@ public class ModelLibrary : MonoBehaviour
 						ModelItem item = go.GetComponent<ModelItem> ();
 						item.itemType = ModelItem.ItemType.Brick;
 						UIEventListener.Get(go).onTooltip = OnMyTooltip;
-						item.Init(bricks[type].name, bricks [type].featurePoints, bricks [type].boundingBoxSize, bricks [type].scale);
+						// A preset car has no brick data and is set up as in its category.
+						if(bricks.ContainsKey(type)){
+							item.Init(bricks[type].name, bricks [type].featurePoints, bricks [type].boundingBoxSize, bricks [type].scale);
+						}else{
+							item.Init (type, null, new float[3], 0);
+						}
 						items.Add (item);
 					}
 				}
@@ -373,8 +383,8 @@ public class ModelLibrary : MonoBehaviour
 	void OnMyTooltip(GameObject go, bool state){
 		if (allBrickNames.ContainsKey (go.name)) {
 			// Only items whose name has a localized entry get a tooltip. A hide event (state
-			// false) also calls Show.
-			UITooltip.Show ("\n   " + allBrickNames [go.name]);
+			// false) shows no text, which hides it.
+			UITooltip.Show (state ? "\n   " + allBrickNames [go.name] : null);
 		}
 	}
 }

@@ -272,11 +272,32 @@ namespace DalreNo.Tests
             ModelLibrary library = UnityEngine.Object.FindObjectOfType<ModelLibrary>();
             UIInput input = library.GetComponentInChildren<UIInput>();
             input.onSubmit.Add(new EventDelegate(library.SearchSubmit));
+            UITooltip tip = Add<UITooltip>("Tooltip", null);
+            tip.text = Add<UILabel>("Label", tip.transform);
 
             input.value = "motor";
             input.Submit();
             Host.RunFrame();
             Assert.Equal(new[] { "BE-3570", "BE-3571", "BE-9519" }, Catalogue().Where(i => i.gameObject.activeInHierarchy).Select(i => i.name).OrderBy(n => n));
+            // A found brick's name shows while the pointer is over it, and goes when it leaves.
+            GameObject motor = Catalogue("BE-3570").gameObject;
+            motor.SendMessage("OnTooltip", true);
+            Assert.Equal("\n   Large motor", tip.text.text);
+            motor.SendMessage("OnTooltip", false);
+            Assert.Equal(0f, tip.text.alpha);
+
+            // Unfolding all after a search shows the bricks of every category again.
+            library.UnFoldAll();
+            Host.RunFrame();
+            Assert.Equal(17, Catalogue().Count(i => i.gameObject.activeInHierarchy));
+
+            // A preset car is found by its name as well.
+            LocalizationManager.instance.Dict["Car1"] = "Racing car";
+            input.value = "Racing";
+            input.Submit();
+            LocalizationManager.instance.Dict.Remove("Car1");
+            Host.RunFrame();
+            Assert.Equal(new[] { "Car1" }, Catalogue().Where(i => i.gameObject.activeInHierarchy).Select(i => i.name));
 
             library.SearchCancel();
             Host.RunFrame();
