@@ -51,6 +51,6 @@ public class CreateJsonFile
             bricks = bricks
         });
         Debug.Log(json);
-        File.WriteAllText("F:\\UnityProject\\DalreNo_2019.2.4\\Assets\\StreamingAssets\\json2.json", json);
+        File.WriteAllText(Application.streamingAssetsPath + "/json2.json", json);
     }
 }

@@ -102,8 +102,8 @@ public class FieldObjBounds
         // assume an unrotated box.
         var x = rect[0].x - rect[1].x;
         var y = rect[1].y - rect[2].y;
-        // Half of the smaller signed side, then made positive; for x=2, y=4 this gives 1.
-        minMargin =Mathf.Abs(x<y?x/2:y/2); //表面与内切球半径距离
+        // Half of the shorter side, whatever the signs; for x=2, y=4 this gives 1.
+        minMargin =Mathf.Min(Mathf.Abs(x),Mathf.Abs(y))/2; //表面与内切球半径距离
         // Half the diagonal of the footprint; for x=2, y=4 this is sqrt(1+4), about 2.24.
         maxMargin = Mathf.Sqrt(Mathf.Pow(x/2,2)+Mathf.Pow(y/2,2));//8个顶点与外接球半径距离
     }

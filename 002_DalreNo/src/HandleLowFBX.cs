@@ -125,7 +125,7 @@ public class HandleLowFBX : MonoBehaviour
                 LowFbxH lowFbxH = lowInfos[name];
                 // Saved scale and rotation go on the model itself, which is then wrapped in a new
                 // parent; Save reads them back from child 0.
-                currentLow.transform.localScale = Vector3.one * bricks[name].Scale;
+                currentLow.transform.localScale = lowFbxH.scale;
                 currentLow.transform.localEulerAngles = lowFbxH.eur;
             }
             GameObject g = new GameObject();

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 using XLua;
@@ -59,7 +60,7 @@ public class ParserPoint
 				feature = FeaturePoint.Feature.AxleHolder;
 			}
 		}
-		Vector3 originPosition = new Vector3(float.Parse(x), float.Parse(y), float.Parse(z)) * 1f;
+		Vector3 originPosition = new Vector3(float.Parse(x, CultureInfo.InvariantCulture), float.Parse(y, CultureInfo.InvariantCulture), float.Parse(z, CultureInfo.InvariantCulture)) * 1f;
 		// The position is turned 180 degrees about Y, which negates x and z: (1, 2, 3) becomes
 		// (-1, 2, -3).
 		originPosition = Quaternion.AngleAxis(180f, Vector3.up) * originPosition;
@@ -69,7 +70,7 @@ public class ParserPoint
 		{
 			dirY = "1";
 		}
-		Vector3 direction = new Vector3(float.Parse(dirX), float.Parse(dirY), float.Parse(dirZ));
+		Vector3 direction = new Vector3(float.Parse(dirX, CultureInfo.InvariantCulture), float.Parse(dirY, CultureInfo.InvariantCulture), float.Parse(dirZ, CultureInfo.InvariantCulture));
 		// With no grid larger than 1 there is one point. Zero or negative grid values also land
 		// here.
 		if (gridX <= 1 && gridY <= 1)

@@ -2,8 +2,10 @@
 // from its entry point.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using System.Xml;
 using MeshTools;
 using UnityEngine;
@@ -86,14 +88,24 @@ namespace DalreNo.Tests
         [Fact]
         public void ParserPointTurnsXmlIntoTheJsonCreateJsonFileWrites()
         {
-            string json = InScratchDirectory("F:\\UnityProject\\DalreNo_2019.2.4\\Assets\\StreamingAssets\\json2.json");
+            string json = Path.Combine(TestEnvironment.StreamingAssets, "json2.json");
             XmlDocument xml = new XmlDocument();
-            xml.LoadXml("<set_up><b><point male='1' type='3' x='1' y='2' z='3' grid_x='3' dir_x='1'/><point/></b></set_up>");
+            xml.LoadXml("<set_up><b><point male='1' type='3' x='1' y='2.5' z='3' grid_x='3' dir_x='1'/><point/></b></set_up>");
             Brick brick = new GameObject("Beam").AddComponent<Brick>();
             List<FeaturePoint> points = new List<FeaturePoint>();
-            foreach (XmlElement point in xml.GetElementsByTagName("point"))
+            // The points file is read the same on a machine whose decimal separator is a comma.
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
             {
-                points.AddRange(ParserPoint.Parser(point, brick));
+                foreach (XmlElement point in xml.GetElementsByTagName("point"))
+                {
+                    points.AddRange(ParserPoint.Parser(point, brick));
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
             }
 
             CreateJsonFile.Create(new[] { "Beam" }, new[] { new float[] { 1, 2, 3 } }, new List<FeaturePoint[]> { points.ToArray() });
@@ -108,10 +120,52 @@ namespace DalreNo.Tests
             {
                 Assert.Equal("Axle", beam.featurePoints[i].type);
                 Assert.Equal(-1, beam.featurePoints[i].position[0], 4);
+                Assert.Equal(2.5f, beam.featurePoints[i].position[1], 4);
                 Assert.Equal(z[i], beam.featurePoints[i].position[2], 4);
             }
             Assert.Equal("PinHolder", beam.featurePoints[3].type);
             Assert.Equal(new float[] { 0, 1, 0 }, beam.featurePoints[3].direction);
+        }
+
+        [Fact]
+        public void FieldObjectMarginsComeFromItsShorterSide()
+        {
+            FieldObjBounds bounds = FieldObjBounds.InitFieldObjBounds(new GameObject("Tree").AddComponent<FieldObject>());
+            bounds.vertexs = new[] { new Vector3(-3, 0, 2), new Vector3(3, 0, 2), new Vector3(3, 0, -2), new Vector3(-3, 0, -2) };
+
+            bounds.CalMargin();
+
+            Assert.Equal(2f, bounds.minMargin, 4);
+            Assert.Equal(Mathf.Sqrt(13), bounds.maxMargin, 4);
+        }
+
+        [Fact]
+        public void HandleLowFbxKeepsTheSavedScaleOfAModel()
+        {
+            TestEnvironment.StartLua();
+            string lowFix = InScratchDirectory("Assets\\Art\\Model\\2108low\\2108new\\lowFix.txt");
+            lowFix = Environment.CurrentDirectory + "\\" + lowFix;
+            string models = Environment.CurrentDirectory + "\\Assets\\Resources\\2108";
+            Directory.CreateDirectory(models);
+            string saved = "";
+            foreach (string name in new[] { "Beam-3", "Beam-5" })
+            {
+                File.WriteAllText(Path.Combine(models, name + ".fbx"), "");
+                saved += ",{\"name\":\"" + name + "\",\"scale\":{\"x\":2,\"y\":2,\"z\":2},\"eur\":{\"x\":0,\"y\":90,\"z\":0},\"centor\":{\"x\":0,\"y\":0,\"z\":0}}";
+            }
+            File.WriteAllText(lowFix, "{\"lowFbxH\":[" + saved.Substring(1) + "]}");
+            HandleLowFBX tool = new GameObject("HandleLowFBX").AddComponent<HandleLowFBX>();
+            Host.RunFrame();
+
+            tool.Next();
+            tool.Save();
+
+            LitJson.JsonData entries = LitJson.JsonMapper.ToObject(File.ReadAllText(lowFix))["lowFbxH"];
+            Assert.Equal(2, entries.Count);
+            for (int i = 0; i < entries.Count; i++)
+            {
+                Assert.Equal(2, (int)entries[i]["scale"]["x"]);
+            }
         }
 
         [Fact]
