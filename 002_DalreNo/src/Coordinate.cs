@@ -27,6 +27,10 @@ public class Coordinate : MonoBehaviour
     /// </summary>
     public static HashSet<Transform> transforms = new HashSet<Transform>();
     List<Vector2[]> xyzs = new List<Vector2[]>();
+    /// <summary>
+    /// Slots written this frame; the labels of the others are not drawn.
+    /// </summary>
+    HashSet<int> drawn = new HashSet<int>();
     int index;
 
     void Start()
@@ -58,6 +62,7 @@ public class Coordinate : MonoBehaviour
         // Slot 0 in xyzs belongs to the world axes. Each target takes the next index even when it
         // is destroyed, so label slots stay aligned.
         index = 0;
+        drawn.Clear();
         worldCoordinatePosition.Set(Screen.width - Camera.main.pixelWidth + 50, 50, 0);
         ShowWorld();
         //绘制针对目标的线条
@@ -161,6 +166,7 @@ public class Coordinate : MonoBehaviour
     {
         // Grows the list only by appending. Existing slots are overwritten in place to avoid
         // allocating each frame.
+        drawn.Add(i);
         if (i >= xyzs.Count) {
             xyzs.Add(new Vector2[] { position_x, position_y, position_z, dis });
             return;
@@ -178,6 +184,9 @@ public class Coordinate : MonoBehaviour
     {
         for (int i = 0; i <= transforms.Count && i < xyzs.Count; i++)
         {
+            if (!drawn.Contains(i)) {
+                continue;
+            }
             GUI.color = Color.red;
             x.x = xyzs[i][0].x + xyzs[i][3].x;
             // GUI measures y from the top and the screen coordinates from the bottom, so y is
