@@ -172,7 +172,7 @@ public class FileControl : MonoBehaviour {
         ofn.maxFileTitle = ofn.fileTitle.Length;
         ofn.title = title;
         ofn.defExt = fileTitle;
-        ofn.flags = 0x00001000 | 0x00000800 | 0x00000200 | 0x00080000 | 0x00000008;
+        ofn.flags = 0x00000800 | 0x00080000 | 0x00000008;
         if (LocalDialog.GetSaveFileName(ofn)) {
             monoObj.StartCoroutine(func(ofn.file));
         }
@@ -214,7 +214,7 @@ public class FileControl : MonoBehaviour {
         ofn.maxFileTitle = ofn.fileTitle.Length;
         ofn.title = title;
         ofn.defExt = fileTitle;
-        ofn.flags = 0x00001000 | 0x00000800 | 0x00000200 | 0x00080000 | 0x00000008;
+        ofn.flags = 0x00000800 | 0x00080000 | 0x00000008;
         if (LocalDialog.GetSaveFileName(ofn)) {
             return ofn.file;
         }
