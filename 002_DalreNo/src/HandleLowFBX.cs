@@ -198,22 +198,22 @@ public class HandleLowFBX : MonoBehaviour
             }
         }
 
-        // Truncates toward zero to a multiple of Scene.unit; with unit 0.254, x = 0.6 gives 2 *
-        // 0.254 = 0.508.
+        // Rounds to the nearest multiple of Scene.unit; with unit 0.254, x = 0.6 gives 2 * 0.254 =
+        // 0.508.
         float x = (int)(res.x / Scene.unit) * Scene.unit;
-        if (Mathf.Abs(res.x % Scene.unit) > 0.5f)
+        if (Mathf.Abs(res.x % Scene.unit) > Scene.unit / 2)
         {
-            x += Scene.unit * res.x > 0 ? 1 : -1;
+            x += Scene.unit * res.x > 0 ? Scene.unit : -Scene.unit;
         }
         float y = (int)(res.y / Scene.unit) * Scene.unit;
-        if (Mathf.Abs(res.y % Scene.unit) > 0.5f)
+        if (Mathf.Abs(res.y % Scene.unit) > Scene.unit / 2)
         {
-            y += Scene.unit * res.y > 0 ? 1 : -1;
+            y += Scene.unit * res.y > 0 ? Scene.unit : -Scene.unit;
         }
         float z = (int)(res.z / Scene.unit) * Scene.unit;
-        if (Mathf.Abs(res.z % Scene.unit) > 0.5f)
+        if (Mathf.Abs(res.z % Scene.unit) > Scene.unit / 2)
         {
-            z += Scene.unit * res.z > 0 ? 1 : -1;
+            z += Scene.unit * res.z > 0 ? Scene.unit : -Scene.unit;
         }
 
         Vector3 v = new Vector3(x,y,z);

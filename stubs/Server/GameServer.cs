@@ -131,7 +131,7 @@ namespace DalreNoServer
         }
 
         /// <summary>
-        /// The client posts its values unescaped, so '+' is kept (base64 has it) and only %xx is decoded.
+        /// Not every client escapes its values, so '+' is kept (base64 has it) and only %xx is decoded.
         /// </summary>
         private static Dictionary<string, string> Form(string body)
         {
