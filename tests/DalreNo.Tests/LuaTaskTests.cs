@@ -213,32 +213,39 @@ namespace DalreNo.Tests
             typeof(XHuoQuNongYaolua), typeof(XNongYaoPenSalua), typeof(XFangMuGuanLilua)
         };
 
-        [Fact]
-        public void ControlerRunsItsSequenceThroughSuccessAndFailureAndARowChoosesTheTask()
+        // The XCZX map with the given task sequence, loaded: its stations, controller and task list.
+        TaskList XczxMap(params int[] sequence)
         {
             BuildSimulation();
             TaskList list = BuildTaskList();
             GroundInfo ground = Go("Ground", null, false).AddComponent<GroundInfo>();
             ground.mapVersion = "3.0";
-            ground.taskSequence = new[] { 1, 2, 3 };
+            ground.taskSequence = sequence;
             ground.SensorInfo = new SensorCoefficients[0];
             SingletonObject<LuaManager>.instance.DoString("Codes = {}");
-            EventBase2Lua[] stations = new EventBase2Lua[XStations.Length];
             for (int i = 0; i < XStations.Length; i++)
             {
                 MethodInfo make = typeof(LuaTaskTests).GetMethod("LuaSign", BindingFlags.Static | BindingFlags.NonPublic).MakeGenericMethod(XStations[i]);
-                stations[i] = (EventBase2Lua)make.Invoke(null, new object[] { Station, i + 1, new Vector3(20 * (i + 1), 0, 0), ground.transform });
+                make.Invoke(null, new object[] { Station, i + 1, new Vector3(20 * (i + 1), 0, 0), ground.transform });
             }
             Add<XCZXTaskControler>("Controler", ground.transform);
             ground.gameObject.SetActive(true);
             LoadMapScene("map-xczx");
-            Action<int> arrive = id =>
-            {
-                car.transform.position = stations[id - 1].transform.position;
-                Host.RunFrame();
-                car.transform.position = Vector3.zero;
-                Host.RunFrame();
-            };
+            return list;
+        }
+
+        void Arrive(int id)
+        {
+            car.transform.position = new Vector3(20 * id, 0, 0);
+            Host.RunFrame();
+            car.transform.position = Vector3.zero;
+            Host.RunFrame();
+        }
+
+        [Fact]
+        public void ControlerRunsItsSequenceThroughSuccessAndFailureAndARowChoosesTheTask()
+        {
+            TaskList list = XczxMap(1, 2, 3);
             Action<int> click = id => list.GetComponentsInChildren<TaskListItem>()[id - 1].GetComponent<UIEventListener>().onClick(null);
 
             Assert.Equal(new[] { "1", "2", "3" }, list.GetComponentsInChildren<TaskListItem>().Select(r => ((UILabel)Get(r, "idLab")).text));
@@ -248,18 +255,18 @@ namespace DalreNo.Tests
             Assert.Equal("1", TaskCode(1));
             Assert.Equal("3", TaskCode(2));
 
-            arrive(3);
+            Arrive(3);
             Assert.Equal("ta,tuna,tuna", TaskRows(list));
-            arrive(1);
+            Arrive(1);
             Assert.Equal("ts,ta,tuna", TaskRows(list));
             Assert.Equal("2", TaskCode(1));
             Assert.Equal("1", TaskCode(2));
             Assert.Equal(10, car.score);
             click(3);
             Assert.Equal("ts,ta,tuna", TaskRows(list));
-            arrive(2);
+            Arrive(2);
             Assert.Equal("ts,tf,ta", TaskRows(list));
-            arrive(3);
+            Arrive(3);
 
             Assert.False(python.running);
             Assert.Equal(20, car.score);
@@ -268,6 +275,24 @@ namespace DalreNo.Tests
             Assert.Equal("tuna,tuna,ta", TaskRows(list));
             Assert.Equal("1", TaskCode(3));
             Assert.Equal("3", TaskCode(1));
+        }
+
+        // A map may score one half of the pair 4/5 without the other.
+        [Theory, InlineData(4), InlineData(5)]
+        public void ControlerRunsOneHalfOfThePairAlone(int half)
+        {
+            TaskList list = XczxMap(1, half, 2);
+            ClickStart();
+            Host.RunFrame();
+
+            Arrive(1);
+            Assert.Equal("ts,ta,tuna", TaskRows(list));
+            Assert.Equal("1", TaskCode(half));
+            Arrive(half);
+            Assert.Equal("ts,ts,ta", TaskRows(list));
+            Arrive(2);
+            Assert.False(python.running);
+            Assert.Equal(20, car.score);
         }
 
         GroundInfo Ground(string version, int seconds, int failures)

@@ -114,14 +114,14 @@ namespace DalreNo.Tests
             typeof(WXinNengYuanChongDianZhuanglua)
         };
 
-        [Fact]
-        public void WljjControlerRunsTheLinkedPairAsOneStepAndARowChoosesTheTask()
+        // The WLJJ map with the given task sequence: its stations, the controller and the task list.
+        TaskList WljjMap(params int[] sequence)
         {
             TaskList list = BuildTaskList();
             GameObject ground = new GameObject("Ground");
             ground.SetActive(false);
             GroundInfo info = ground.AddComponent<GroundInfo>();
-            info.taskSequence = new[] { 1, 6, 7, 2 };
+            info.taskSequence = sequence;
             info.SensorInfo = new SensorCoefficients[0];
             info.mapVersion = "3.0";
             SingletonObject<LuaManager>.instance.DoString("Codes = {}");
@@ -139,13 +139,21 @@ namespace DalreNo.Tests
             }
             Child(ground, "Controler", Vector3.zero).AddComponent<WLJJTaskControler>();
             ground.SetActive(true);
-            Action<int> arrive = id =>
-            {
-                car.transform.position = new Vector3(20 * id, 0, 0);
-                Run(0.1f);
-                car.transform.position = Vector3.zero;
-                Run(0.1f);
-            };
+            return list;
+        }
+
+        void Arrive(int id)
+        {
+            car.transform.position = new Vector3(20 * id, 0, 0);
+            Run(0.1f);
+            car.transform.position = Vector3.zero;
+            Run(0.1f);
+        }
+
+        [Fact]
+        public void WljjControlerRunsTheLinkedPairAsOneStepAndARowChoosesTheTask()
+        {
+            TaskList list = WljjMap(1, 6, 7, 2);
             Arm();
             Run(0.1f);
 
@@ -153,14 +161,14 @@ namespace DalreNo.Tests
             Assert.Equal("1", TaskCode(1));
             Assert.Equal("3", TaskCode(6));
             Assert.Equal("3", TaskCode(13));
-            arrive(1);
+            Arrive(1);
             Assert.Equal("ts,ta,ta,tuna", TaskRows(list));
             Assert.Equal("1", TaskCode(6));
             Assert.Equal("1", TaskCode(7));
-            arrive(7);
+            Arrive(7);
             Assert.Equal("ts,ts,ts,ta", TaskRows(list));
             Assert.Equal("1", TaskCode(2));
-            arrive(2);
+            Arrive(2);
 
             Assert.False(python.running);
             Assert.Equal(20, car.score);
@@ -169,6 +177,25 @@ namespace DalreNo.Tests
             Assert.Equal("tuna,tuna,tuna,ta", TaskRows(list));
             Assert.Equal("1", TaskCode(2));
             Assert.Equal("3", TaskCode(1));
+        }
+
+        // A map may score one half of the pair without the other.
+        [Theory, InlineData(6), InlineData(7)]
+        public void WljjControlerRunsOneHalfOfTheLinkedPairAlone(int half)
+        {
+            TaskList list = WljjMap(1, half, 2);
+            Arm();
+            Run(0.1f);
+
+            Arrive(1);
+            Assert.Equal("ts,ta,tuna", TaskRows(list));
+            Assert.Equal("1", TaskCode(half));
+            Arrive(half);
+            Assert.Equal("ts,ts,ta", TaskRows(list));
+            Assert.Equal("1", TaskCode(2));
+            Arrive(2);
+            Assert.False(python.running);
+            Assert.Equal(20, car.score);
         }
 
         static readonly Vector3 AlongX = new Vector3(0.4f, 2, 4), AlongZ = new Vector3(4, 2, 0.4f);

@@ -504,8 +504,7 @@ namespace DalreNo
                     // Marks task 7's own entry as current too, so both halves show as running.
                     // This runs inside ControlerRefresh's loop over TaskControler. It only writes
                     // into an existing int[] and never adds or removes keys, so the enumeration
-                    // stays valid. If 7 is not in the sequence, idFindorder returns
-                    // TaskControler.Count, which is not a key in the table.
+                    // stays valid. If 7 is not in the sequence, there is no entry to mark.
                     TaskFaildorSuccess(7, (int)RunningStatus.ToBeStoped);
                     break;
                 // Pause reaches only JiSuJiuYuan here, and only JiSuPeiSong in SetTask7.
@@ -513,6 +512,8 @@ namespace DalreNo
                     JiSuJiuYuan.SetTaskActive((int)ButtonAction.Pause);
                     break;
                 case (int)RunningStatus.NotFinished:
+                    // Unused beside a task 7 in the sequence, the objects follow task 7's entry.
+                    if (idFindorder(6) == TaskControler.Count && idFindorder(7) < UsefullCount) break;
                     JiSuJiuYuan.SetTaskActive((int)ButtonAction.Start);
                     JiSuPeiSong.SetTaskActive((int)ButtonAction.Start);
                     break;
@@ -541,6 +542,7 @@ namespace DalreNo
                     JiSuPeiSong.SetTaskActive((int)ButtonAction.Pause);
                     break;
                 case (int)RunningStatus.NotFinished:
+                    if (idFindorder(7) == TaskControler.Count && idFindorder(6) < UsefullCount) break;
                     JiSuPeiSong.SetTaskActive((int)ButtonAction.Start);
                     JiSuJiuYuan.SetTaskActive((int)ButtonAction.Start);
                     break;
@@ -663,12 +665,15 @@ namespace DalreNo
 
         /// <summary>
         /// Updates the entry for the given task id and reports to the list without refreshing the
-        /// task objects.
+        /// task objects. An id that is not in the sequence has no entry to update.
         /// </summary>
         public void TaskFaildorSuccess(int id,int status)
         {
             int order = idFindorder(id);
-            SetControler(order, status);
+            if (order < UsefullCount)
+            {
+                SetControler(order, status);
+            }
 
             CallBackToTaskList();
         }
@@ -795,7 +800,7 @@ namespace DalreNo
                 // Special case for the linked pair 6/7. When either one is the current task and
                 // both are still ToBeStarted, both are shown as ToBeStoped, so the list shows the
                 // pair as one running step.
-                if (TaskControler[i][0] == 6|| TaskControler[i][0]== 7)
+                if ((TaskControler[i][0] == 6|| TaskControler[i][0]== 7) && idFindorder(6) < UsefullCount && idFindorder(7) < UsefullCount)
                 {
                     if (idFindorder(6) == CurrentTask || idFindorder(7) == CurrentTask)
                     {

@@ -372,6 +372,8 @@ namespace DalreNo
             {
                 case 1:
                 case 4:
+                    // Unused beside a task 5 in the sequence, both stations follow task 5's entry.
+                    if (idFindorder(4) == TaskControler.Count && idFindorder(5) < UsefullCount) break;
                     HuoQuShuiWenShuJu.SetTaskActive(3);
                     HuoQuQiXiangShuJu.SetTaskActive(3);
                     break;
@@ -395,6 +397,7 @@ namespace DalreNo
             {
                 case 1:
                 case 4:
+                    if (idFindorder(5) == TaskControler.Count && idFindorder(4) < UsefullCount) break;
                     HuoQuShuiWenShuJu.SetTaskActive(3);
                     HuoQuQiXiangShuJu.SetTaskActive(3);
                     break;
@@ -515,9 +518,9 @@ namespace DalreNo
         public void TaskFaildorSuccess(int id, int status)
         {
             // For an id that is not among the active tasks, idFindorder returns
-            // TaskControler.Count.
+            // TaskControler.Count, and there is no entry to set.
             int order = idFindorder(id);
-            SetControler(order, status);
+            if (order < UsefullCount) SetControler(order, status);
             CallBackToTaskList();
         }
 
@@ -608,7 +611,7 @@ namespace DalreNo
             {
                 // Handles the paired tasks 4 and 5. If either one is current and both are still
                 // allowed, both are reported to TaskList as running.
-                if (TaskControler[i][0] == 4 || TaskControler[i][0] == 5)
+                if ((TaskControler[i][0] == 4 || TaskControler[i][0] == 5) && idFindorder(4) < UsefullCount && idFindorder(5) < UsefullCount)
                 {
                     // Example with sequence {4,5,7} and CurrentTask 0: if both 4 and 5 have status
                     // 1, both show as 2 in TaskList.
