@@ -177,6 +177,14 @@ namespace DalreNo.Tests
             Assert.Equal("tuna,tuna,tuna,ta", TaskRows(list));
             Assert.Equal("1", TaskCode(2));
             Assert.Equal("3", TaskCode(1));
+
+            // A destroyed station lets go of its script: the controller's next refresh no longer reaches it.
+            UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType<WXinNengYuanChongDianZhuanglua>().gameObject);
+            Run(0.1f);
+            SingletonObject<LuaManager>.instance.DoString("Codes[13] = nil");
+            list.GetComponentsInChildren<TaskListItem>()[0].GetComponent<UIEventListener>().onClick(null);
+            Assert.Equal("ta,tuna,tuna,tuna", TaskRows(list));
+            Assert.Null(TaskCode(13));
         }
 
         // A map may score one half of the pair without the other.

@@ -106,6 +106,9 @@ namespace DalreNo
             luaOnDestroy = null;
             luaUpdate = null;
             luaStart = null;
+            luaFloat = null;
+            luaString = null;
+            luaObject = null;
             scriptEnv.Dispose();
             injections = null;
         }

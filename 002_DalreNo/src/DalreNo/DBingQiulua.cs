@@ -144,6 +144,12 @@ namespace DalreNo
 			luaOnDestroy = null;
 			luaUpdate = null;
 			luaStart = null;
+			luaCollide = null;
+			luaTaskStartRun = null;
+			luaTaskSucess = null;
+			luaTaskFiled = null;
+			luaResetEvent = null;
+			luaRoboLeave = null;
 			// Disposed last, after the Lua ondestroy has run, because that call still needs its
 			// environment.
 			scriptEnv.Dispose();

@@ -133,6 +133,13 @@ namespace DalreNo
 			luaOnDestroy = null;
 			luaUpdate = null;
 			luaStart = null;
+			luaCollide = null;
+			luaTaskStartRun = null;
+			luaTaskSucess = null;
+			luaTaskFiled = null;
+			luaResetEvent = null;
+			luaRoboLeave = null;
+			luaSetTaskActive = null;
 			// Must follow the Lua ondestroy call, which may still read its environment.
 			scriptEnv.Dispose();
 			injections = null;

@@ -129,6 +129,12 @@ namespace DalreNo
 			luaOnDestroy = null;
 			luaUpdate = null;
 			luaStart = null;
+			luaCollide = null;
+			luaTaskStartRun = null;
+			luaTaskSucess = null;
+			luaTaskFiled = null;
+			luaResetEvent = null;
+			luaRoboLeave = null;
 			// Kept after the Lua ondestroy call so the script can still use its environment during
 			// cleanup.
 			scriptEnv.Dispose();

@@ -118,10 +118,16 @@ namespace DalreNo
                 luaOnDestroy();
             }
             // Clearing these delegates before disposing scriptEnv drops the C# references into Lua
-            // functions; the other handlers stay bound.
+            // functions.
             luaOnDestroy = null;
             luaUpdate = null;
             luaStart = null;
+            luaCollide = null;
+            luaTaskStartRun = null;
+            luaTaskSucess = null;
+            luaTaskFiled = null;
+            luaResetEvent = null;
+            luaRoboLeave = null;
             scriptEnv.Dispose();
             injections = null;
         }

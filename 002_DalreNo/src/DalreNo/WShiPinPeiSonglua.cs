@@ -108,6 +108,13 @@ namespace DalreNo
             luaOnDestroy = null;
             luaUpdate = null;
             luaStart = null;
+            luaCollide = null;
+            luaTaskStartRun = null;
+            luaTaskSucess = null;
+            luaTaskFiled = null;
+            luaResetEvent = null;
+            luaRoboLeave = null;
+            luaSetTaskActive = null;
             // Cached delegates are cleared before the table is disposed so nothing calls back into
             // a released script environment.
             scriptEnv.Dispose();

@@ -120,6 +120,13 @@ namespace DalreNo
             luaOnDestroy = null;
             luaUpdate = null;
             luaStart = null;
+            luaCollide = null;
+            luaTaskStartRun = null;
+            luaTaskSucess = null;
+            luaTaskFiled = null;
+            luaResetEvent = null;
+            luaRoboLeave = null;
+            luaSetTaskActive = null;
             // Disposing the environment releases this controller's hold on the script table; the
             // shared LuaEnv itself is left running.
             scriptEnv.Dispose();

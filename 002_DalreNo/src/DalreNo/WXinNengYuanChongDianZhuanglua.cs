@@ -132,6 +132,13 @@ namespace DalreNo
             luaOnDestroy = null;
             luaUpdate = null;
             luaStart = null;
+            luaCollide = null;
+            luaTaskStartRun = null;
+            luaTaskSucess = null;
+            luaTaskFiled = null;
+            luaResetEvent = null;
+            luaRoboLeave = null;
+            luaSetTaskActive = null;
             // Hooks are nulled first so no late call reaches the disposed script environment.
             scriptEnv.Dispose();
             injections = null;

@@ -109,6 +109,13 @@ namespace DalreNo
             luaOnDestroy = null;
             luaUpdate = null;
             luaStart = null;
+            luaCollide = null;
+            luaTaskStartRun = null;
+            luaTaskSucess = null;
+            luaTaskFiled = null;
+            luaResetEvent = null;
+            luaRoboLeave = null;
+            luaSetTaskActive = null;
             // The callbacks are cleared first so no delegate keeps calling into the disposed
             // table. The shared luaEnv stays alive for other components.
             scriptEnv.Dispose();

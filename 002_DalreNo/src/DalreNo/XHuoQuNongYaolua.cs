@@ -111,6 +111,13 @@ namespace DalreNo
             luaOnDestroy = null;
             luaUpdate = null;
             luaStart = null;
+            luaCollide = null;
+            luaTaskStartRun = null;
+            luaTaskSucess = null;
+            luaTaskFiled = null;
+            luaResetEvent = null;
+            luaRoboLeave = null;
+            luaSetTaskActive = null;
             // scriptEnv belongs to this component and is released here. The luaEnv is shared
             // through LuaManager and is left alive.
             scriptEnv.Dispose();

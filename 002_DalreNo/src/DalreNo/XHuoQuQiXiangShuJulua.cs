@@ -108,6 +108,13 @@ if (__Hotfix0_OnDestroy != null) { __Hotfix0_OnDestroy (this); return; }
 	luaOnDestroy = null;
 	luaUpdate = null;
 	luaStart = null;
+	luaCollide = null;
+	luaTaskStartRun = null;
+	luaTaskSucess = null;
+	luaTaskFiled = null;
+	luaResetEvent = null;
+	luaRoboLeave = null;
+	luaSetTaskActive = null;
 	scriptEnv.Dispose();
 	injections = null;
 }
