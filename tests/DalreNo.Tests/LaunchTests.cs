@@ -87,6 +87,19 @@ namespace DalreNo.Tests
             Assert.Equal("3", Launch.GetLocalResInfo().version);
             Assert.True(File.Exists(Path.Combine(TestEnvironment.StreamingAssets, "ab00")));
             Assert.True(SingletonMono<Director>.instance.Initialized);
+
+            // An update callback that fails, or one that removes itself, holds back none of the others.
+            Director director = SingletonMono<Director>.instance;
+            int ran = 0;
+            UnityEngine.Events.UnityAction once = null;
+            once = () => director.onUpdate.Remove(once);
+            director.onUpdate.Add(() => { throw new InvalidOperationException("update failed"); });
+            director.onUpdate.Add(once);
+            director.onUpdate.Add(() => ran++);
+            Host.RunFrame();
+            Host.RunFrame();
+            Assert.Equal(2, ran);
+            Assert.DoesNotContain(once, director.onUpdate);
         }
     }
 }

@@ -40,20 +40,20 @@ namespace DalreNo
 
         void Update()
         {
-            try
+            // Each callback has its own try, over a copy of the list, so one that throws or adds
+            // or removes an entry does not skip the later ones; the error is logged only when
+            // Debuging is true.
+            foreach (var item in onUpdate.ToArray())
             {
-                // A single try wraps the whole loop, so one throwing callback skips every later
-                // callback for that frame; the error is logged only when Debuging is true, which
-                // is never.
-                foreach (var item in onUpdate)
+                try
                 {
                     item?.Invoke();
                 }
-            }
-            catch (System.Exception e)
-            {
-                if (Debuging)
-                    Debug.Log(e.ToString());
+                catch (System.Exception e)
+                {
+                    if (Debuging)
+                        Debug.Log(e.ToString());
+                }
             }
         }
 
