@@ -111,9 +111,8 @@ namespace DalreNo
                 Debug.Log("luaEnv 未初始化！");
                 return;
             }
-            // luaEnv is not set to null here, so a later Init keeps the disposed environment
-            // instead of building a new one.
             luaEnv.Dispose();
+            luaEnv = null;
         }
 
         public class LuaManagerException : Exception
