@@ -87,6 +87,7 @@ public class ZMLuaBehaviour : MonoBehaviour {
         luaOnDestroy = null;
         luaUpdate = null;
         luaStart = null;
+        luaOnGui = null;
 
         scriptEnv.Dispose();
     }
