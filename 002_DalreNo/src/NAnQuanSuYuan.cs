@@ -199,6 +199,7 @@ public class NAnQuanSuYuan : EventBase2 {
 		base.ResetEvent ();
 		StopAllCoroutines ();
 		collidedObjs.Clear ();
+		checkList.Clear ();
 		TaskTrigger.Triggered = false;
 		TaskTrigger.OutTrigger = false;
 		tp1.ResetToBeginning ();

@@ -71,7 +71,7 @@ public class NDingDianXunLuo : EventBase2
         base.ResetEvent();
         collidedObjs.Clear();
         RotationAction.ResetToBeginning();
-        TaskNum = FindObjectsOfType<NDingDianXunLuo>().Length; //查找定点巡逻数量
+        TaskNum = Array.FindAll(FindObjectsOfType<NDingDianXunLuo>(), t => t.eState != EvenState.Done).Length; //查找未完成的定点巡逻数量
         RotationAction.enabled = false;
     }
     

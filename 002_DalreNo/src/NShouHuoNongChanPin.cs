@@ -155,6 +155,7 @@ public class NShouHuoNongChanPin : EventBase2
         {
             carPackage.Remove(Nongchanpin);
         }
+        checkList.Clear();
         Trigger.Triggered = false;
         Trigger.OutTrigger = false;
         base.ResetEvent();

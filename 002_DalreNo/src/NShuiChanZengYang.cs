@@ -106,6 +106,8 @@ public class NShuiChanZengYang : EventBase2
             if (TaskTrigger.OutTrigger)
             {
                 TaskFiled(T("Nshuichan_filed_OutOfTouch"));
+                StopAllCoroutines();
+                yield break;
             }
             data = CaiDeng.GetData();
             // Because 3 and 4 add to 7, 7 minus the current value is the expected next value: 3
@@ -148,6 +150,7 @@ public class NShuiChanZengYang : EventBase2
     {
         base.ResetEvent();
         collidedObjs.Clear();
+        checkList.Clear();
         TaskTrigger.Triggered = false;
         TaskTrigger.OutTrigger = false;
         // The tweens go back to their start and are disabled, so success can play them again.

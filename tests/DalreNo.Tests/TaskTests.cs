@@ -244,6 +244,17 @@ namespace DalreNo.Tests
             Assert.Null(car.transform.Find("Produce"));
             Assert.Equal(250, car.score);
             Assert.Equal("Produce stored, score: 150", msg.text);
+
+            // A second run: a lamp that turns red before the 3 s are up fails the store.
+            car.Run();
+            Lamp(1);
+            Drive(new Vector3(10, 0, 0), 4.5f);
+            Lamp(2);
+            Drive(new Vector3(20, 0, 0), 1f);
+            Lamp(1);
+            Run(1f);
+            Assert.Equal(SignBase.EvenState.Undone, store.eState);
+            Assert.Equal("The lamp did not stay green", msg.text);
         }
 
         [Fact]
@@ -366,6 +377,9 @@ namespace DalreNo.Tests
             NAnQuanSuYuan trace = Traceability(new Vector3(30, 0, 0));
             Arm();
 
+            // The car passes the pickup with the lamp off, and the program is stopped and run again.
+            Drive(new Vector3(10, 0, 0), 0.5f);
+            car.Run();
             Lamp(2);
             Drive(new Vector3(20, 0, 0), 0.5f);
             Assert.Equal(SignBase.EvenState.Undone, store.eState);
@@ -384,6 +398,76 @@ namespace DalreNo.Tests
             Assert.Equal(SignBase.EvenState.Undone, trace.eState);
             Assert.Equal("Left the traceability station too early", msg.text);
             Assert.Equal(0, car.score);
+        }
+
+        NDingDianXunLuo Patrol(Vector3 at, Vector3 size)
+        {
+            NDingDianXunLuo point = Station<NDingDianXunLuo>("NDingDianXunLuo", at);
+            point.color = 1;
+            point.RotationAction = Child(point.gameObject, "radar", Vector3.zero).AddComponent<TweenRotation>();
+            Zone<BottomCollision>(point, Vector3.zero, size);
+            return point;
+        }
+
+        [Fact]
+        public void PatrolCompletesAfterTheCarLeavesTheUnstartedPointItStartedOn()
+        {
+            NDingDianXunLuo home = Patrol(Vector3.zero, new Vector3(6, 2, 6));
+            NDingDianXunLuo inner = Patrol(new Vector3(2, 0, 0), Vector3.one);
+            Arm();
+
+            Lamp(1);
+            Drive(new Vector3(2, 0, 0), 3.5f);
+            Assert.Equal(SignBase.EvenState.Done, inner.eState);
+            Assert.Equal(SignBase.EvenState.NotStarted, home.eState);
+            Drive(new Vector3(10, 0, 0), 0.2f);
+            Drive(Vector3.zero, 3.5f);
+            Assert.Equal(SignBase.EvenState.Done, home.eState);
+            Assert.Equal("Patrol complete, score: 100", msg.text);
+        }
+
+        [Fact]
+        public void LampStationsStoppedHalfwayFailOnTheirLampInTheNextRun()
+        {
+            AirCargo.Events.NWenShiDaPeng greenhouse = Station<AirCargo.Events.NWenShiDaPeng>("NWenShiDaPeng", new Vector3(10, 0, 0));
+            greenhouse.TaskTrigger = Relay<AirCargo.Events.TouchCollision>(greenhouse.gameObject, Vector3.zero);
+            greenhouse.tr1 = Child(greenhouse.gameObject, "vent", Vector3.zero).AddComponent<TweenPosition>();
+            greenhouse.tr2 = Child(greenhouse.gameObject, "fan1", Vector3.zero).AddComponent<TweenRotation>();
+            greenhouse.tr3 = Child(greenhouse.gameObject, "fan2", Vector3.zero).AddComponent<TweenRotation>();
+            greenhouse.tr4 = Child(greenhouse.gameObject, "fan3", Vector3.zero).AddComponent<TweenRotation>();
+            NShuiChanZengYang pond = Station<NShuiChanZengYang>("NShuiChanZengYang", new Vector3(20, 0, 0));
+            pond.TaskTrigger = Relay<CarCollision>(pond.gameObject, Vector3.zero);
+            pond.tr1 = Child(pond.gameObject, "pump", Vector3.zero).AddComponent<TweenRotation>();
+            pond.tr2 = Child(pond.gameObject, "water", Vector3.zero).AddComponent<TweenPosition>();
+            NNongHuData farm = Station<NNongHuData>("NNongHuData", new Vector3(30, 0, 0));
+            farm.inCE = new CollisionEvent[] { Relay<CollisionEvent>(farm.gameObject, Vector3.zero) };
+            farm.nonghudata = Child(farm.gameObject, "data", Vector3.zero);
+            farm.jiazi = Child(farm.gameObject, "clip", Vector3.zero);
+            NAnQuanSuYuan trace = Traceability(new Vector3(40, 0, 0));
+            Arm();
+
+            // The car passes each station with the lamp off and back to the start, and the program is stopped and run again.
+            for (int x = 10; x <= 40; x += 10)
+            {
+                Drive(new Vector3(x, 0, 0), 0.2f);
+            }
+            Drive(Vector3.zero, 0.2f);
+            car.Run();
+
+            Drive(new Vector3(10, 0, 0), 0.2f);
+            Lamp(3);
+            Drive(new Vector3(20, 0, 0), 1.5f);
+            Assert.Equal(SignBase.EvenState.Undone, pond.eState);
+            Drive(new Vector3(30, 0, 0), 1.5f);
+            Assert.Equal(SignBase.EvenState.Undone, farm.eState);
+            Assert.Equal("The lamp blinked at the wrong rhythm", msg.text);
+            Lamp(8);
+            Drive(new Vector3(40, 0, 0), 101f);
+            Assert.Equal(SignBase.EvenState.Undone, trace.eState);
+            Assert.Equal("Time is up at the traceability station", msg.text);
+            Run(100f);
+            Assert.Equal(SignBase.EvenState.Undone, greenhouse.eState);
+            Assert.Equal("Time is up at the greenhouse", msg.text);
         }
     }
 }

@@ -142,6 +142,7 @@ namespace AirCargo.Events
             base.ResetEvent();
             StopAllCoroutines();
             collidedObjs.Clear();
+            checkList.Clear();
             TaskTrigger.Triggered = false;
             TaskTrigger.OutTrigger = false;
             tr1.ResetToBeginning();
