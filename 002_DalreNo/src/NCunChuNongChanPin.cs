@@ -146,6 +146,7 @@ public class NCunChuNongChanPin : EventBase2
     {
         base.ResetEvent();
         collidedObjs.Clear();
+        StopAllCoroutines();
         checkList.Clear();
         Trigger.Triggered = false;
         Trigger.OutTrigger = false;

@@ -145,6 +145,7 @@ public class NNongHuData : EventBase2
         jiazi.SetActive(true);
         if (carPackage.Contains(nonghudata))
             carPackage.Remove(nonghudata);
+        StopAllCoroutines();
         checkList.Clear();
         base.ResetEvent(); 
     }

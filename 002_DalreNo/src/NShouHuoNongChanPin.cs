@@ -155,6 +155,7 @@ public class NShouHuoNongChanPin : EventBase2
         {
             carPackage.Remove(Nongchanpin);
         }
+        StopAllCoroutines();
         checkList.Clear();
         Trigger.Triggered = false;
         Trigger.OutTrigger = false;

@@ -150,6 +150,7 @@ public class NShuiChanZengYang : EventBase2
     {
         base.ResetEvent();
         collidedObjs.Clear();
+        StopAllCoroutines();
         checkList.Clear();
         TaskTrigger.Triggered = false;
         TaskTrigger.OutTrigger = false;

@@ -446,6 +446,17 @@ namespace DalreNo.Tests
             NAnQuanSuYuan trace = Traceability(new Vector3(40, 0, 0));
             Arm();
 
+            // The program runs again while the pond's and the farm's checks wait on a steady lamp: those checks end with the reset.
+            foreach (int x in new[] { 20, 30 })
+            {
+                Lamp(3);
+                Drive(new Vector3(x, 0, 0), 0.7f);
+                car.Run();
+                Run(0.5f);
+                Assert.Equal(SignBase.EvenState.NotStarted, (x == 20 ? (SignBase)pond : farm).eState);
+            }
+            Lamp(8);
+
             // The car passes each station with the lamp off and back to the start, and the program is stopped and run again.
             for (int x = 10; x <= 40; x += 10)
             {
