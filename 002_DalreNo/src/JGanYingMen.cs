@@ -101,8 +101,9 @@ public class JGanYingMen : EventBase2
                 // only when no light is left.
                 checkList.Remove(caideng);
             }
-            // times starts at 1 and rises each pass, so ten passes in the loop mean success.
-            if (times >= 10 && eState.Equals(EvenState.Ongoing))
+            // times starts at 1 and rises each pass, so ten passes in the loop mean success while
+            // this light still matches.
+            if (times >= 10 && checkList.Contains(caideng) && eState.Equals(EvenState.Ongoing))
             {
                 TaskSucess(T("Open door") + score);
                 checkList.Clear();

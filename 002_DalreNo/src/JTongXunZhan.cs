@@ -91,8 +91,9 @@ public class JTongXunZhan : EventBase2
     }
     public override void ResetEvent()
     {
-        // checkList is cleared, so running coroutines exit on their next Contains check.
+        // The light coroutines are stopped, so none reports after the reset.
         base.ResetEvent();
+        StopAllCoroutines();
         checkList.Clear();
         CaozuoganCollision.Triggered = false;
         CaozuoganCollision.OutTrigger = false;

@@ -97,6 +97,10 @@ public class ZHuanWeiGongRen : EventBase2
     public override void TaskStartRun()
     {
         base.TaskStartRun();
+        // A pad touch before the start is cleared so it does not block the drop-off.
+        YellowbottomCollision.Triggered = false;
+        YellowbottomCollision.OutTrigger = false;
+        collidedObjs.Remove(YellowbottomCollision);
     }
 
     public override void TaskSucess(string sucessMsg)
@@ -181,6 +185,8 @@ public class ZHuanWeiGongRen : EventBase2
             MsgBox.ShowMsg(LocalizationManager.instance.GetString("zhwgr_taskfaild"), 2);
         }
         eState = EvenState.Done;
+        // The shed counts as touched once the task is done, so no later touch picks the worker up.
+        collidedObjs.Add(ChuPengCollision);
         yield break;
     }
 

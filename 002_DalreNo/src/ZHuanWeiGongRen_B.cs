@@ -240,9 +240,11 @@ public class ZHuanWeiGongRen_B : EventBase2
         ZhjnTaskControler.SetTaskOff(this);
         this.eState = EvenState.Done;
         GongRen.SetActive(false);
-        // Marking the shed collider as triggered after scoring is undone only by ResetEvent.
+        // Marking the shed collider as triggered and touched after scoring is undone only by
+        // ResetEvent, so no later collision picks the worker up.
         ChuPengCollision.Triggered = true;
         ChuPengCollision.OutTrigger = true;
+        this.collidedObjs.Add(ChuPengCollision);
         yield break;
     }
 

@@ -2,7 +2,9 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using AirCargo.Events;
 using DalreNo;
+using HighlightingSystem;
 using UnityEngine;
 using Xunit;
 using static DalreNo.Tests.TestEnvironment;
@@ -198,6 +200,114 @@ namespace DalreNo.Tests
             Assert.Equal(SignBase.EvenState.Done, hazard.eState);
             Assert.Equal("Second hazardous load released, score: 40", msg.text);
             Assert.Equal(160, car.score);
+        }
+
+        [Fact]
+        public void DoorStaysShutWhenTheLampsLastStepIsWrong()
+        {
+            JGanYingMen door = Station<JGanYingMen>("JGanYingMen", new Vector3(10, 0, 0));
+            Relay<CollisionEvent>(door.gameObject, Vector3.zero);
+            GameObject light = Child(door.gameObject, "light", Vector3.zero);
+            light.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
+            Set(door, "highlighter", light.AddComponent<Highlighter>());
+            Set(door, "tr", Child(door.gameObject, "door", Vector3.zero).AddComponent<TweenRotation>());
+            Arm();
+            Run(0.1f);
+
+            Lamp(8);
+            Drive(new Vector3(10, 0, 0), 0.1f);
+            int colour = int.Parse(door.name);
+            // Off and the door's colour in turn at each check (0.3 s, 16 frames), but the ninth check finds the colour.
+            Lamp(colour);
+            Run(3.5f, i => { if (i % 16 == 8 && i < 130) Lamp(8 + colour - (int)car.pSensors[1].GetData()); });
+            Assert.Equal(SignBase.EvenState.Undone, door.eState);
+            Assert.Equal("The door did not open: wrong lamp signal", msg.text);
+            Assert.Equal(0, car.score);
+        }
+
+        [Fact]
+        public void CommunicationStationReportsNothingAfterTheRunStops()
+        {
+            JTongXunZhan antenna = LampStation<JTongXunZhan>(new Vector3(10, 0, 0), "CaozuoganCollision");
+            Set(antenna, "trs", new TweenRotation[0]);
+            Arm();
+
+            // Red and white in turn every 0.3 s; the run stops while the antennas rise.
+            Lamp(1);
+            Drive(new Vector3(10, 0, 0), 0.5f);
+            bool stopped = false;
+            Drive(new Vector3(13, 0, 0), 6f, i =>
+            {
+                if (!stopped && msg.text == "The antennas are raised")
+                {
+                    car.ResetPR(false);
+                    stopped = true;
+                }
+                else if (i % 15 == 7) Lamp(8 - (int)car.pSensors[1].GetData());
+            });
+            Assert.True(stopped);
+            Assert.Equal(SignBase.EvenState.NotStarted, antenna.eState);
+            Assert.Equal("The antennas are raised", msg.text);
+            Assert.Equal(0, car.score);
+        }
+
+        [Fact]
+        public void WorkerIsSetDownAfterAnEarlyPadTouchAndPaysNothingOnceTheTaskIsDone()
+        {
+            ZHuanWeiGongRen worker = Station<ZHuanWeiGongRen>("ZHuanWeiGongRen", new Vector3(10, 0, 0));
+            ZHuanWeiGongRen_B workerB = Station<ZHuanWeiGongRen_B>("ZHuanWeiGongRen_B", new Vector3(30, 0, 0));
+            foreach (EventBase2 task in new EventBase2[] { worker, workerB })
+            {
+                Set(task, "yellowbottomInBrick", Child(task.gameObject, "Bottom", Vector3.zero));
+                Set(task, "yellowbottom", Child(task.gameObject, "yellow", Vector3.right * 1.2f).transform);
+                Set(task, "YellowbottomCollision", Relay<CarCollision>(task.gameObject, Vector3.right * 1.2f));
+                Set(task, "GongRen", Child(task.gameObject, "worker", Vector3.left * 1.2f));
+                Set(task, "ChuPengCollision", Relay<CarCollision>(task.gameObject, Vector3.left * 1.2f));
+            }
+            Arm();
+
+            // The car grazes the pad before the task starts, then picks the worker up and sets it down there.
+            Drive(new Vector3(11.8f, 0, 0), 0.1f);
+            Drive(new Vector3(20, 0, 0), 0.1f);
+            Drive(new Vector3(8.8f, 0, 0), 0.1f);
+            Assert.Equal("Worker picked up", msg.text);
+            Drive(new Vector3(11.2f, 0, 0), 0.1f);
+            Assert.Equal("Worker set down", msg.text);
+            Drive(new Vector3(20, 0, 0), 0.1f);
+            Assert.Equal("Worker back at the shed, score: +40", msg.text);
+            Assert.Equal(60, car.score);
+
+            // The second task fails for want of a touch; its pad then picks nothing up.
+            Drive(new Vector3(30, 0, 0), 0.1f);
+            Drive(new Vector3(40, 0, 0), 0.1f);
+            Assert.Equal("The worker was not brought back", msg.text);
+            Drive(new Vector3(31.2f, 0, 0), 0.1f);
+            Assert.Equal("The worker was not brought back", msg.text);
+            Assert.Equal(60, car.score);
+            Assert.False(ZhjnTaskControler.IsExistTask(workerB));
+
+            // In a new run the first task fails for want of a touch; touching the worker then pays nothing.
+            car.Run();
+            Drive(new Vector3(10, 0, 0), 0.1f);
+            Drive(new Vector3(20, 0, 0), 0.1f);
+            Drive(new Vector3(8.8f, 0, 0), 0.1f);
+            Assert.Equal("The worker was not brought back", msg.text);
+            Assert.Equal(0, car.score);
+        }
+
+        [Fact]
+        public void TouchZoneKeepsTheCarWhileAnotherBodyLeaves()
+        {
+            TouchCollision touch = Relay<TouchCollision>(Child(null, "zone", new Vector3(10, 0, 0)), Vector3.zero);
+            GameObject ball = Child(null, "ball", new Vector3(10, 0, 0));
+            ball.AddComponent<BoxCollider>();
+            ball.AddComponent<Rigidbody>();
+            Arm();
+
+            Drive(new Vector3(10, 0, 0), 0.1f);
+            ball.transform.position = new Vector3(50, 0, 0);
+            Run(0.1f);
+            Assert.True(touch.Triggered);
         }
 
         NShouHuoNongChanPin Pickup(Vector3 at, out GameObject produce)

@@ -47,7 +47,7 @@ namespace AirCargo.Events
         [XLua.Hotfix]
         public override void OnTriggerExit(Collider other)
         {
-            if (carArry != null)
+            if (carArry != null && carArry.Contains(other.transform))
             {
                 OutTrigger = true;
                 Triggered = false;
