@@ -77,8 +77,7 @@ public abstract class EventBase2Lua : SignBase
             ce.OutTrigger = false;
         }
 
-        // Only one bottom collider is reset, with taskCube taking priority over taskCubeCar;
-        // taskCubeCutOff is not reset here.
+        // Only one bottom collider is reset: taskCube first, then taskCubeCar, then taskCubeCutOff.
         if (taskCube)
         {
             taskCube.ResetBottom();
@@ -87,9 +86,9 @@ public abstract class EventBase2Lua : SignBase
         {
             taskCubeCar.ResetBottom();
         }
-        else if (taskCubeCar)
+        else if (taskCubeCutOff)
         {
-            taskCubeCar.ResetBottom();
+            taskCubeCutOff.ResetBottom();
         }
         if (bottomRender)
             bottomRender.enabled = false;

@@ -16,7 +16,7 @@ public class XCZXStart : StartingPoint
         int score = defaultScore;
         if (bottomRender)
         {
-            bottomRender.enabled = false;
+            bottomRender.enabled = true;
         }
         sign.SetActive(true);
 

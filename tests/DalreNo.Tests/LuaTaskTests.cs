@@ -161,11 +161,20 @@ namespace DalreNo.Tests
                 self:BaseResetEvent()
             end";
 
+        // A sign that fails when the robot leaves its cut-off bottom.
+        const string LeaveSign = @"
+            function start() self:MyStart(0) end
+            function roboleave() self:BaseTaskFiled('left') end
+            function resetevent() self:BaseResetEvent() end";
+
         [Fact]
         public void LuaSignAwardsPointsOnCollideAndResetsWhenTheRunStops()
         {
             BuildSimulation();
             EventBase2ToLua sign = LuaSign<EventBase2ToLua>(PointsSign, 1, new Vector3(0, 0, 10));
+            EventBase2ToLua leave = LuaSign<EventBase2ToLua>(LeaveSign, 2, new Vector3(10, 0, 10));
+            leave.taskCubeCutOff = Zone<BottomCollisionCutOff>(leave, Vector3.zero, Vector3.one * 2);
+            leave.taskCubeCutOff.CutOffObject = new List<Transform>();
             LoadMapScene("map-lua");
 
             ClickStart();
@@ -178,12 +187,22 @@ namespace DalreNo.Tests
             Assert.Equal(SignBase.EvenState.Done, sign.eState);
             Assert.Equal(5, car.score);
             Assert.Equal("well done", UnityEngine.Object.FindObjectOfType<MsgBox>().GetComponent<UILabel>().text);
+            car.transform.position = leave.transform.position;
+            Host.RunFrame();
+            Host.RunFrame();
 
             ClickStart();
             Assert.False(python.running);
             Assert.False(sign.start);
             Assert.Equal(SignBase.EvenState.NotStarted, sign.eState);
             Assert.False(sign.inCE[0].Triggered);
+
+            // The next run starts away from the cut-off bottom the robot stood on when the last one stopped.
+            ClickStart();
+            Host.RunFrame();
+            Host.RunFrame();
+            Host.RunFrame();
+            Assert.Equal(SignBase.EvenState.NotStarted, leave.eState);
         }
 
         // A station of the controller's: it records the code the controller gives it and, while it is
@@ -230,8 +249,12 @@ namespace DalreNo.Tests
                 stations[i] = (EventBase2Lua)make.Invoke(null, new object[] { Station, i + 1, new Vector3(20 * (i + 1), 0, 0), ground.transform });
             }
             Add<XCZXTaskControler>("Controler", ground.transform);
+            XCZXStart startPoint = Add<XCZXStart>("XCZXStart", ground.transform);
+            startPoint.sign = Go("Sign", startPoint.transform);
+            startPoint.bottomRender = startPoint.gameObject.AddComponent<MeshRenderer>();
             ground.gameObject.SetActive(true);
             LoadMapScene("map-xczx");
+            Assert.True(startPoint.bottomRender.enabled);
             Action<int> arrive = id =>
             {
                 car.transform.position = stations[id - 1].transform.position;
