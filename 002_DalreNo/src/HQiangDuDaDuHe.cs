@@ -45,7 +45,7 @@ public class HQiangDuDaDuHe : EventBase2 {
 
 
             if (eState.Equals(SignBase.EvenState.Ongoing) && collisionEvent is CollisionEvent2 && OutRiverTrigger.Contains(collisionEvent as CollisionEvent2)) {
-                TaskFiled(T(""));
+                TaskFiled(T("hqdddh_filed"));
             } else if (!collidedObjs.Contains( Trigger1 ) && Trigger1.Triggered && eState.Equals((SignBase.EvenState.Ongoing))) {
                 MsgBox.ShowMsg(T("hqdddh_success1") + defaultScore, 2f);
                 CarHJ.GetInstance().score += defaultScore;

@@ -48,6 +48,7 @@ public class HZunYiHuiYi : EventBase2
     public override void ResetEvent()
     {
         base.ResetEvent();
+        StopAllCoroutines();
         collidedObjs.Clear();
         IsTouchQiGan.Triggered = false;
         IsTouchQiGan.OutTrigger = false;
