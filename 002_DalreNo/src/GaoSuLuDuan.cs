@@ -40,8 +40,6 @@ public class GaoSuLuDuan : SignBase
             }
             else if (eState == EvenState.Ongoing)
             {
-                // There is no break here, so each slow wheel shows the failure message again in
-                // the same frame.
                 foreach (var motor in CarHJ.GetInstance().motors.Values)
                 {
                     if (Mathf.Abs(motor.GetData()) < 50)
@@ -51,14 +49,13 @@ public class GaoSuLuDuan : SignBase
                         bottomRender.enabled = false;
                         MsgBox.ShowMsg("任务:高速路段 执行失败，速度小于50", 2);
                         UnityEngine.Debug.Log("任务失败: " + name);
+                        return;
                     }
                 }
-                // Reaching the exit adds the score, but the state is set to Undone rather than
-                // Done.
                 if (outCollider.Triggered)
                 {
                     bottom.Triggered = false;
-                    eState = EvenState.Undone;
+                    eState = EvenState.Done;
                     bottomRender.enabled = false;
                     MsgBox.ShowMsg("任务:高速路段 执行成功，得分：" + score, 2);
                     CarHJ.GetInstance().score += score;

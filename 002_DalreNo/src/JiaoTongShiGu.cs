@@ -78,6 +78,7 @@ public class JiaoTongShiGu : SignBase
                     MsgBox.ShowMsg(T("Traffic failed1"), 2);
                     bottomRender.enabled = false;
                     gameObject.SetActive(false);
+                    return;
                 }
                 List<Motor> wheels = CarHJ.GetInstance().motors.Values.ToList();
                 int count = 0;

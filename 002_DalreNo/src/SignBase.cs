@@ -16,7 +16,7 @@ public class SignBase : Translatable
     }
     internal EvenType eType;
     /// <summary>
-    /// Done is a pass and Undone a fail, although some subclasses also set Undone on success.
+    /// Done is a pass and Undone a fail.
     /// </summary>
     public enum EvenState
     {

@@ -40,8 +40,6 @@ public class XueXiaoLuDuan : SignBase
                 }
                 else if (eState == EvenState.Ongoing)
                 {
-                    // Every motor is checked; one over the limit is enough to fail, and later
-                    // motors only repeat the same failure.
                     foreach (Motor motor in CarHJ.GetInstance().motors.Values)
                     {
                         if (Mathf.Abs(motor.GetData()) > 30)
@@ -50,18 +48,15 @@ public class XueXiaoLuDuan : SignBase
                             eState = EvenState.Undone;
                             bottomRender.enabled = false;
                             MsgBox.ShowMsg(T("School failed2"), 2f);
+                            return;
                         }
                     }
 
-                    // The check still runs after a speed failure in the same frame, but eState is
-                    // then Undone, so the flags are cleared without awarding points.
                     if (outCollider.Triggered)
                     {
                         bottom.Triggered = false;
-                        eState = EvenState.Undone;
+                        eState = EvenState.Done;
                         bottomRender.enabled = false;
-                        // Success sets eState to Undone rather than Done, so code that reads
-                        // eState sees this pass as unfinished.
                         MsgBox.ShowMsg(T("School success") + score, 2f);
                         CarHJ.GetInstance().score += score;
                     }

@@ -47,14 +47,13 @@ public class ZhangAiWu : SignBase
                 }
                 else if (eState == EvenState.Ongoing)
                 {
-                    // Both checks run in the same frame; if obj and out fire together the failure
-                    // is overwritten by the pass and points are still added.
                     if (obj.Triggered)
                     {
                         bottom.Triggered = false;
                         bottomRender.enabled = false;
                         eState = EvenState.Undone;
                         MsgBox.ShowMsg(T("Obstacle filed"), 2f);
+                        return;
                     }
                     if (outCollider.Triggered)
                     {

@@ -224,13 +224,25 @@ namespace DalreNo.Tests
             left.right = right;
         }
 
+        // Beyond the map's signs, a school zone at z 30 and a high-speed section at 38.
         [Fact]
         public void SecondGenerationSignsScoreTheRun()
         {
             HongDeng red = null;
             JianSuDai bump = null;
             ZuoZhuan left = null;
-            BuildScene(() => SecondGenerationMap(out red, out bump, out left));
+            XueXiaoLuDuan school = null;
+            GaoSuLuDuan fast = null;
+            BuildScene(() =>
+            {
+                SecondGenerationMap(out red, out bump, out left);
+                school = Sign<XueXiaoLuDuan>(30);
+                school.bottom = Zone<CarCollision>(school, Vector3.zero, Square);
+                school.outCollider = Zone<CarCollision>(school, Vector3.forward * 2, Line);
+                fast = Sign<GaoSuLuDuan>(38);
+                fast.bottom = Zone<CarCollision>(fast, Vector3.zero, Square);
+                fast.outCollider = Zone<CarCollision>(fast, Vector3.forward * 2, Line);
+            });
 
             Drive(car, 0, 6, 50);
             Wait(2.1f);
@@ -247,6 +259,14 @@ namespace DalreNo.Tests
             Assert.Equal(SignBase.EvenState.Done, left.eState);
             Assert.Equal("Left turn: passed, score: 5", msg.text);
             Assert.Equal(20, car.score);
+            Drive(car, 0, 26, 30);
+            Drive(car, 0, 33, 30);
+            Assert.Equal(SignBase.EvenState.Done, school.eState);
+            Assert.Equal("School zone: passed, score: 5", msg.text);
+            Drive(car, 0, 41, 50);
+            Assert.Equal(SignBase.EvenState.Done, fast.eState);
+            Assert.Equal("任务:高速路段 执行成功，得分：5", msg.text);
+            Assert.Equal(30, car.score);
 
             car.ResetPR(false);
             Assert.True(red.gameObject.activeSelf && left.gameObject.activeSelf);
@@ -275,8 +295,9 @@ namespace DalreNo.Tests
             Assert.Equal(0, car.score);
         }
 
-        // Zebra crossing at z 6, eagle at 14, snake at 22, tunnel at 30, wolf at 38: each attempt breaks a rule
-        // and scores one failure, also where two rules break in one frame.
+        // Zebra crossing at z 6, eagle at 14, snake at 22, tunnel at 30, wolf at 38, obstacle at 46, school zone
+        // at 54, high-speed section at 62, traffic accident at 70: each attempt breaks a rule and scores one
+        // failure, also where two rules break in one frame or a rule breaks as the car reaches the exit.
         [Fact]
         public void StationsFailOnceWhenRulesBreak()
         {
@@ -285,6 +306,10 @@ namespace DalreNo.Tests
             MangShe snake = null;
             SuiDap tunnel = null;
             DaHuiLang wolf = null;
+            ZhangAiWu obstacle = null;
+            XueXiaoLuDuan school = null;
+            GaoSuLuDuan fast = null;
+            JiaoTongShiGu accident = null;
             BuildScene(() =>
             {
                 zebra = Sign<EBanMaXian>(6);
@@ -307,6 +332,19 @@ namespace DalreNo.Tests
                 wolf = Sign<DaHuiLang>(38);
                 Set(wolf, "bottom", Zone<CarCollision>(wolf, Vector3.zero, Square));
                 Set(wolf, "obj", Zone<CollisionEvent>(wolf, Vector3.forward * 2.5f, Line));
+                obstacle = Sign<ZhangAiWu>(46);
+                Set(obstacle, "bottom", Zone<CarCollision>(obstacle, Vector3.zero, Square));
+                Set(obstacle, "outCollider", Zone<CarCollision>(obstacle, Vector3.forward * 2, Line));
+                Set(obstacle, "obj", Zone<CollisionEvent>(obstacle, Vector3.forward * 2, Line));
+                school = Sign<XueXiaoLuDuan>(54);
+                school.bottom = Zone<CarCollision>(school, Vector3.zero, Square);
+                school.outCollider = Zone<CarCollision>(school, Vector3.forward * 2, Line);
+                fast = Sign<GaoSuLuDuan>(62);
+                fast.bottom = Zone<CarCollision>(fast, Vector3.zero, Square);
+                fast.outCollider = Zone<CarCollision>(fast, Vector3.forward * 2, Line);
+                accident = Sign<JiaoTongShiGu>(70);
+                Set(accident, "bottom", Zone<CarCollision>(accident, Vector3.zero, Square));
+                Set(accident, "outCollider", Zone<CarCollision>(accident, Vector3.forward * 2, Line));
             });
 
             // The car enters while the pedestrian is hidden and is still on the crossing when he comes back.
@@ -342,6 +380,27 @@ namespace DalreNo.Tests
             Assert.Equal(SignBase.EvenState.Undone, wolf.eState);
             Assert.Equal(3, car.failedNum);
             Assert.Equal(0, car.score);
+            // The obstacle stands at the exit: the car hits it as it gets there.
+            Drive(car, 0, 47.2f, 30);
+            Assert.Equal(SignBase.EvenState.Undone, obstacle.eState);
+            Assert.Equal("Obstacle: failed, the car hit the obstacle", msg.text);
+            // Through the school zone slowly, speeding up as the car reaches the exit.
+            Drive(car, 0, 55, 30);
+            Drive(car, 0, 55.2f, 50);
+            Assert.Equal(SignBase.EvenState.Undone, school.eState);
+            Assert.Equal("School zone: failed, too fast", msg.text);
+            // Through the high-speed section fast, slowing down as the car reaches the exit.
+            Drive(car, 0, 63, 50);
+            Drive(car, 0, 63.2f, 30);
+            Assert.Equal(SignBase.EvenState.Undone, fast.eState);
+            Assert.Equal("任务:高速路段 执行失败，速度小于50", msg.text);
+            Assert.Equal(0, car.score);
+            // At the accident the car stops for a second without hazard lights and drives on into the exit.
+            Drive(car, 0, 71, 30);
+            Wait(1);
+            Drive(car, 0, 71.2f, 30);
+            Assert.Equal(SignBase.EvenState.Undone, accident.eState);
+            Assert.Equal("Traffic accident: failed, the car did not stop long enough", msg.text);
         }
     }
 }
