@@ -76,6 +76,7 @@ public class DaoLuShiGong : SignBase
                         CarHJ.GetInstance().score += score;
                         MsgBox.ShowMsg(T("Construction success") + score, 2f);
                     }
+                    return;
                 }
                 List<Motor> wheels = CarHJ.GetInstance().motors.Values.ToList();
                 int count = 0;

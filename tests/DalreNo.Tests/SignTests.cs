@@ -297,7 +297,8 @@ namespace DalreNo.Tests
 
         // Zebra crossing at z 6, eagle at 14, snake at 22, tunnel at 30, wolf at 38, obstacle at 46, school zone
         // at 54, high-speed section at 62, traffic accident at 70: each attempt breaks a rule and scores one
-        // failure, also where two rules break in one frame or a rule breaks as the car reaches the exit.
+        // failure, also where two rules break in one frame or a rule breaks as the car reaches the exit. At the
+        // road works at 78 the exit, checked first, decides the frame in which the car reaches it.
         [Fact]
         public void StationsFailOnceWhenRulesBreak()
         {
@@ -310,6 +311,7 @@ namespace DalreNo.Tests
             XueXiaoLuDuan school = null;
             GaoSuLuDuan fast = null;
             JiaoTongShiGu accident = null;
+            DaoLuShiGong works = null;
             BuildScene(() =>
             {
                 zebra = Sign<EBanMaXian>(6);
@@ -345,6 +347,10 @@ namespace DalreNo.Tests
                 accident = Sign<JiaoTongShiGu>(70);
                 Set(accident, "bottom", Zone<CarCollision>(accident, Vector3.zero, Square));
                 Set(accident, "outCollider", Zone<CarCollision>(accident, Vector3.forward * 2, Line));
+                works = Sign<DaoLuShiGong>(78);
+                Set(works, "bottom", Zone<CarCollision>(works, Vector3.zero, Square));
+                Set(works, "outCollider", Zone<CarCollision>(works, Vector3.forward * 2, Line));
+                Set(works, "obj", Zone<CollisionEvent>(works, Vector3.right * 5, Line));
             });
 
             // The car enters while the pedestrian is hidden and is still on the crossing when he comes back.
@@ -401,6 +407,13 @@ namespace DalreNo.Tests
             Drive(car, 0, 71.2f, 30);
             Assert.Equal(SignBase.EvenState.Undone, accident.eState);
             Assert.Equal("Traffic accident: failed, the car did not stop long enough", msg.text);
+            // At the road works the car stops just short of the exit and reaches it as it moves off.
+            Drive(car, 0, 79, 30);
+            Wait(1);
+            Drive(car, 0, 79.2f, 30);
+            Assert.Equal(SignBase.EvenState.Done, works.eState);
+            Assert.Equal("Road works: passed, score: 10", msg.text);
+            Assert.Equal(10, car.score);
         }
     }
 }
