@@ -190,6 +190,7 @@ public class JChongJianJiaYuan : EventBase2
     override public void ResetEvent()
     {
         base.ResetEvent();
+        this.StopAllCoroutines();
 
         this.checkList.Clear();
 

@@ -122,6 +122,7 @@ public class JYouHaiWuZhi : EventBase2
     public override void ResetEvent()
     {
         base.ResetEvent();
+        StopAllCoroutines();
         checkList.Clear();
         ZhuanZhouCollision.Triggered = false;
         ZhuanZhouCollision.OutTrigger = false;

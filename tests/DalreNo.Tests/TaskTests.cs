@@ -230,6 +230,9 @@ namespace DalreNo.Tests
         {
             JTongXunZhan antenna = LampStation<JTongXunZhan>(new Vector3(10, 0, 0), "CaozuoganCollision");
             Set(antenna, "trs", new TweenRotation[0]);
+            JYouHaiWuZhi hazard = LampStation<JYouHaiWuZhi>(new Vector3(30, 0, 0), "ZhuanZhouCollision");
+            Set(hazard, "YouHaiWuZhi", new Transform[0]);
+            Set(hazard, "trs", Child(hazard.gameObject, "turntable", Vector3.up * 5).AddComponent<TweenRotation>());
             Arm();
 
             // Red and white in turn every 0.3 s; the run stops while the antennas rise.
@@ -249,6 +252,15 @@ namespace DalreNo.Tests
             Assert.Equal(SignBase.EvenState.NotStarted, antenna.eState);
             Assert.Equal("The antennas are raised", msg.text);
             Assert.Equal(0, car.score);
+
+            // The hazard station's check waits on a steady white lamp when the run stops: it fails nothing afterwards.
+            car.Run();
+            Lamp(7);
+            Drive(new Vector3(30, 0, 0), 0.5f);
+            Drive(new Vector3(33, 0, 0), 1.7f);
+            car.ResetPR(false);
+            Run(0.5f);
+            Assert.Equal(SignBase.EvenState.NotStarted, hazard.eState);
         }
 
         [Fact]
