@@ -641,8 +641,9 @@ public class GroundInfo : Translatable
                             sensorCountCSB = countCSB;
                         }
                         // Coefficient lookup: an exact count uses its table value. Above the
-                        // largest key, maxCoefficient is used; below the smallest, minCoefficient.
-                        // A type absent from SensorInfo gives 1.
+                        // largest key, maxCoefficient is used; below the smallest, minCoefficient;
+                        // between two keys, the value of the nearest key below. A type absent from
+                        // SensorInfo gives 1.
                         int maxCount = -1;
                         int minCount = 999999;
                         if (sensorCS.ContainsKey(SensorCoefficients.SensorType.CSB))
@@ -666,6 +667,10 @@ public class GroundInfo : Translatable
                                 else if (countCSB < minCount)//小于最小值时，取最小值
                                 {
                                     sensorXCSB = SensorCoefficientDic[SensorCoefficients.SensorType.CSB].minCoefficient;
+                                }
+                                else
+                                {
+                                    sensorXCSB = CS[CS.Keys.Where(k => k < countCSB).Max()];
                                 }
                             }
                         }
@@ -710,6 +715,10 @@ public class GroundInfo : Translatable
                                 {
                                     sensorXGD = SensorCoefficientDic[SensorCoefficients.SensorType.GD].minCoefficient;
                                 }
+                                else
+                                {
+                                    sensorXGD = CS[CS.Keys.Where(k => k < countGD).Max()];
+                                }
                             }
                         }
                         else
@@ -752,6 +761,10 @@ public class GroundInfo : Translatable
                                 else if (countYS < minCount)//小于最小值时，取最小值
                                 {
                                     sensorXYS = SensorCoefficientDic[SensorCoefficients.SensorType.YS].minCoefficient;
+                                }
+                                else
+                                {
+                                    sensorXYS = CS[CS.Keys.Where(k => k < countYS).Max()];
                                 }
                             }
                         }
@@ -796,6 +809,10 @@ public class GroundInfo : Translatable
                                 {
                                     sensorXCP = SensorCoefficientDic[SensorCoefficients.SensorType.CP].minCoefficient;
                                 }
+                                else
+                                {
+                                    sensorXCP = CS[CS.Keys.Where(k => k < countCP).Max()];
+                                }
                             }
                         }
                         else
@@ -839,6 +856,10 @@ public class GroundInfo : Translatable
                                 {
                                     sensorXCD = SensorCoefficientDic[SensorCoefficients.SensorType.CD].minCoefficient;
                                 }
+                                else
+                                {
+                                    sensorXCD = CS[CS.Keys.Where(k => k < countCD).Max()];
+                                }
                             }
                         }
                         else
@@ -881,6 +902,10 @@ public class GroundInfo : Translatable
                                 else if (countMD < minCount)//小于最小值时，取最小值
                                 {
                                     sensorXMD = SensorCoefficientDic[SensorCoefficients.SensorType.MD].minCoefficient;
+                                }
+                                else
+                                {
+                                    sensorXMD = CS[CS.Keys.Where(k => k < countMD).Max()];
                                 }
                             }
                         }
@@ -931,6 +956,10 @@ public class GroundInfo : Translatable
                                 else if (countG < minCount)//小于最小值时，取最小值
                                 {
                                     sensorXGY = SensorCoefficientDic[SensorCoefficients.SensorType.GY].minCoefficient;
+                                }
+                                else
+                                {
+                                    sensorXGY = CS[CS.Keys.Where(k => k < countG).Max()];
                                 }
                             }
                         }
@@ -1004,6 +1033,10 @@ public class GroundInfo : Translatable
                                 else if (countALL < minCount)//小于最小值时，取最小值
                                 {
                                     sensorXALL = SensorCoefficientDic[SensorCoefficients.SensorType.ALL].minCoefficient;
+                                }
+                                else
+                                {
+                                    sensorXALL = CS[CS.Keys.Where(k => k < countALL).Max()];
                                 }
                             }
                         }

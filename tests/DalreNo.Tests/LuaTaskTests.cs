@@ -337,7 +337,8 @@ namespace DalreNo.Tests
             ground.luaScript = new TextAsset("function luaGetFinalScore(duration, score) return score * 2 + duration end");
             ground.SensorInfo = new[]
             {
-                new SensorCoefficients { sType = SensorCoefficients.SensorType.MD, minCoefficient = 0.5f, maxCoefficient = 3, coefficients = new[] { new SensorCoefficients.Coefficients { number = 2, coefficient = 1.5f } } }
+                new SensorCoefficients { sType = SensorCoefficients.SensorType.MD, minCoefficient = 0.5f, maxCoefficient = 3, coefficients = new[] { new SensorCoefficients.Coefficients { number = 2, coefficient = 1.5f } } },
+                new SensorCoefficients { sType = SensorCoefficients.SensorType.CSB, minCoefficient = 0.5f, maxCoefficient = 3, coefficients = new[] { new SensorCoefficients.Coefficients { number = 0, coefficient = 0.8f }, new SensorCoefficients.Coefficients { number = 2, coefficient = 2 } } }
             };
             ground.formula = "score,durationScore,+,MDX,*,MDS,-";
             ground.gameObject.SetActive(true);
@@ -374,6 +375,10 @@ namespace DalreNo.Tests
                 // "2.0": (score + time bonus) * the coefficient for no motors (below the table: its minimum) - motors.
                 ground.mapVersion = "2.0";
                 Assert.Equal(6.5f, ground.GetFinalScore(40, 7), 3);
+                // One ultrasonic sensor, between the table's counts 0 and 2: the coefficient of 0.
+                Add<ChaoShengBo>("Sonar");
+                ground.formula = "score,CSBX,*";
+                Assert.Equal(5.6f, ground.GetFinalScore(40, 7), 3);
 
                 // "3.0": the map's own Lua, which the score panel applies when a run stops.
                 ground.mapVersion = "3.0";
