@@ -63,11 +63,10 @@ public class TaskList : Translatable
         transform.localPosition = new Vector3(posx, posy, 0);
 
         string[] posA = posStr.Split(',');
-        int a,b;
-        // A failed parse leaves 0, and the x,y floats saved on drag end are parsed as ints, so
-        // fractional positions fall back to 0 and place the list at the origin.
-        int.TryParse(posA[0], out a);
-        int.TryParse(posA[1], out b);
+        float a,b;
+        // A failed parse leaves 0.
+        float.TryParse(posA[0], out a);
+        float.TryParse(posA[1], out b);
         transform.localPosition = new Vector3(a, b);
 
         // If the saved position puts the bar off screen, the default spot is used so the list

@@ -138,6 +138,8 @@ namespace DalreNo.Tests
                 station.id = i + 1;
             }
             Child(ground, "Controler", Vector3.zero).AddComponent<WLJJTaskControler>();
+            // The list was dragged to a fractional place, saved as its drag end saves it.
+            PlayerPrefs.SetString("tasklist_pos", 12.5f + "," + -40.5f);
             ground.SetActive(true);
             Action<int> arrive = id =>
             {
@@ -150,6 +152,8 @@ namespace DalreNo.Tests
             Run(0.1f);
 
             Assert.Equal("ta,tuna,tuna,tuna", TaskRows(list));
+            Assert.Equal(new Vector3(12.5f, -40.5f, 0), list.transform.localPosition);
+            PlayerPrefs.DeleteKey("tasklist_pos");
             Assert.Equal("1", TaskCode(1));
             Assert.Equal("3", TaskCode(6));
             Assert.Equal("3", TaskCode(13));
