@@ -40,10 +40,9 @@ public class AICamera : SensorBase
         Camera[] camArrs = GetComponentsInChildren<Camera>();
         if (camArrs != null)
         {
-            if (camArrs.Length > 0)
+            if (camArrs.Length > 1)
             {
-                // Index 1 needs at least two child cameras; the Length > 0 check alone does not
-                // ensure that. Camera 0 feeds the preview texture in InitUI.
+                // Camera 1 is the one read; camera 0 feeds the preview texture in InitUI.
                 aiCamera = camArrs[1];
             }
 

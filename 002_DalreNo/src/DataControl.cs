@@ -358,7 +358,7 @@ public class DataControl : Translatable
         if (car != null)
         {
             Camera[] cameras = car.GetComponentsInChildren<Camera>();
-            if (cameras != null && cameras.Length > 0)
+            if (cameras != null && cameras.Length > 1)
             {
                 AICamera = cameras[1];
             }
@@ -554,8 +554,8 @@ public class DataControl : Translatable
             string[] strings = PlayerPrefs.GetString(sensorData.name + "_pos", "0,0").Split(',');
             try
             {
-                int.TryParse(strings[0], out int x);
-                int.TryParse(strings[1], out int y);
+                float.TryParse(strings[0], out float x);
+                float.TryParse(strings[1], out float y);
                 sensorData.transform.localPosition = new Vector2(x, y);
             }
             catch (Exception e)
@@ -601,7 +601,7 @@ public class DataControl : Translatable
         if (!string.IsNullOrEmpty(PlayerPrefs.GetString(pannel.name + "_pos", "")))
         {
             string[] s = PlayerPrefs.GetString(pannel.name + "_pos").Split(',');
-            pannel.localPosition = new Vector2(int.Parse(s[0]), int.Parse(s[1]));
+            pannel.localPosition = new Vector2(float.Parse(s[0]), float.Parse(s[1]));
         }
 
         Vector2 v8 = uiCamera.WorldToViewportPoint(pannel.position);

@@ -169,8 +169,8 @@ public class Motor : SensorBase
     /// <param name="millisecond">单位为毫秒</param>
     public void SetSmall(int angle, int millisecond, bool useTime = true)
     {
-        // A call with millisecond of 0 or less is ignored, even when useTime is false.
-        if (smallMotor != null && millisecond > 0)
+        // A call with millisecond of 0 or less is ignored unless useTime is false.
+        if (smallMotor != null && (millisecond > 0 || !useTime))
         {
             if (!useTime)
             {
@@ -307,7 +307,7 @@ public class StepperMotor : MotorBase
         JointMotor motor = joint.motor;
         // Same mapping as DCMotor: script speed 10 gives 110, -10 gives -110. Speed 0 gives 0 and
         // the motor never starts.
-        motor.targetVelocity = verlocity * 6 + 50 * Mathf.Sign(verlocity);
+        motor.targetVelocity = verlocity == 0 ? 0 : verlocity * 6 + 50 * Mathf.Sign(verlocity);
         joint.motor = motor;
         sumAngle = 0;
         lastAngle = joint.transform.localEulerAngles.y;

@@ -94,7 +94,7 @@ public class PythonControl : Translatable
                 // Escapes backslashes first, then drops carriage returns and turns newlines and
                 // quotes into escapes, so the message can be embedded in a double-quoted Lua
                 // string literal.
-                string log = recursionLog.Replace("\\", "\\\\").Replace("\r", "").Replace("\n", "\\n").Replace("\"", "\\\"");
+                string log = (recursionLog ?? "").Replace("\\", "\\\\").Replace("\r", "").Replace("\n", "\\n").Replace("\"", "\\\"");
                 string str = "local pycontrol = GameObject.Find(\"DataPanel\")";
                 str += "\nMessageBoxPanel:Show(pycontrol,T('Program exception'),\"";
                 str += T("maximum recursion depth") + "\\n" + log + "\")";
@@ -194,7 +194,10 @@ public class PythonControl : Translatable
             Debug.LogError("source.Execute:  \n" + ex);
             Loom.QueueOnMainThread(() =>
             {
-                OnStartClicked();
+                if (running)
+                {
+                    OnStartClicked();
+                }
                 string s = "";
                 // These two .NET messages come from HandelPython on a missing or too-short
                 // program, so they are reported as "not programmed" and not as a raw trace.
@@ -226,6 +229,7 @@ public class PythonControl : Translatable
 
     public void RunPy()
     {
+        RCU.Run();
         CarHJ.GetInstance().Run();
         thread = new System.Threading.Thread(Run);
         thread.Start();

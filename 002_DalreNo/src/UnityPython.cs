@@ -44,7 +44,17 @@ public static class UnityPython
         // Scans every assembly already loaded when this runs, so assemblies loaded later are not
         // included.
         return AppDomain.CurrentDomain.GetAssemblies()
-            .SelectMany(t => t.GetTypes())
+            .SelectMany(t =>
+            {
+                try
+                {
+                    return t.GetTypes();
+                }
+                catch (ReflectionTypeLoadException e)
+                {
+                    return e.Types.Where(type => type != null).ToArray();
+                }
+            })
             .Where(t => t.Namespace != null && t.Namespace.StartsWith(prefix))
             .Select(t => t.Assembly)
             .Distinct();

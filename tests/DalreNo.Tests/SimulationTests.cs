@@ -288,6 +288,8 @@ namespace DalreNo.Tests
             RoboObj.carName = null;
             // The sensor panel's shown state outlives a test (PlayerPrefs); each test starts hidden.
             PlayerPrefs.DeleteKey("SensorData_state");
+            PlayerPrefs.DeleteKey("SensorData_pos");
+            PlayerPrefs.DeleteKey("AICameraUI_pos");
             Application.logMessageReceivedThreaded += Log;
         }
 
@@ -412,11 +414,20 @@ main()");
             Assert.Equal(1f, s.ScorePanel.GetComponent<UIPanel>().alpha);
             Assert.Equal("0", s.Label(s.ScorePanel, "Score").text);
             Assert.Equal(s.TimeAndScore.Time.ToString("0.00"), s.Label(s.ScorePanel, "Time").text);
+            // Logging after the stop leaves the stop flag set; the next run clears it. Stopped again
+            // before its program has started, nothing of it runs.
+            RCU.DebugLog(1);
+            Assert.True(new RCU().GetStop());
+            s.StartBtn.gameObject.SendMessage("OnClick");
+            Assert.False(new RCU().GetStop());
+            s.StartBtn.gameObject.SendMessage("OnClick");
+            Assert.False(Host.RunUntil(() => RCU.threads.Count > 0, 2));
         }
 
         [Fact]
         public void AnEmptyProgramIsNotRunAndARaisingOneShowsItsError()
         {
+            LoadPluginWithAMissingBase();
             SimulationScene.SaveRobot();
             SimulationScene s = SimulationScene.Build(DarkAndLight());
 
@@ -438,11 +449,37 @@ main()");
             SimulationScene.SaveRobot();
             SimulationScene s = SimulationScene.Build(DarkAndLight());
 
+            // Nothing printed yet: the box tells why without a last line.
+            s.Run("def down(n):\n    return down(n + 1)\ndef main():\n    down(0)\nmain()");
+            Assert.True(Host.RunUntil(() => s.MessageBoxPanel.GetComponent<UIPanel>().alpha == 1, 30));
+            Assert.False(s.Python.running);
+            Assert.Equal("Maximum recursion depth exceeded\n", s.Label(s.MessageBoxPanel, "Message").text);
+            s.MessageBoxPanel.GetComponent<UIPanel>().alpha = 0;
+
             s.Run("def down(n):\n    return down(n + 1)\ndef main():\n    print('going down')\n    down(0)\nmain()");
 
             Assert.True(Host.RunUntil(() => s.MessageBoxPanel.GetComponent<UIPanel>().alpha == 1, 30));
             Assert.False(s.Python.running);
             Assert.StartsWith("Maximum recursion depth exceeded\ngoing down", s.Label(s.MessageBoxPanel, "Message").text);
+
+            // Overflowing before main is started stops the run once; it is not started again.
+            s.Run("def down(n):\n    return down(n + 1)\ndown(0)\ndef main():\n    pass\nmain()");
+            Assert.True(Host.RunUntil(() => LastLog("source.Execute") != null && !s.Python.running, 10));
+            Assert.False(Host.RunUntil(() => { lock (log) { return s.Python.running || log.Count(l => l.StartsWith("source.Execute")) > 1; } }, 2));
+        }
+
+        // A plug-in assembly, loaded as editor and plug-in folders are, with a type whose base class's
+        // assembly is absent.
+        static void LoadPluginWithAMissingBase()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "dalreno-plugin-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string baseDll = Path.Combine(dir, "PluginBase.dll"), plugin = Path.Combine(dir, "Plugin.dll");
+            Microsoft.CSharp.CSharpCodeProvider compiler = new Microsoft.CSharp.CSharpCodeProvider();
+            compiler.CompileAssemblyFromSource(new System.CodeDom.Compiler.CompilerParameters { OutputAssembly = baseDll }, "public class PluginBase {}");
+            compiler.CompileAssemblyFromSource(new System.CodeDom.Compiler.CompilerParameters(new[] { baseDll }) { OutputAssembly = plugin }, "public class Plugin : PluginBase {}");
+            File.Delete(baseDll);
+            Assembly.LoadFrom(plugin);
         }
 
         [Fact]
@@ -516,6 +553,12 @@ main()");
             joints[0].transform.Rotate(new Vector3(0, 30, 0));
             Host.RunFrame();
             Assert.Equal(203f, Mathf.Round(joints[0].transform.localEulerAngles.y));
+
+            // Speed 0 leaves the steppers still; the servo set without a duration turns at its fixed rate.
+            RCU.SetMotorStraightAngle(1, 2, 0, 90);
+            ((Motor)s.Car.pSensors[4]).SetSmall(0, 0, false);
+            Host.RunFrame();
+            Assert.Equal(new[] { 0f, 0f, 650f }, joints.Select(j => j.motor.targetVelocity));
         }
 
         [Fact]
@@ -539,7 +582,12 @@ main()");
                 line.SetPixel(x, 0, x >= 100 && x < 140 ? Color.black : Color.white);
             }
             Graphics.Blit(line, cameras[1].targetTexture);
+            // The panels were dragged to fractional places, saved as their drag end saves them.
+            PlayerPrefs.SetString("SensorData_pos", 10.5f + "," + -20.25f);
+            PlayerPrefs.SetString("AICameraUI_pos", 30.5f + "," + -40.75f);
             s.DataBtn.gameObject.SendMessage("OnClick");
+            Assert.Equal(new Vector3(10.5f, -20.25f, 0), s.SensorRows.transform.localPosition);
+            Assert.Equal(new Vector3(30.5f, -40.75f, 0), panel.transform.localPosition);
             GameObject box = GameObject.CreatePrimitive(PrimitiveType.Cube);
             box.layer = 8;
             box.GetComponent<BoxCollider>().isTrigger = true;
@@ -572,6 +620,17 @@ main()");
             RCU.SetSysTime();
             Host.RunFrame();
             Assert.Equal(20f, RCU.GetSysTime());
+        }
+
+        [Fact]
+        public void AnAiCameraWithOneCameraRaisesNothing()
+        {
+            SimulationScene.SaveRobot(true, () => SimulationScene.Brick("aicam", new Vector3(0, 1, 0.8f), Vector3.zero, -1, false, 1, SimulationScene.Pin(0, 0.8f, 0))
+                .GetChild(0).gameObject.AddComponent<Camera>());
+            SimulationScene s = SimulationScene.Build(DarkAndLight());
+
+            Assert.IsType<AICamera>(s.Car.pSensors[-1]);
+            Assert.DoesNotContain(log, l => l.StartsWith("IndexOutOfRangeException"));
         }
 
         [Fact]

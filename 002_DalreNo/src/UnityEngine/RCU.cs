@@ -34,6 +34,11 @@ namespace UnityEngine
 				{
 					car = CarHJ.GetInstance();
 				}
+				// A program thread that starts after the stop is ended at once.
+				if (isStop)
+				{
+					Thread.CurrentThread.Abort();
+				}
 				// The list only grows here, so a thread registered more than once appears more
 				// than once.
 				threads.Add(Thread.CurrentThread);
@@ -219,15 +224,13 @@ namespace UnityEngine
 		[Hotfix]
 		public static int GetRandom(float min, float max)
 		{
-			// Unlike the other calls, this has no car null check.
+			if (car == null)return 0;
 			return car.GetRandom(min, max);
 		}
 		[Hotfix]
 		public static bool DebugLog(int m)
 		{
 			Debug.Log(m);
-			// Logging also clears the stop flag and always returns false.
-			isStop = false;
 			return isStop;
 
 		}
