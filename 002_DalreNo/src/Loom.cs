@@ -46,9 +46,18 @@ public class Loom : MonoBehaviour
             running.AddRange(queue);
             queue.Clear();
         }
+        // An action that throws is logged as Unity logs a throwing Update; the rest still run and
+        // none runs twice.
         foreach (Action action in running)
         {
-            action();
+            try
+            {
+                action();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
         }
         running.Clear();
     }

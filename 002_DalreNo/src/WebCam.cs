@@ -206,10 +206,10 @@ public class WebCam : Translatable
     void SetPosition()
     {
         try {
-            // The saved position has the form "x,y". A bad value throws inside int.Parse, and the
+            // The saved position has the form "x,y". A bad value throws inside float.Parse, and the
             // catch puts the view back at the origin.
             var pos = PlayerPrefs.GetString(texture.gameObject.name + "_pos", "0,0").Split(',');
-            texture.transform.localPosition = new Vector3(int.Parse(pos[0]), int.Parse(pos[1]));
+            texture.transform.localPosition = new Vector3(float.Parse(pos[0]), float.Parse(pos[1]));
             var viewportPoint = (Vector2)uiCamera.WorldToViewportPoint(texture.transform.position);
             // A position that falls outside the UI camera viewport, for example after a screen
             // size change, is reset so the view can't be lost off screen.

@@ -106,9 +106,12 @@ namespace DalreNo.Tests
         public void RoundOneWithFaceAuthRunsCameraAndPostsScoredSnapshots()
         {
             Texture2D face = Picture(true);
+            // The view was dragged to a fractional place, saved as its drag end saves it.
+            PlayerPrefs.SetString("CamTexture_pos", 10.5f + "," + -20.25f);
             Scene("r-same", 1, "1", Base64(face), face);
 
             Assert.True(Host.RunUntil(() => WebCam.camTexture != null && WebCam.camTexture.isPlaying));
+            Assert.Equal(new Vector3(10.5f, -20.25f, 0), cam.transform.Find("CamTexture").localPosition);
             Assert.True(cam.gameObject.activeSelf);
             Assert.Equal("Video surveillance", cam.transform.Find("Title").GetComponent<UILabel>().text);
             Assert.Same(WebCam.camTexture, cam.transform.Find("CamTexture").GetComponent<UITexture>().mainTexture);
