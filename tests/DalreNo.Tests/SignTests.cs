@@ -61,6 +61,15 @@ namespace DalreNo.Tests
             return go.AddComponent<T>();
         }
 
+        // A road sign with the car's pad under it and its exit line 2 ahead.
+        static T ExitSign<T>(float z) where T : SignBase
+        {
+            T sign = Sign<T>(z);
+            Set(sign, "bottom", Zone<CarCollision>(sign, Vector3.zero, Square));
+            Set(sign, "outCollider", Zone<CarCollision>(sign, Vector3.forward * 2, Line));
+            return sign;
+        }
+
         // The sign's own trigger (e.g. the line beyond a stop zone), on the sign's object.
         static void OwnTrigger(Component sign, Vector3 center, Vector3 size)
         {
@@ -236,12 +245,8 @@ namespace DalreNo.Tests
             BuildScene(() =>
             {
                 SecondGenerationMap(out red, out bump, out left);
-                school = Sign<XueXiaoLuDuan>(30);
-                school.bottom = Zone<CarCollision>(school, Vector3.zero, Square);
-                school.outCollider = Zone<CarCollision>(school, Vector3.forward * 2, Line);
-                fast = Sign<GaoSuLuDuan>(38);
-                fast.bottom = Zone<CarCollision>(fast, Vector3.zero, Square);
-                fast.outCollider = Zone<CarCollision>(fast, Vector3.forward * 2, Line);
+                school = ExitSign<XueXiaoLuDuan>(30);
+                fast = ExitSign<GaoSuLuDuan>(38);
             });
 
             Drive(car, 0, 6, 50);
@@ -334,22 +339,12 @@ namespace DalreNo.Tests
                 wolf = Sign<DaHuiLang>(38);
                 Set(wolf, "bottom", Zone<CarCollision>(wolf, Vector3.zero, Square));
                 Set(wolf, "obj", Zone<CollisionEvent>(wolf, Vector3.forward * 2.5f, Line));
-                obstacle = Sign<ZhangAiWu>(46);
-                Set(obstacle, "bottom", Zone<CarCollision>(obstacle, Vector3.zero, Square));
-                Set(obstacle, "outCollider", Zone<CarCollision>(obstacle, Vector3.forward * 2, Line));
+                obstacle = ExitSign<ZhangAiWu>(46);
                 Set(obstacle, "obj", Zone<CollisionEvent>(obstacle, Vector3.forward * 2, Line));
-                school = Sign<XueXiaoLuDuan>(54);
-                school.bottom = Zone<CarCollision>(school, Vector3.zero, Square);
-                school.outCollider = Zone<CarCollision>(school, Vector3.forward * 2, Line);
-                fast = Sign<GaoSuLuDuan>(62);
-                fast.bottom = Zone<CarCollision>(fast, Vector3.zero, Square);
-                fast.outCollider = Zone<CarCollision>(fast, Vector3.forward * 2, Line);
-                accident = Sign<JiaoTongShiGu>(70);
-                Set(accident, "bottom", Zone<CarCollision>(accident, Vector3.zero, Square));
-                Set(accident, "outCollider", Zone<CarCollision>(accident, Vector3.forward * 2, Line));
-                works = Sign<DaoLuShiGong>(78);
-                Set(works, "bottom", Zone<CarCollision>(works, Vector3.zero, Square));
-                Set(works, "outCollider", Zone<CarCollision>(works, Vector3.forward * 2, Line));
+                school = ExitSign<XueXiaoLuDuan>(54);
+                fast = ExitSign<GaoSuLuDuan>(62);
+                accident = ExitSign<JiaoTongShiGu>(70);
+                works = ExitSign<DaoLuShiGong>(78);
                 Set(works, "obj", Zone<CollisionEvent>(works, Vector3.right * 5, Line));
             });
 
