@@ -9,7 +9,7 @@ fi
 port=${PORT:-8765}
 # The server runs until its input closes, which happens when this script ends.
 exec 3>&1
-coproc SERVER { mono stubs/Server/bin/Debug/net48/Server.exe --port "$port" --lua 002_DalreNo/Lua "$@" >&3 2>&3; }
+coproc SERVER { mono stubs/Server/bin/Debug/net48/Server.exe --port "$port" --lua DalreNo/Lua "$@" >&3 2>&3; }
 for _ in $(seq 50); do
     curl -s -o /dev/null "http://127.0.0.1:$port/dalreno/appversion/update.dalreno.json.txt" && break
     sleep 0.2

@@ -13,7 +13,7 @@ namespace DalreNoServer
             int port = 8765;
             string clientVersion = "1.0.0";
             long resVersion = 1;
-            string luaDir = "002_DalreNo/Lua";
+            string luaDir = "DalreNo/Lua";
 
             for (int i = 0; i < args.Length; i++)
             {

@@ -29,12 +29,12 @@ namespace DalreNo.Tests
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", Path.Combine(root, "persistent"));
 
             string repo = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(repo, "002_DalreNo")))
+            while (!Directory.Exists(Path.Combine(repo, "DalreNo")))
             {
                 repo = Path.GetDirectoryName(repo.TrimEnd('/'));
             }
             int port = 20000 + new System.Random().Next(20000);
-            Server = new UpdateServer(port, Path.Combine(repo, "002_DalreNo", "Lua"));
+            Server = new UpdateServer(port, Path.Combine(repo, "DalreNo", "Lua"));
             Server.Start();
             Environment.SetEnvironmentVariable("DALRENO_SERVER", Server.BaseUrl);
         }
