@@ -38,9 +38,9 @@ public class BitMapUtils : MonoBehaviour
     private IEnumerator SaveBMP()
     {
         List<Transform> targets = new List<Transform>();
-        foreach (Transform target in target)
+        foreach (Transform child in target)
         {
-            targets.Add(target);
+            targets.Add(child);
         }
 
         for (int i = 0; i < targets.Count; i++)
