@@ -68,9 +68,8 @@ public class BitMapUtils : MonoBehaviour
 
     private void Save60BMP(Image image, string path)
     {
-        var bmpPath = path;
         var newBmsp = KiResizeImage(new Bitmap(image), 150, 150);
-        newBmsp.Save(bmpPath, ImageFormat.Png);
+        newBmsp.Save(path, ImageFormat.Png);
     }
 
     public Image GetImage(byte[] byteArrayIn)

@@ -676,8 +676,7 @@ public class CarHJ : MonoBehaviour {
 					}
 					aicam = cam;
 					cam.SetPythonControl(pythonControl);
-					int port = brick.port;
-					cam.port = port;
+					cam.port = brick.port;
 				}
 				//彩灯
 				else if (brick.name.Contains("BE-1530"))
@@ -687,8 +686,7 @@ public class CarHJ : MonoBehaviour {
 					{
 						deng = brick.gameObject.AddComponent<CaiDeng>();
 					}
-					int port = brick.port;
-					deng.port = port;
+					deng.port = brick.port;
 				}
 				//灰度
 				else if (brick.name.Contains("BE-1139"))
@@ -699,8 +697,7 @@ public class CarHJ : MonoBehaviour {
 						gh = brick.gameObject.AddComponent<GuangDian>();
 					}
 					gh.SetPythonControl(pythonControl);
-					int port = brick.port;
-					gh.port = port;
+					gh.port = brick.port;
 				}
 				//触碰传感器
 				else if (brick.name.Contains("BE-1618"))
@@ -711,8 +708,7 @@ public class CarHJ : MonoBehaviour {
 						cp = brick.transform.GetChild(2).gameObject.AddComponent<ChuPeng>();
 					}
 					cp.SetPythonControl(pythonControl);
-					int port = brick.port;
-					cp.port = port;
+					cp.port = brick.port;
 				}
 				//超声波传感器
 				else if (brick.name.Contains("BE-6306"))
@@ -723,8 +719,7 @@ public class CarHJ : MonoBehaviour {
 						cs = brick.transform.GetChild(1).gameObject.AddComponent<ChaoShengBo>();
 					}
 					cs.SetPythonControl(pythonControl);
-					int port = brick.port;
-					cs.port = port;
+					cs.port = brick.port;
 				}
 				//颜色传感器
 				else if (brick.name.Contains("BE-1141"))
@@ -735,8 +730,7 @@ public class CarHJ : MonoBehaviour {
 						ys = brick.gameObject.AddComponent<YanSe>();
 					}
 					ys.SetPythonControl(pythonControl);
-					int port = brick.port;
-					ys.port = port;
+					ys.port = brick.port;
 				}
 				//电机
 				else if (brick.name.Contains("BE-357") || brick.name.Contains("BE-9519"))

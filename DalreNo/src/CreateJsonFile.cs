@@ -31,10 +31,9 @@ public class CreateJsonFile
                     {direction = direction, position = position, type = type};
             }
 
-            String name = names[i];
             bricks[i] = new Brick_Json()
             {
-                name = name,
+                name = names[i],
                 featurePoints = featurePoints_Jsons,
                 scale = 10,
                 boundingBoxSize = boundingBox[i]
