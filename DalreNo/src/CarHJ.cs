@@ -33,7 +33,7 @@ public class CarHJ : MonoBehaviour {
 	/// The stored offset is the score minus 1303, so the initial -1303 reads as a score of 0;
 	/// setting score 10 stores -1293.
 	/// </summary>
-	public int score { get { return scoreOffset + (int)1303; } set { scoreOffset = value - 1303; } }
+	public int score { get { return scoreOffset + 1303; } set { scoreOffset = value - 1303; } }
 	private DataControl dataControl;
 	private int scoreOffset = -1303;
 
