@@ -49,36 +49,36 @@ public class CaiDeng : SensorBase
             {
                 // Value 8 is the off state, which ResetData sets; values outside 1 to 8 change
                 // nothing except the stored colour.
-                case 8:     //实际敲测的结果为4，贝壳板为8
+                case (float)Color.off:     //实际敲测的结果为4，贝壳板为8
                     material.color = UnityEngine.Color.gray;
                     highlighter.ConstantOffImmediate();
                     break;
-                case 1:
+                case (float)Color.red:
                     material.color = UnityEngine.Color.red;
                     // Red turns on at once; the other colours fade in over 0.25 seconds.
                     highlighter.ConstantOnImmediate(UnityEngine.Color.red);
                     break;
-                case 2:
+                case (float)Color.green:
                     material.color = UnityEngine.Color.green;
                     highlighter.ConstantOn(UnityEngine.Color.green, 0.25f);
                     break;
-                case 3:
+                case (float)Color.blue:
                     material.color = UnityEngine.Color.blue;
                     highlighter.ConstantOn(UnityEngine.Color.blue, 0.25f);
                     break;
-                case 4:
+                case (float)Color.yellow:
                     material.color = UnityEngine.Color.yellow;
                     highlighter.ConstantOn(UnityEngine.Color.yellow, 0.25f);
                     break;
-                case 5:
+                case (float)Color.purple:
                     material.color = purple;
                     highlighter.ConstantOn(purple, 0.25f);
                     break;
-                case 6:
+                case (float)Color.cyan:
                     material.color = UnityEngine.Color.cyan;
                     highlighter.ConstantOn(UnityEngine.Color.cyan, 0.25f);
                     break;
-                case 7:
+                case (float)Color.white:
                     material.color = UnityEngine.Color.white;
                     highlighter.ConstantOn(UnityEngine.Color.white, 0.25f);
                     break;
@@ -105,6 +105,6 @@ public class CaiDeng : SensorBase
 
     public override void ResetData()
     {
-        SetColor(8);
+        SetColor((int)Color.off);
     }
 }
