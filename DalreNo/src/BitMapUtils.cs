@@ -38,9 +38,9 @@ public class BitMapUtils : MonoBehaviour
     private IEnumerator SaveBMP()
     {
         List<Transform> targets = new List<Transform>();
-        foreach (Transform target in target)
+        foreach (Transform child in target)
         {
-            targets.Add(target);
+            targets.Add(child);
         }
 
         for (int i = 0; i < targets.Count; i++)
@@ -68,9 +68,8 @@ public class BitMapUtils : MonoBehaviour
 
     private void Save60BMP(Image image, string path)
     {
-        var bmpPath = path;
         var newBmsp = KiResizeImage(new Bitmap(image), 150, 150);
-        newBmsp.Save(bmpPath, ImageFormat.Png);
+        newBmsp.Save(path, ImageFormat.Png);
     }
 
     public Image GetImage(byte[] byteArrayIn)
