@@ -2,7 +2,7 @@ namespace DalreNo
 {
     /// <summary>
     /// A task's status in WLJJTaskControler's table, with the numbers TaskList.SetStatus shows
-    /// (XCZXTaskControler writes the same numbers bare): 0 forbidden, 1 allowed, 2 running,
+    /// (XCZXTaskControler uses the same numbers): 0 forbidden, 1 allowed, 2 running,
     /// 3 done, 4 failed or unused.
     /// </summary>
     public enum RunningStatus

@@ -227,13 +227,13 @@ namespace DalreNo
             int ordercount = 0;//有效任务数目
             foreach (int order in sequence) //有效添加
             {
-                TaskControler.Add(ordercount, new int[] { order, 1 });
+                TaskControler.Add(ordercount, new int[] { order, (int)RunningStatus.ToBeStarted });
                 ordercount++;
             }
             UsefullCount = ordercount;
             foreach (int order in antisequence) //无效添加
             {
-                TaskControler.Add(ordercount, new int[] { order, 4 });
+                TaskControler.Add(ordercount, new int[] { order, (int)RunningStatus.NotFinished });
                 ordercount++;
             }
 
@@ -261,7 +261,7 @@ namespace DalreNo
         {
             // Once CurrentTask is past the last active task, the Python run is stopped instead of
             // a task being marked running.
-            if (CurrentTask < UsefullCount) SetControler(CurrentTask, 2);
+            if (CurrentTask < UsefullCount) SetControler(CurrentTask, (int)RunningStatus.ToBeStoped);
             else FindObjectOfType<PythonControl>().OnStartClicked(false);
 
             // Every entry is pushed to its station, the unused ones too, so each station's display
@@ -317,16 +317,16 @@ namespace DalreNo
         {
             switch (status)
             {
-                case 1://允许
-                case 4://无效
+                case (int)RunningStatus.ToBeStarted://允许
+                case (int)RunningStatus.NotFinished://无效
                     // Status maps to station codes as follows: allowed or unused gives 3, running
                     // gives 1, finished gives 2. The same mapping is used in every SetTaskN.
                     ZhiNengGuanLi.SetTaskActive(3);
                     break;
-                case 2://激活
+                case (int)RunningStatus.ToBeStoped://激活
                     ZhiNengGuanLi.SetTaskActive(1);
                     break;
-                case 3://结束
+                case (int)RunningStatus.ToBePaused://结束
                     ZhiNengGuanLi.SetTaskActive(2);
                     break;
             }
@@ -336,14 +336,14 @@ namespace DalreNo
         {
             switch (status)
             {
-                case 1:
-                case 4:
+                case (int)RunningStatus.ToBeStarted:
+                case (int)RunningStatus.NotFinished:
                     HuoQuYuMiao.SetTaskActive(3);
                     break;
-                case 2:
+                case (int)RunningStatus.ToBeStoped:
                     HuoQuYuMiao.SetTaskActive(1);
                     break;
-                case 3:
+                case (int)RunningStatus.ToBePaused:
                     HuoQuYuMiao.SetTaskActive(2);
                     break;
             }
@@ -353,14 +353,14 @@ namespace DalreNo
         {
             switch (status)
             {
-                case 1:
-                case 4:
+                case (int)RunningStatus.ToBeStarted:
+                case (int)RunningStatus.NotFinished:
                     TouFangYuMiao.SetTaskActive(3);
                     break;
-                case 2:
+                case (int)RunningStatus.ToBeStoped:
                     TouFangYuMiao.SetTaskActive(1);
                     break;
-                case 3:
+                case (int)RunningStatus.ToBePaused:
                     TouFangYuMiao.SetTaskActive(2);
                     break;
             }
@@ -370,21 +370,21 @@ namespace DalreNo
         {
             switch (status)
             {
-                case 1:
-                case 4:
+                case (int)RunningStatus.ToBeStarted:
+                case (int)RunningStatus.NotFinished:
                     // Unused beside a task 5 in the sequence, both stations follow task 5's entry.
                     if (idFindorder(4) == TaskControler.Count && idFindorder(5) < UsefullCount) break;
                     HuoQuShuiWenShuJu.SetTaskActive(3);
                     HuoQuQiXiangShuJu.SetTaskActive(3);
                     break;
-                case 2:
+                case (int)RunningStatus.ToBeStoped:
                     HuoQuShuiWenShuJu.SetTaskActive(1);
                     HuoQuQiXiangShuJu.SetTaskActive(1);
                     // Tasks 4 and 5 run together. Starting one also turns on both stations and
                     // marks the other task as running.
-                    TaskFaildorSuccess(5, 2);
+                    TaskFaildorSuccess(5, (int)RunningStatus.ToBeStoped);
                     break;
-                case 3:
+                case (int)RunningStatus.ToBePaused:
                     // Finishing only affects this station. The paired station keeps its own state.
                     HuoQuShuiWenShuJu.SetTaskActive(2);
                     break;
@@ -395,19 +395,19 @@ namespace DalreNo
         {
             switch (status)
             {
-                case 1:
-                case 4:
+                case (int)RunningStatus.ToBeStarted:
+                case (int)RunningStatus.NotFinished:
                     if (idFindorder(5) == TaskControler.Count && idFindorder(4) < UsefullCount) break;
                     HuoQuShuiWenShuJu.SetTaskActive(3);
                     HuoQuQiXiangShuJu.SetTaskActive(3);
                     break;
-                case 2:
+                case (int)RunningStatus.ToBeStoped:
                     HuoQuShuiWenShuJu.SetTaskActive(1);
                     HuoQuQiXiangShuJu.SetTaskActive(1);
                     // This mirrors SetTask4 with the roles swapped.
-                    TaskFaildorSuccess(4, 2);
+                    TaskFaildorSuccess(4, (int)RunningStatus.ToBeStoped);
                     break;
-                case 3:
+                case (int)RunningStatus.ToBePaused:
                     HuoQuQiXiangShuJu.SetTaskActive(2);
                     break;
             }
@@ -417,14 +417,14 @@ namespace DalreNo
         {
             switch (status)
             {
-                case 1:
-                case 4:
+                case (int)RunningStatus.ToBeStarted:
+                case (int)RunningStatus.NotFinished:
                     JianSheShuCaiDaPeng.SetTaskActive(3);
                     break;
-                case 2:
+                case (int)RunningStatus.ToBeStoped:
                     JianSheShuCaiDaPeng.SetTaskActive(1);
                     break;
-                case 3:
+                case (int)RunningStatus.ToBePaused:
                     JianSheShuCaiDaPeng.SetTaskActive(2);
                     break;
             }
@@ -434,14 +434,14 @@ namespace DalreNo
         {
             switch (status)
             {
-                case 1:
-                case 4:
+                case (int)RunningStatus.ToBeStarted:
+                case (int)RunningStatus.NotFinished:
                     ShuiGuoCaiShou.SetTaskActive(3);
                     break;
-                case 2:
+                case (int)RunningStatus.ToBeStoped:
                     ShuiGuoCaiShou.SetTaskActive(1);
                     break;
-                case 3:
+                case (int)RunningStatus.ToBePaused:
                     ShuiGuoCaiShou.SetTaskActive(2);
                     break;
             }
@@ -451,14 +451,14 @@ namespace DalreNo
         {
             switch (status)
             {
-                case 1:
-                case 4:
+                case (int)RunningStatus.ToBeStarted:
+                case (int)RunningStatus.NotFinished:
                     GuoZhiJiaGong.SetTaskActive(3);
                     break;
-                case 2:
+                case (int)RunningStatus.ToBeStoped:
                     GuoZhiJiaGong.SetTaskActive(1);
                     break;
-                case 3:
+                case (int)RunningStatus.ToBePaused:
                     GuoZhiJiaGong.SetTaskActive(2);
                     break;
             }
@@ -468,14 +468,14 @@ namespace DalreNo
         {
             switch (status)
             {
-                case 1:
-                case 4:
+                case (int)RunningStatus.ToBeStarted:
+                case (int)RunningStatus.NotFinished:
                     HuoQuNongYao.SetTaskActive(3);
                     break;
-                case 2:
+                case (int)RunningStatus.ToBeStoped:
                     HuoQuNongYao.SetTaskActive(1);
                     break;
-                case 3:
+                case (int)RunningStatus.ToBePaused:
                     HuoQuNongYao.SetTaskActive(2);
                     break;
             }
@@ -485,14 +485,14 @@ namespace DalreNo
         {
             switch (status)
             {
-                case 1:
-                case 4:
+                case (int)RunningStatus.ToBeStarted:
+                case (int)RunningStatus.NotFinished:
                     NongYaoPenSa.SetTaskActive(3);
                     break;
-                case 2:
+                case (int)RunningStatus.ToBeStoped:
                     NongYaoPenSa.SetTaskActive(1);
                     break;
-                case 3:
+                case (int)RunningStatus.ToBePaused:
                     NongYaoPenSa.SetTaskActive(2);
                     break;
             }
@@ -502,14 +502,14 @@ namespace DalreNo
         {
             switch (status)
             {
-                case 1:
-                case 4:
+                case (int)RunningStatus.ToBeStarted:
+                case (int)RunningStatus.NotFinished:
                     FangMuGuanLi.SetTaskActive(3);
                     break;
-                case 2:
+                case (int)RunningStatus.ToBeStoped:
                     FangMuGuanLi.SetTaskActive(1);
                     break;
-                case 3:
+                case (int)RunningStatus.ToBePaused:
                     FangMuGuanLi.SetTaskActive(2);
                     break;
             }
@@ -532,7 +532,7 @@ namespace DalreNo
             CurrentTask++;//执行之前记录
             while (CurrentTask < UsefullCount)//while后面的不再考虑
             {
-                if (TaskControler[CurrentTask][1] == 1)
+                if (TaskControler[CurrentTask][1] == (int)RunningStatus.ToBeStarted)
                 {
                     ControlerRefresh();
                     return true;
@@ -570,7 +570,7 @@ namespace DalreNo
             // Only active tasks are reset. Unused entries keep status 4.
             for (int i = 0; i < UsefullCount; i++)
             {
-                TaskControler[i][1] = 1;//1允许
+                TaskControler[i][1] = (int)RunningStatus.ToBeStarted;//1允许
             }
         }
 
@@ -579,7 +579,7 @@ namespace DalreNo
         public void ButtonSetActiveTask(int id)
         {
             // The task being left goes back to allowed before the current task changes.
-            TaskControler[CurrentTask][1] = 1;
+            TaskControler[CurrentTask][1] = (int)RunningStatus.ToBeStarted;
             // If the id is not an active task, CurrentTask stays where it was and that task is
             // restarted.
             for (int i = 0; i < UsefullCount; i++)
@@ -592,7 +592,7 @@ namespace DalreNo
             // Every active task is cleared back to allowed, so only the clicked task ends up
             // running.
             SetTasksOFF();
-            SetControler(CurrentTask, 2);
+            SetControler(CurrentTask, (int)RunningStatus.ToBeStoped);
             ControlerRefresh();
         }
 
@@ -601,7 +601,7 @@ namespace DalreNo
             SetTasksOFF();
             // This is the task that OnDebug or OnSimulation last recorded.
             CurrentTask = DebugTask_order;
-            SetControler(CurrentTask, 2);
+            SetControler(CurrentTask, (int)RunningStatus.ToBeStoped);
             CallBackToTaskList();
         }
 
@@ -617,10 +617,10 @@ namespace DalreNo
                     // 1, both show as 2 in TaskList.
                     if (idFindorder(4) == CurrentTask || idFindorder(5) == CurrentTask)
                     {
-                        if (TaskControler[idFindorder(4)][1] == 1 && TaskControler[idFindorder(5)][1] == 1)
+                        if (TaskControler[idFindorder(4)][1] == (int)RunningStatus.ToBeStarted && TaskControler[idFindorder(5)][1] == (int)RunningStatus.ToBeStarted)
                         {
-                            tasklist.SetStatus(TaskControler[idFindorder(4)][0], 2);
-                            tasklist.SetStatus(TaskControler[idFindorder(5)][0], 2);
+                            tasklist.SetStatus(TaskControler[idFindorder(4)][0], (int)RunningStatus.ToBeStoped);
+                            tasklist.SetStatus(TaskControler[idFindorder(5)][0], (int)RunningStatus.ToBeStoped);
                             // The paired pair has already been reported, so the table's own status
                             // for this entry is skipped.
                             continue;
