@@ -321,13 +321,13 @@ namespace DalreNo
                 case (int)RunningStatus.NotFinished://无效
                     // Status maps to station codes as follows: allowed or unused gives 3, running
                     // gives 1, finished gives 2. The same mapping is used in every SetTaskN.
-                    ZhiNengGuanLi.SetTaskActive(3);
+                    ZhiNengGuanLi.SetTaskActive((int)ButtonAction.Start);
                     break;
                 case (int)RunningStatus.ToBeStoped://激活
-                    ZhiNengGuanLi.SetTaskActive(1);
+                    ZhiNengGuanLi.SetTaskActive((int)ButtonAction.Restart);
                     break;
                 case (int)RunningStatus.ToBePaused://结束
-                    ZhiNengGuanLi.SetTaskActive(2);
+                    ZhiNengGuanLi.SetTaskActive((int)ButtonAction.Pause);
                     break;
             }
         }
@@ -338,13 +338,13 @@ namespace DalreNo
             {
                 case (int)RunningStatus.ToBeStarted:
                 case (int)RunningStatus.NotFinished:
-                    HuoQuYuMiao.SetTaskActive(3);
+                    HuoQuYuMiao.SetTaskActive((int)ButtonAction.Start);
                     break;
                 case (int)RunningStatus.ToBeStoped:
-                    HuoQuYuMiao.SetTaskActive(1);
+                    HuoQuYuMiao.SetTaskActive((int)ButtonAction.Restart);
                     break;
                 case (int)RunningStatus.ToBePaused:
-                    HuoQuYuMiao.SetTaskActive(2);
+                    HuoQuYuMiao.SetTaskActive((int)ButtonAction.Pause);
                     break;
             }
         }
@@ -355,13 +355,13 @@ namespace DalreNo
             {
                 case (int)RunningStatus.ToBeStarted:
                 case (int)RunningStatus.NotFinished:
-                    TouFangYuMiao.SetTaskActive(3);
+                    TouFangYuMiao.SetTaskActive((int)ButtonAction.Start);
                     break;
                 case (int)RunningStatus.ToBeStoped:
-                    TouFangYuMiao.SetTaskActive(1);
+                    TouFangYuMiao.SetTaskActive((int)ButtonAction.Restart);
                     break;
                 case (int)RunningStatus.ToBePaused:
-                    TouFangYuMiao.SetTaskActive(2);
+                    TouFangYuMiao.SetTaskActive((int)ButtonAction.Pause);
                     break;
             }
         }
@@ -374,19 +374,19 @@ namespace DalreNo
                 case (int)RunningStatus.NotFinished:
                     // Unused beside a task 5 in the sequence, both stations follow task 5's entry.
                     if (idFindorder(4) == TaskControler.Count && idFindorder(5) < UsefullCount) break;
-                    HuoQuShuiWenShuJu.SetTaskActive(3);
-                    HuoQuQiXiangShuJu.SetTaskActive(3);
+                    HuoQuShuiWenShuJu.SetTaskActive((int)ButtonAction.Start);
+                    HuoQuQiXiangShuJu.SetTaskActive((int)ButtonAction.Start);
                     break;
                 case (int)RunningStatus.ToBeStoped:
-                    HuoQuShuiWenShuJu.SetTaskActive(1);
-                    HuoQuQiXiangShuJu.SetTaskActive(1);
+                    HuoQuShuiWenShuJu.SetTaskActive((int)ButtonAction.Restart);
+                    HuoQuQiXiangShuJu.SetTaskActive((int)ButtonAction.Restart);
                     // Tasks 4 and 5 run together. Starting one also turns on both stations and
                     // marks the other task as running.
                     TaskFaildorSuccess(5, (int)RunningStatus.ToBeStoped);
                     break;
                 case (int)RunningStatus.ToBePaused:
                     // Finishing only affects this station. The paired station keeps its own state.
-                    HuoQuShuiWenShuJu.SetTaskActive(2);
+                    HuoQuShuiWenShuJu.SetTaskActive((int)ButtonAction.Pause);
                     break;
             }
         }
@@ -398,17 +398,17 @@ namespace DalreNo
                 case (int)RunningStatus.ToBeStarted:
                 case (int)RunningStatus.NotFinished:
                     if (idFindorder(5) == TaskControler.Count && idFindorder(4) < UsefullCount) break;
-                    HuoQuShuiWenShuJu.SetTaskActive(3);
-                    HuoQuQiXiangShuJu.SetTaskActive(3);
+                    HuoQuShuiWenShuJu.SetTaskActive((int)ButtonAction.Start);
+                    HuoQuQiXiangShuJu.SetTaskActive((int)ButtonAction.Start);
                     break;
                 case (int)RunningStatus.ToBeStoped:
-                    HuoQuShuiWenShuJu.SetTaskActive(1);
-                    HuoQuQiXiangShuJu.SetTaskActive(1);
+                    HuoQuShuiWenShuJu.SetTaskActive((int)ButtonAction.Restart);
+                    HuoQuQiXiangShuJu.SetTaskActive((int)ButtonAction.Restart);
                     // This mirrors SetTask4 with the roles swapped.
                     TaskFaildorSuccess(4, (int)RunningStatus.ToBeStoped);
                     break;
                 case (int)RunningStatus.ToBePaused:
-                    HuoQuQiXiangShuJu.SetTaskActive(2);
+                    HuoQuQiXiangShuJu.SetTaskActive((int)ButtonAction.Pause);
                     break;
             }
         }
@@ -419,13 +419,13 @@ namespace DalreNo
             {
                 case (int)RunningStatus.ToBeStarted:
                 case (int)RunningStatus.NotFinished:
-                    JianSheShuCaiDaPeng.SetTaskActive(3);
+                    JianSheShuCaiDaPeng.SetTaskActive((int)ButtonAction.Start);
                     break;
                 case (int)RunningStatus.ToBeStoped:
-                    JianSheShuCaiDaPeng.SetTaskActive(1);
+                    JianSheShuCaiDaPeng.SetTaskActive((int)ButtonAction.Restart);
                     break;
                 case (int)RunningStatus.ToBePaused:
-                    JianSheShuCaiDaPeng.SetTaskActive(2);
+                    JianSheShuCaiDaPeng.SetTaskActive((int)ButtonAction.Pause);
                     break;
             }
         }
@@ -436,13 +436,13 @@ namespace DalreNo
             {
                 case (int)RunningStatus.ToBeStarted:
                 case (int)RunningStatus.NotFinished:
-                    ShuiGuoCaiShou.SetTaskActive(3);
+                    ShuiGuoCaiShou.SetTaskActive((int)ButtonAction.Start);
                     break;
                 case (int)RunningStatus.ToBeStoped:
-                    ShuiGuoCaiShou.SetTaskActive(1);
+                    ShuiGuoCaiShou.SetTaskActive((int)ButtonAction.Restart);
                     break;
                 case (int)RunningStatus.ToBePaused:
-                    ShuiGuoCaiShou.SetTaskActive(2);
+                    ShuiGuoCaiShou.SetTaskActive((int)ButtonAction.Pause);
                     break;
             }
         }
@@ -453,13 +453,13 @@ namespace DalreNo
             {
                 case (int)RunningStatus.ToBeStarted:
                 case (int)RunningStatus.NotFinished:
-                    GuoZhiJiaGong.SetTaskActive(3);
+                    GuoZhiJiaGong.SetTaskActive((int)ButtonAction.Start);
                     break;
                 case (int)RunningStatus.ToBeStoped:
-                    GuoZhiJiaGong.SetTaskActive(1);
+                    GuoZhiJiaGong.SetTaskActive((int)ButtonAction.Restart);
                     break;
                 case (int)RunningStatus.ToBePaused:
-                    GuoZhiJiaGong.SetTaskActive(2);
+                    GuoZhiJiaGong.SetTaskActive((int)ButtonAction.Pause);
                     break;
             }
         }
@@ -470,13 +470,13 @@ namespace DalreNo
             {
                 case (int)RunningStatus.ToBeStarted:
                 case (int)RunningStatus.NotFinished:
-                    HuoQuNongYao.SetTaskActive(3);
+                    HuoQuNongYao.SetTaskActive((int)ButtonAction.Start);
                     break;
                 case (int)RunningStatus.ToBeStoped:
-                    HuoQuNongYao.SetTaskActive(1);
+                    HuoQuNongYao.SetTaskActive((int)ButtonAction.Restart);
                     break;
                 case (int)RunningStatus.ToBePaused:
-                    HuoQuNongYao.SetTaskActive(2);
+                    HuoQuNongYao.SetTaskActive((int)ButtonAction.Pause);
                     break;
             }
         }
@@ -487,13 +487,13 @@ namespace DalreNo
             {
                 case (int)RunningStatus.ToBeStarted:
                 case (int)RunningStatus.NotFinished:
-                    NongYaoPenSa.SetTaskActive(3);
+                    NongYaoPenSa.SetTaskActive((int)ButtonAction.Start);
                     break;
                 case (int)RunningStatus.ToBeStoped:
-                    NongYaoPenSa.SetTaskActive(1);
+                    NongYaoPenSa.SetTaskActive((int)ButtonAction.Restart);
                     break;
                 case (int)RunningStatus.ToBePaused:
-                    NongYaoPenSa.SetTaskActive(2);
+                    NongYaoPenSa.SetTaskActive((int)ButtonAction.Pause);
                     break;
             }
         }
@@ -504,13 +504,13 @@ namespace DalreNo
             {
                 case (int)RunningStatus.ToBeStarted:
                 case (int)RunningStatus.NotFinished:
-                    FangMuGuanLi.SetTaskActive(3);
+                    FangMuGuanLi.SetTaskActive((int)ButtonAction.Start);
                     break;
                 case (int)RunningStatus.ToBeStoped:
-                    FangMuGuanLi.SetTaskActive(1);
+                    FangMuGuanLi.SetTaskActive((int)ButtonAction.Restart);
                     break;
                 case (int)RunningStatus.ToBePaused:
-                    FangMuGuanLi.SetTaskActive(2);
+                    FangMuGuanLi.SetTaskActive((int)ButtonAction.Pause);
                     break;
             }
         }
