@@ -648,8 +648,7 @@ namespace DalreNo
                 byte[] resulData = File.ReadAllBytes(Application.streamingAssetsPath + "/ab");
 
                 byte[] DeEncryptorData = EncryptAndDecode.GetDecryptionBytes(resulData, "RESOURCE_INFO_KEY_PLACEHOLDER");
-                ResourceVersionJson local = JsonUtility.FromJson<ResourceVersionJson>(Encoding.UTF8.GetString(DeEncryptorData));
-                return local;
+                return JsonUtility.FromJson<ResourceVersionJson>(Encoding.UTF8.GetString(DeEncryptorData));
             }
             catch
             {

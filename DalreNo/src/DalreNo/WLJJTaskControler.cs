@@ -95,8 +95,7 @@ namespace DalreNo
 
 
             // Passes the list a copy, so the list never holds this array.
-            List<int> templist = new List<int>(sequence);
-            tasklist.InitData(templist);
+            tasklist.InitData(new List<int>(sequence));
 
             InitAntiSequence();
 

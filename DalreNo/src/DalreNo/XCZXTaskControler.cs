@@ -69,8 +69,7 @@ namespace DalreNo
 
             sequence = GetComponentInParent<GroundInfo>().taskSequence;
             // TaskList gets its own copy of the ids, so it does not share the GroundInfo array.
-            List<int> templist = new List<int>(sequence);
-            tasklist.InitData(templist);//sequence 会在BuildControler那里改变
+            tasklist.InitData(new List<int>(sequence));//sequence 会在BuildControler那里改变
             // Must run before BuildControler, which appends antisequence after the active tasks.
             InitAntiSequence(); //生成无效任务列表
             BuildControler(sequence);//输入任务队列，生成控制程序
