@@ -317,7 +317,7 @@ namespace DalreNo
             CoroutinePool = 0;
             int threadMaxNum = 1;
 
-            IEnumerator DownloadPatchs_patch(Launch.ResourceVersionJson.Patch patch)
+            IEnumerator DownloadPatch(Launch.ResourceVersionJson.Patch patch)
             {
 
                 CoroutineCount++;
@@ -401,7 +401,7 @@ namespace DalreNo
                     {
                         if (CoroutinePool < threadMaxNum)
                         {
-                            StartCoroutine(DownloadPatchs_patch(patch));
+                            StartCoroutine(DownloadPatch(patch));
                             CoroutinePool++;
                             break;
                         }
