@@ -317,7 +317,7 @@ namespace DalreNo
             CoroutinePool = 0;
             int threadMaxNum = 1;
 
-            IEnumerator DownloadPatchs_patch(Launch.ResourceVersionJson.Patch patch)
+            IEnumerator DownloadPatch(Launch.ResourceVersionJson.Patch patch)
             {
 
                 CoroutineCount++;
@@ -401,7 +401,7 @@ namespace DalreNo
                     {
                         if (CoroutinePool < threadMaxNum)
                         {
-                            StartCoroutine(DownloadPatchs_patch(patch));
+                            StartCoroutine(DownloadPatch(patch));
                             CoroutinePool++;
                             break;
                         }
@@ -648,8 +648,7 @@ namespace DalreNo
                 byte[] resulData = File.ReadAllBytes(Application.streamingAssetsPath + "/ab");
 
                 byte[] DeEncryptorData = EncryptAndDecode.GetDecryptionBytes(resulData, "RESOURCE_INFO_KEY_PLACEHOLDER");
-                ResourceVersionJson local = JsonUtility.FromJson<ResourceVersionJson>(Encoding.UTF8.GetString(DeEncryptorData));
-                return local;
+                return JsonUtility.FromJson<ResourceVersionJson>(Encoding.UTF8.GetString(DeEncryptorData));
             }
             catch
             {

@@ -69,8 +69,7 @@ namespace DalreNo
 
             sequence = GetComponentInParent<GroundInfo>().taskSequence;
             // TaskList gets its own copy of the ids, so it does not share the GroundInfo array.
-            List<int> templist = new List<int>(sequence);
-            tasklist.InitData(templist);//sequence 会在BuildControler那里改变
+            tasklist.InitData(new List<int>(sequence));//sequence 会在BuildControler那里改变
             // Must run before BuildControler, which appends antisequence after the active tasks.
             InitAntiSequence(); //生成无效任务列表
             BuildControler(sequence);//输入任务队列，生成控制程序
@@ -227,13 +226,13 @@ namespace DalreNo
             int ordercount = 0;//有效任务数目
             foreach (int order in sequence) //有效添加
             {
-                TaskControler.Add(ordercount, new int[] { order, 1 });
+                TaskControler.Add(ordercount, new int[] { order, (int)RunningStatus.ToBeStarted });
                 ordercount++;
             }
             UsefullCount = ordercount;
             foreach (int order in antisequence) //无效添加
             {
-                TaskControler.Add(ordercount, new int[] { order, 4 });
+                TaskControler.Add(ordercount, new int[] { order, (int)RunningStatus.NotFinished });
                 ordercount++;
             }
 
@@ -261,7 +260,7 @@ namespace DalreNo
         {
             // Once CurrentTask is past the last active task, the Python run is stopped instead of
             // a task being marked running.
-            if (CurrentTask < UsefullCount) SetControler(CurrentTask, 2);
+            if (CurrentTask < UsefullCount) SetControler(CurrentTask, (int)RunningStatus.ToBeStoped);
             else FindObjectOfType<PythonControl>().OnStartClicked(false);
 
             // Every entry is pushed to its station, the unused ones too, so each station's display
@@ -317,17 +316,17 @@ namespace DalreNo
         {
             switch (status)
             {
-                case 1://允许
-                case 4://无效
+                case (int)RunningStatus.ToBeStarted://允许
+                case (int)RunningStatus.NotFinished://无效
                     // Status maps to station codes as follows: allowed or unused gives 3, running
                     // gives 1, finished gives 2. The same mapping is used in every SetTaskN.
-                    ZhiNengGuanLi.SetTaskActive(3);
+                    ZhiNengGuanLi.SetTaskActive((int)ButtonAction.Start);
                     break;
-                case 2://激活
-                    ZhiNengGuanLi.SetTaskActive(1);
+                case (int)RunningStatus.ToBeStoped://激活
+                    ZhiNengGuanLi.SetTaskActive((int)ButtonAction.Restart);
                     break;
-                case 3://结束
-                    ZhiNengGuanLi.SetTaskActive(2);
+                case (int)RunningStatus.ToBePaused://结束
+                    ZhiNengGuanLi.SetTaskActive((int)ButtonAction.Pause);
                     break;
             }
         }
@@ -336,15 +335,15 @@ namespace DalreNo
         {
             switch (status)
             {
-                case 1:
-                case 4:
-                    HuoQuYuMiao.SetTaskActive(3);
+                case (int)RunningStatus.ToBeStarted:
+                case (int)RunningStatus.NotFinished:
+                    HuoQuYuMiao.SetTaskActive((int)ButtonAction.Start);
                     break;
-                case 2:
-                    HuoQuYuMiao.SetTaskActive(1);
+                case (int)RunningStatus.ToBeStoped:
+                    HuoQuYuMiao.SetTaskActive((int)ButtonAction.Restart);
                     break;
-                case 3:
-                    HuoQuYuMiao.SetTaskActive(2);
+                case (int)RunningStatus.ToBePaused:
+                    HuoQuYuMiao.SetTaskActive((int)ButtonAction.Pause);
                     break;
             }
         }
@@ -353,15 +352,15 @@ namespace DalreNo
         {
             switch (status)
             {
-                case 1:
-                case 4:
-                    TouFangYuMiao.SetTaskActive(3);
+                case (int)RunningStatus.ToBeStarted:
+                case (int)RunningStatus.NotFinished:
+                    TouFangYuMiao.SetTaskActive((int)ButtonAction.Start);
                     break;
-                case 2:
-                    TouFangYuMiao.SetTaskActive(1);
+                case (int)RunningStatus.ToBeStoped:
+                    TouFangYuMiao.SetTaskActive((int)ButtonAction.Restart);
                     break;
-                case 3:
-                    TouFangYuMiao.SetTaskActive(2);
+                case (int)RunningStatus.ToBePaused:
+                    TouFangYuMiao.SetTaskActive((int)ButtonAction.Pause);
                     break;
             }
         }
@@ -370,23 +369,23 @@ namespace DalreNo
         {
             switch (status)
             {
-                case 1:
-                case 4:
+                case (int)RunningStatus.ToBeStarted:
+                case (int)RunningStatus.NotFinished:
                     // Unused beside a task 5 in the sequence, both stations follow task 5's entry.
                     if (idFindorder(4) == TaskControler.Count && idFindorder(5) < UsefullCount) break;
-                    HuoQuShuiWenShuJu.SetTaskActive(3);
-                    HuoQuQiXiangShuJu.SetTaskActive(3);
+                    HuoQuShuiWenShuJu.SetTaskActive((int)ButtonAction.Start);
+                    HuoQuQiXiangShuJu.SetTaskActive((int)ButtonAction.Start);
                     break;
-                case 2:
-                    HuoQuShuiWenShuJu.SetTaskActive(1);
-                    HuoQuQiXiangShuJu.SetTaskActive(1);
+                case (int)RunningStatus.ToBeStoped:
+                    HuoQuShuiWenShuJu.SetTaskActive((int)ButtonAction.Restart);
+                    HuoQuQiXiangShuJu.SetTaskActive((int)ButtonAction.Restart);
                     // Tasks 4 and 5 run together. Starting one also turns on both stations and
                     // marks the other task as running.
-                    TaskFaildorSuccess(5, 2);
+                    TaskFaildorSuccess(5, (int)RunningStatus.ToBeStoped);
                     break;
-                case 3:
+                case (int)RunningStatus.ToBePaused:
                     // Finishing only affects this station. The paired station keeps its own state.
-                    HuoQuShuiWenShuJu.SetTaskActive(2);
+                    HuoQuShuiWenShuJu.SetTaskActive((int)ButtonAction.Pause);
                     break;
             }
         }
@@ -395,20 +394,20 @@ namespace DalreNo
         {
             switch (status)
             {
-                case 1:
-                case 4:
+                case (int)RunningStatus.ToBeStarted:
+                case (int)RunningStatus.NotFinished:
                     if (idFindorder(5) == TaskControler.Count && idFindorder(4) < UsefullCount) break;
-                    HuoQuShuiWenShuJu.SetTaskActive(3);
-                    HuoQuQiXiangShuJu.SetTaskActive(3);
+                    HuoQuShuiWenShuJu.SetTaskActive((int)ButtonAction.Start);
+                    HuoQuQiXiangShuJu.SetTaskActive((int)ButtonAction.Start);
                     break;
-                case 2:
-                    HuoQuShuiWenShuJu.SetTaskActive(1);
-                    HuoQuQiXiangShuJu.SetTaskActive(1);
+                case (int)RunningStatus.ToBeStoped:
+                    HuoQuShuiWenShuJu.SetTaskActive((int)ButtonAction.Restart);
+                    HuoQuQiXiangShuJu.SetTaskActive((int)ButtonAction.Restart);
                     // This mirrors SetTask4 with the roles swapped.
-                    TaskFaildorSuccess(4, 2);
+                    TaskFaildorSuccess(4, (int)RunningStatus.ToBeStoped);
                     break;
-                case 3:
-                    HuoQuQiXiangShuJu.SetTaskActive(2);
+                case (int)RunningStatus.ToBePaused:
+                    HuoQuQiXiangShuJu.SetTaskActive((int)ButtonAction.Pause);
                     break;
             }
         }
@@ -417,15 +416,15 @@ namespace DalreNo
         {
             switch (status)
             {
-                case 1:
-                case 4:
-                    JianSheShuCaiDaPeng.SetTaskActive(3);
+                case (int)RunningStatus.ToBeStarted:
+                case (int)RunningStatus.NotFinished:
+                    JianSheShuCaiDaPeng.SetTaskActive((int)ButtonAction.Start);
                     break;
-                case 2:
-                    JianSheShuCaiDaPeng.SetTaskActive(1);
+                case (int)RunningStatus.ToBeStoped:
+                    JianSheShuCaiDaPeng.SetTaskActive((int)ButtonAction.Restart);
                     break;
-                case 3:
-                    JianSheShuCaiDaPeng.SetTaskActive(2);
+                case (int)RunningStatus.ToBePaused:
+                    JianSheShuCaiDaPeng.SetTaskActive((int)ButtonAction.Pause);
                     break;
             }
         }
@@ -434,15 +433,15 @@ namespace DalreNo
         {
             switch (status)
             {
-                case 1:
-                case 4:
-                    ShuiGuoCaiShou.SetTaskActive(3);
+                case (int)RunningStatus.ToBeStarted:
+                case (int)RunningStatus.NotFinished:
+                    ShuiGuoCaiShou.SetTaskActive((int)ButtonAction.Start);
                     break;
-                case 2:
-                    ShuiGuoCaiShou.SetTaskActive(1);
+                case (int)RunningStatus.ToBeStoped:
+                    ShuiGuoCaiShou.SetTaskActive((int)ButtonAction.Restart);
                     break;
-                case 3:
-                    ShuiGuoCaiShou.SetTaskActive(2);
+                case (int)RunningStatus.ToBePaused:
+                    ShuiGuoCaiShou.SetTaskActive((int)ButtonAction.Pause);
                     break;
             }
         }
@@ -451,15 +450,15 @@ namespace DalreNo
         {
             switch (status)
             {
-                case 1:
-                case 4:
-                    GuoZhiJiaGong.SetTaskActive(3);
+                case (int)RunningStatus.ToBeStarted:
+                case (int)RunningStatus.NotFinished:
+                    GuoZhiJiaGong.SetTaskActive((int)ButtonAction.Start);
                     break;
-                case 2:
-                    GuoZhiJiaGong.SetTaskActive(1);
+                case (int)RunningStatus.ToBeStoped:
+                    GuoZhiJiaGong.SetTaskActive((int)ButtonAction.Restart);
                     break;
-                case 3:
-                    GuoZhiJiaGong.SetTaskActive(2);
+                case (int)RunningStatus.ToBePaused:
+                    GuoZhiJiaGong.SetTaskActive((int)ButtonAction.Pause);
                     break;
             }
         }
@@ -468,15 +467,15 @@ namespace DalreNo
         {
             switch (status)
             {
-                case 1:
-                case 4:
-                    HuoQuNongYao.SetTaskActive(3);
+                case (int)RunningStatus.ToBeStarted:
+                case (int)RunningStatus.NotFinished:
+                    HuoQuNongYao.SetTaskActive((int)ButtonAction.Start);
                     break;
-                case 2:
-                    HuoQuNongYao.SetTaskActive(1);
+                case (int)RunningStatus.ToBeStoped:
+                    HuoQuNongYao.SetTaskActive((int)ButtonAction.Restart);
                     break;
-                case 3:
-                    HuoQuNongYao.SetTaskActive(2);
+                case (int)RunningStatus.ToBePaused:
+                    HuoQuNongYao.SetTaskActive((int)ButtonAction.Pause);
                     break;
             }
         }
@@ -485,15 +484,15 @@ namespace DalreNo
         {
             switch (status)
             {
-                case 1:
-                case 4:
-                    NongYaoPenSa.SetTaskActive(3);
+                case (int)RunningStatus.ToBeStarted:
+                case (int)RunningStatus.NotFinished:
+                    NongYaoPenSa.SetTaskActive((int)ButtonAction.Start);
                     break;
-                case 2:
-                    NongYaoPenSa.SetTaskActive(1);
+                case (int)RunningStatus.ToBeStoped:
+                    NongYaoPenSa.SetTaskActive((int)ButtonAction.Restart);
                     break;
-                case 3:
-                    NongYaoPenSa.SetTaskActive(2);
+                case (int)RunningStatus.ToBePaused:
+                    NongYaoPenSa.SetTaskActive((int)ButtonAction.Pause);
                     break;
             }
         }
@@ -502,15 +501,15 @@ namespace DalreNo
         {
             switch (status)
             {
-                case 1:
-                case 4:
-                    FangMuGuanLi.SetTaskActive(3);
+                case (int)RunningStatus.ToBeStarted:
+                case (int)RunningStatus.NotFinished:
+                    FangMuGuanLi.SetTaskActive((int)ButtonAction.Start);
                     break;
-                case 2:
-                    FangMuGuanLi.SetTaskActive(1);
+                case (int)RunningStatus.ToBeStoped:
+                    FangMuGuanLi.SetTaskActive((int)ButtonAction.Restart);
                     break;
-                case 3:
-                    FangMuGuanLi.SetTaskActive(2);
+                case (int)RunningStatus.ToBePaused:
+                    FangMuGuanLi.SetTaskActive((int)ButtonAction.Pause);
                     break;
             }
         }
@@ -532,7 +531,7 @@ namespace DalreNo
             CurrentTask++;//执行之前记录
             while (CurrentTask < UsefullCount)//while后面的不再考虑
             {
-                if (TaskControler[CurrentTask][1] == 1)
+                if (TaskControler[CurrentTask][1] == (int)RunningStatus.ToBeStarted)
                 {
                     ControlerRefresh();
                     return true;
@@ -570,7 +569,7 @@ namespace DalreNo
             // Only active tasks are reset. Unused entries keep status 4.
             for (int i = 0; i < UsefullCount; i++)
             {
-                TaskControler[i][1] = 1;//1允许
+                TaskControler[i][1] = (int)RunningStatus.ToBeStarted;//1允许
             }
         }
 
@@ -579,7 +578,7 @@ namespace DalreNo
         public void ButtonSetActiveTask(int id)
         {
             // The task being left goes back to allowed before the current task changes.
-            TaskControler[CurrentTask][1] = 1;
+            TaskControler[CurrentTask][1] = (int)RunningStatus.ToBeStarted;
             // If the id is not an active task, CurrentTask stays where it was and that task is
             // restarted.
             for (int i = 0; i < UsefullCount; i++)
@@ -592,7 +591,7 @@ namespace DalreNo
             // Every active task is cleared back to allowed, so only the clicked task ends up
             // running.
             SetTasksOFF();
-            SetControler(CurrentTask, 2);
+            SetControler(CurrentTask, (int)RunningStatus.ToBeStoped);
             ControlerRefresh();
         }
 
@@ -601,7 +600,7 @@ namespace DalreNo
             SetTasksOFF();
             // This is the task that OnDebug or OnSimulation last recorded.
             CurrentTask = DebugTask_order;
-            SetControler(CurrentTask, 2);
+            SetControler(CurrentTask, (int)RunningStatus.ToBeStoped);
             CallBackToTaskList();
         }
 
@@ -617,10 +616,10 @@ namespace DalreNo
                     // 1, both show as 2 in TaskList.
                     if (idFindorder(4) == CurrentTask || idFindorder(5) == CurrentTask)
                     {
-                        if (TaskControler[idFindorder(4)][1] == 1 && TaskControler[idFindorder(5)][1] == 1)
+                        if (TaskControler[idFindorder(4)][1] == (int)RunningStatus.ToBeStarted && TaskControler[idFindorder(5)][1] == (int)RunningStatus.ToBeStarted)
                         {
-                            tasklist.SetStatus(TaskControler[idFindorder(4)][0], 2);
-                            tasklist.SetStatus(TaskControler[idFindorder(5)][0], 2);
+                            tasklist.SetStatus(TaskControler[idFindorder(4)][0], (int)RunningStatus.ToBeStoped);
+                            tasklist.SetStatus(TaskControler[idFindorder(5)][0], (int)RunningStatus.ToBeStoped);
                             // The paired pair has already been reported, so the table's own status
                             // for this entry is skipped.
                             continue;
