@@ -305,7 +305,7 @@ public class GroundInfo : Translatable
     {
         var callResult = __Hotfix0_GetFinalScore;
         if (callResult != null) {
-            return (float)callResult(this, duration, score);
+            return callResult(this, duration, score);
         }
         // Caps duration so the bonus never goes negative for an overrun. With SimulationTime -1,
         // every positive duration becomes -1 and the bonus is (-1 - -1) * ratio = 0.
@@ -344,7 +344,7 @@ public class GroundInfo : Translatable
     {  
         var callResult = __Hotfix0_CalculateScorePointCount0;
         if (callResult != null) {
-            return (float)callResult(this, duration);
+            return callResult(this, duration);
         }
         bool add_Map = false;
         bool add_duration = true;
@@ -405,7 +405,7 @@ public class GroundInfo : Translatable
     {
         var callResult = __Hotfix0_CalculateScorePointCount11;
         if (callResult != null) {
-            return (float)callResult(this, duration);
+            return callResult(this, duration);
         }
         bool add = true;
         SignBase[] signs = FindObjectOfType<DataControl>().signs;
@@ -456,7 +456,7 @@ public class GroundInfo : Translatable
     {
         var callResult = __Hotfix0_CalculateScorePointCount20;
         if (callResult != null) {
-            return (float)callResult(this, duration, score);
+            return callResult(this, duration, score);
         }
         // The field 1.1 time bonus is computed first and is available to the formula as
         // "durationScore".
@@ -472,7 +472,7 @@ public class GroundInfo : Translatable
     {
         var callResult = __Hotfix0_CalculateScorePointCount30;
         if (callResult != null) {
-            return (float)callResult(this, duration, score);
+            return callResult(this, duration, score);
         }
         // Duration arrives already capped by GetFinalScore.
         if (luaGetFinalScore != null)
@@ -491,7 +491,7 @@ public class GroundInfo : Translatable
     {
         var __Hotfix0_GetFormulaResult1 = __Hotfix0_GetFormulaResult;
         if (__Hotfix0_GetFormulaResult1 != null) {
-            return (float)__Hotfix0_GetFormulaResult1(this, duration, score, durationScore);
+            return __Hotfix0_GetFormulaResult1(this, duration, score, durationScore);
         }
         List<float> dataList = new List<float>();
         string[] arr = formula.Split(',');
@@ -1126,7 +1126,7 @@ public class SensorCoefficients
     {
         var callResult = __Hotfix0_GetCS;
         if (callResult != null) {
-            return (Dictionary<int, float>)callResult(this);
+            return callResult(this);
         }
         Dictionary<int, float> CS = new Dictionary<int, float>();
         foreach (Coefficients c in coefficients)
