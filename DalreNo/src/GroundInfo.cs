@@ -546,48 +546,42 @@ public class GroundInfo : Translatable
                     // Counts every ChaoShengBo in the scene, not only those on the robot.
                     if(sensorCountCSB == -1)
                     {
-                        int count = FindObjectsOfType<ChaoShengBo>().Length;
-                        sensorCountCSB = count;
+                        sensorCountCSB = FindObjectsOfType<ChaoShengBo>().Length;
                     }
                     dataList.Add(sensorCountCSB);
                     break;
                 case "GDS":
                     if (sensorCountGD == -1)
                     {
-                        int count = FindObjectsOfType<GuangDian>().Length;
-                        sensorCountGD = count;
+                        sensorCountGD = FindObjectsOfType<GuangDian>().Length;
                     }
                     dataList.Add(sensorCountGD);
                     break;
                 case "YSS":
                     if (sensorCountYS == -1)
                     {
-                        int count = FindObjectsOfType<YanSe>().Length;
-                        sensorCountYS = count;
+                        sensorCountYS = FindObjectsOfType<YanSe>().Length;
                     }
                     dataList.Add(sensorCountYS);
                     break;
                 case "CPS":
                     if (sensorCountCP == -1)
                     {
-                        int count = FindObjectsOfType<ChuPeng>().Length;
-                        sensorCountCP = count;
+                        sensorCountCP = FindObjectsOfType<ChuPeng>().Length;
                     }
                     dataList.Add(sensorCountCP);
                     break;
                 case "CDS":
                     if (sensorCountCD == -1)
                     {
-                        int count = FindObjectsOfType<CaiDeng>().Length;
-                        sensorCountCD = count;
+                        sensorCountCD = FindObjectsOfType<CaiDeng>().Length;
                     }
                     dataList.Add(sensorCountCD);
                     break;
                 case "MDS":
                     if (sensorCountMD == -1)
                     {
-                        int count = FindObjectsOfType<Motor>().Length;
-                        sensorCountMD = count;
+                        sensorCountMD = FindObjectsOfType<Motor>().Length;
                     }
                     dataList.Add(sensorCountMD);
                     break;
@@ -598,33 +592,27 @@ public class GroundInfo : Translatable
                     {
                         if(sensorCountCSB == -1)
                         {
-                            int countCSB = FindObjectsOfType<ChaoShengBo>().Length;
-                            sensorCountCSB = countCSB;
+                            sensorCountCSB = FindObjectsOfType<ChaoShengBo>().Length;
                         }
                         if (sensorCountGD == -1)
                         {
-                            int countGD = FindObjectsOfType<GuangDian>().Length;
-                            sensorCountGD = countGD;
+                            sensorCountGD = FindObjectsOfType<GuangDian>().Length;
                         }
                         if (sensorCountYS == -1)
                         {
-                            int countYS = FindObjectsOfType<YanSe>().Length;
-                            sensorCountYS = countYS;
+                            sensorCountYS = FindObjectsOfType<YanSe>().Length;
                         }
                         if (sensorCountCP == -1)
                         {
-                            int countCP = FindObjectsOfType<ChuPeng>().Length;
-                            sensorCountCP = countCP;
+                            sensorCountCP = FindObjectsOfType<ChuPeng>().Length;
                         }
                         if (sensorCountCD == -1)
                         {
-                            int countCD = FindObjectsOfType<CaiDeng>().Length;
-                            sensorCountCD = countCD;
+                            sensorCountCD = FindObjectsOfType<CaiDeng>().Length;
                         }
                         if (sensorCountMD == -1)
                         {
-                            int countMD = FindObjectsOfType<Motor>().Length;
-                            sensorCountMD = countMD;
+                            sensorCountMD = FindObjectsOfType<Motor>().Length;
                         }
                         sensorCountALL = sensorCountCSB + sensorCountGD + sensorCountYS + sensorCountCP + sensorCountCD + sensorCountMD;
                     }
