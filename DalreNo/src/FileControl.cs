@@ -49,8 +49,7 @@ public class FileControl : MonoBehaviour {
         /// Static factory so Lua scripts can build the record without calling a constructor.
         /// </summary>
         public static FieldObjectSave CreateForLua(string name, Vector3 position, Vector3 eulerAngles, Vector3 scale, Vector3 offset, bool inverse) {
-            FieldObjectSave data = new FieldObjectSave(name, position, eulerAngles, scale, offset, inverse);
-            return data;
+            return new FieldObjectSave(name, position, eulerAngles, scale, offset, inverse);
         }
     }
 
@@ -67,8 +66,7 @@ public class FileControl : MonoBehaviour {
         }
 
         public static GroundPics CreateForLua(string Ground_ground, string Ground_offTrack, string Ground_underGround) {
-            GroundPics data = new GroundPics(Ground_ground, Ground_offTrack, Ground_underGround);
-            return data;
+            return new GroundPics(Ground_ground, Ground_offTrack, Ground_underGround);
         }
     }
 
@@ -110,8 +108,7 @@ public class FileControl : MonoBehaviour {
         }
 
         public static MapBuildSaveData CreateForLua(int version, Vector3 mapscale, GroundPics pics, List<FieldObjectSave> fieldObjSave) {
-            MapBuildSaveData data = new MapBuildSaveData(version, mapscale, pics, fieldObjSave);
-            return data;
+            return new MapBuildSaveData(version, mapscale, pics, fieldObjSave);
         }
     }
 
@@ -128,8 +125,7 @@ public class FileControl : MonoBehaviour {
         }
 
         public static MapSaveJson CreateForLua(int type, MapBuildSaveData mbData) {
-            MapSaveJson data = new MapSaveJson(type, mbData);
-            return data;
+            return new MapSaveJson(type, mbData);
         }
     }
 
