@@ -128,9 +128,9 @@ public abstract class EventBase2Lua : SignBase
             bottomRender.enabled = true;
     }
 
-    public void SetSignActive(bool i)
+    public void SetSignActive(bool active)
     {
-        if (i)
+        if (active)
         {
             foreach (GameObject go in Sign)
             {
@@ -149,9 +149,9 @@ public abstract class EventBase2Lua : SignBase
         }
     }
 
-    public void SetScoreSignActive(bool i)
+    public void SetScoreSignActive(bool active)
     {
-        if (i)
+        if (active)
         {
             foreach (GameObject go in ScoreSign)
             {
