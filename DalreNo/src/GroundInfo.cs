@@ -305,7 +305,7 @@ public class GroundInfo : Translatable
     {
         var callResult = __Hotfix0_GetFinalScore;
         if (callResult != null) {
-            return (float)callResult(this, duration, score);
+            return callResult(this, duration, score);
         }
         // Caps duration so the bonus never goes negative for an overrun. With SimulationTime -1,
         // every positive duration becomes -1 and the bonus is (-1 - -1) * ratio = 0.
@@ -344,7 +344,7 @@ public class GroundInfo : Translatable
     {  
         var callResult = __Hotfix0_CalculateScorePointCount0;
         if (callResult != null) {
-            return (float)callResult(this, duration);
+            return callResult(this, duration);
         }
         bool add_Map = false;
         bool add_duration = true;
@@ -405,7 +405,7 @@ public class GroundInfo : Translatable
     {
         var callResult = __Hotfix0_CalculateScorePointCount11;
         if (callResult != null) {
-            return (float)callResult(this, duration);
+            return callResult(this, duration);
         }
         bool add = true;
         SignBase[] signs = FindObjectOfType<DataControl>().signs;
@@ -456,7 +456,7 @@ public class GroundInfo : Translatable
     {
         var callResult = __Hotfix0_CalculateScorePointCount20;
         if (callResult != null) {
-            return (float)callResult(this, duration, score);
+            return callResult(this, duration, score);
         }
         // The field 1.1 time bonus is computed first and is available to the formula as
         // "durationScore".
@@ -472,7 +472,7 @@ public class GroundInfo : Translatable
     {
         var callResult = __Hotfix0_CalculateScorePointCount30;
         if (callResult != null) {
-            return (float)callResult(this, duration, score);
+            return callResult(this, duration, score);
         }
         // Duration arrives already capped by GetFinalScore.
         if (luaGetFinalScore != null)
@@ -491,7 +491,7 @@ public class GroundInfo : Translatable
     {
         var __Hotfix0_GetFormulaResult1 = __Hotfix0_GetFormulaResult;
         if (__Hotfix0_GetFormulaResult1 != null) {
-            return (float)__Hotfix0_GetFormulaResult1(this, duration, score, durationScore);
+            return __Hotfix0_GetFormulaResult1(this, duration, score, durationScore);
         }
         List<float> dataList = new List<float>();
         string[] arr = formula.Split(',');
@@ -546,48 +546,42 @@ public class GroundInfo : Translatable
                     // Counts every ChaoShengBo in the scene, not only those on the robot.
                     if(sensorCountCSB == -1)
                     {
-                        int count = FindObjectsOfType<ChaoShengBo>().Length;
-                        sensorCountCSB = count;
+                        sensorCountCSB = FindObjectsOfType<ChaoShengBo>().Length;
                     }
                     dataList.Add(sensorCountCSB);
                     break;
                 case "GDS":
                     if (sensorCountGD == -1)
                     {
-                        int count = FindObjectsOfType<GuangDian>().Length;
-                        sensorCountGD = count;
+                        sensorCountGD = FindObjectsOfType<GuangDian>().Length;
                     }
                     dataList.Add(sensorCountGD);
                     break;
                 case "YSS":
                     if (sensorCountYS == -1)
                     {
-                        int count = FindObjectsOfType<YanSe>().Length;
-                        sensorCountYS = count;
+                        sensorCountYS = FindObjectsOfType<YanSe>().Length;
                     }
                     dataList.Add(sensorCountYS);
                     break;
                 case "CPS":
                     if (sensorCountCP == -1)
                     {
-                        int count = FindObjectsOfType<ChuPeng>().Length;
-                        sensorCountCP = count;
+                        sensorCountCP = FindObjectsOfType<ChuPeng>().Length;
                     }
                     dataList.Add(sensorCountCP);
                     break;
                 case "CDS":
                     if (sensorCountCD == -1)
                     {
-                        int count = FindObjectsOfType<CaiDeng>().Length;
-                        sensorCountCD = count;
+                        sensorCountCD = FindObjectsOfType<CaiDeng>().Length;
                     }
                     dataList.Add(sensorCountCD);
                     break;
                 case "MDS":
                     if (sensorCountMD == -1)
                     {
-                        int count = FindObjectsOfType<Motor>().Length;
-                        sensorCountMD = count;
+                        sensorCountMD = FindObjectsOfType<Motor>().Length;
                     }
                     dataList.Add(sensorCountMD);
                     break;
@@ -598,33 +592,27 @@ public class GroundInfo : Translatable
                     {
                         if(sensorCountCSB == -1)
                         {
-                            int countCSB = FindObjectsOfType<ChaoShengBo>().Length;
-                            sensorCountCSB = countCSB;
+                            sensorCountCSB = FindObjectsOfType<ChaoShengBo>().Length;
                         }
                         if (sensorCountGD == -1)
                         {
-                            int countGD = FindObjectsOfType<GuangDian>().Length;
-                            sensorCountGD = countGD;
+                            sensorCountGD = FindObjectsOfType<GuangDian>().Length;
                         }
                         if (sensorCountYS == -1)
                         {
-                            int countYS = FindObjectsOfType<YanSe>().Length;
-                            sensorCountYS = countYS;
+                            sensorCountYS = FindObjectsOfType<YanSe>().Length;
                         }
                         if (sensorCountCP == -1)
                         {
-                            int countCP = FindObjectsOfType<ChuPeng>().Length;
-                            sensorCountCP = countCP;
+                            sensorCountCP = FindObjectsOfType<ChuPeng>().Length;
                         }
                         if (sensorCountCD == -1)
                         {
-                            int countCD = FindObjectsOfType<CaiDeng>().Length;
-                            sensorCountCD = countCD;
+                            sensorCountCD = FindObjectsOfType<CaiDeng>().Length;
                         }
                         if (sensorCountMD == -1)
                         {
-                            int countMD = FindObjectsOfType<Motor>().Length;
-                            sensorCountMD = countMD;
+                            sensorCountMD = FindObjectsOfType<Motor>().Length;
                         }
                         sensorCountALL = sensorCountCSB + sensorCountGD + sensorCountYS + sensorCountCP + sensorCountCD + sensorCountMD;
                     }
@@ -1126,7 +1114,7 @@ public class SensorCoefficients
     {
         var callResult = __Hotfix0_GetCS;
         if (callResult != null) {
-            return (Dictionary<int, float>)callResult(this);
+            return callResult(this);
         }
         Dictionary<int, float> CS = new Dictionary<int, float>();
         foreach (Coefficients c in coefficients)
