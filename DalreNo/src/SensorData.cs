@@ -36,7 +36,7 @@ public class SensorData
     {
         var callResult = __Hotfix0_GetValue;
         if (callResult != null) {
-            return (string)callResult(this);
+            return callResult(this);
         }
         var data = sb.GetData();
         return data.ToString();
