@@ -182,8 +182,7 @@ public class PythonControl : Translatable
             SingletonObject<LuaManager>.instance.Global.Get<string,LuaTable>("Program",out Program);
             string python = "";
             Program.Get<string,string>("python",out python);
-            string python2 = HandelPython(python);
-            source = engine.CreateScriptSourceFromString(python2);
+            source = engine.CreateScriptSourceFromString(HandelPython(python));
             source.Execute(scope);
         }
         catch (Exception ex)

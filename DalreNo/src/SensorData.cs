@@ -38,8 +38,7 @@ public class SensorData
         if (callResult != null) {
             return callResult(this);
         }
-        var data = sb.GetData();
-        return data.ToString();
+        return sb.GetData().ToString();
     }
 
     public void UpdateData()

@@ -144,16 +144,14 @@ public class TestUtils : MonoBehaviour
 		// sizes.
 		BrickJsonData brickJsonData = JsonUtility.FromJson<BrickJsonData>(File.ReadAllText(path));
 		_ = brickJsonData.notes.scale;
-		Brick_Json[] bricks = brickJsonData.bricks;
-		foreach (Brick_Json brickJson in bricks)
+		foreach (Brick_Json brickJson in brickJsonData.bricks)
 		{
 			// An empty fnames array loads every brick. Otherwise a brick loads only when its name
 			// contains one of the filters.
 			if (fnames.Length != 0)
 			{
 				bool matched = false;
-				string[] filters = fnames;
-				foreach (string filter in filters)
+				foreach (string filter in fnames)
 				{
 					if (brickJson.name.Contains(filter))
 					{
@@ -165,8 +163,7 @@ public class TestUtils : MonoBehaviour
 					continue;
 				}
 			}
-			string name = brickJson.name;
-			GameObject brickObject = UnityEngine.Object.Instantiate(Resources.Load("2108/" + name)) as GameObject;
+			GameObject brickObject = UnityEngine.Object.Instantiate(Resources.Load("2108/" + brickJson.name)) as GameObject;
 			Brick brick = brickObject.AddComponent<Brick>();
 			Utils.Scale(brickObject.transform, brickJson.scale);
 			Utils.ToCenter(brickObject.transform);
@@ -187,8 +184,7 @@ public class TestUtils : MonoBehaviour
 			brick.boundingBox.vertexs[6] = new Vector3(0f - halfX, 0f - halfY, halfZ);
 			brick.boundingBox.vertexs[7] = new Vector3(halfX, 0f - halfY, halfZ);
 			// The array is sized to the JSON point count, but its entries stay null.
-			FeaturePoint[] brickPoints = new FeaturePoint[brickJson.featurePoints.Length];
-			brick.featurePoints = brickPoints;
+			brick.featurePoints = new FeaturePoint[brickJson.featurePoints.Length];
 		}
 	}
 	private void Parser()
