@@ -50,12 +50,12 @@ public class RoboObj : MonoBehaviour {
         }
         // Makes every mesh collider convex, including ones outside the robot, because
         // non-kinematic rigidbodies cannot use concave mesh colliders.
-        foreach (MeshCollider brick in FindObjectsOfType<MeshCollider>()) {
-            brick.convex = true;
+        foreach (MeshCollider meshCollider in FindObjectsOfType<MeshCollider>()) {
+            meshCollider.convex = true;
         }
-        int num = robot.transform.childCount;
+        int fixedBrickCount = robot.transform.childCount;
         // Centres the root on the fixed bricks before the changeable bricks are attached.
-        if (num > 0) {
+        if (fixedBrickCount > 0) {
             robot.transform.ToCenter();
         }
 
@@ -75,7 +75,7 @@ public class RoboObj : MonoBehaviour {
         // With no fixed bricks, the root is centred on the changeable bricks instead. They are
         // then lifted so their lowest vertex sits at the root's height; for example, a root at y=0
         // with the lowest point at -1.5 moves each brick up by 1.5.
-        if (num == 0) {
+        if (fixedBrickCount == 0) {
             robot.transform.ToCenter();
             foreach (Brick brick in bricks) {
                 if (brick.canChange) {
