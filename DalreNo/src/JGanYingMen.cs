@@ -22,9 +22,9 @@ public class JGanYingMen : EventBase2
     private Vector3 oriEul;
 
     /// <summary>
-    /// Despite the name, this waits two seconds between idle colour changes.
+    /// The wait between idle colour changes.
     /// </summary>
-    private WaitForSeconds waitOneSecond = new WaitForSeconds(2f);
+    private WaitForSeconds waitTwoSeconds = new WaitForSeconds(2f);
     private WaitForSeconds wait03Second = new WaitForSeconds(0.3f);
 
     private List<SensorBase> checkList = new List<SensorBase>();
@@ -65,7 +65,7 @@ public class JGanYingMen : EventBase2
             // Upper bound is exclusive, so idle colours are 1 to 7; 8 is the grey off state.
             newColor = randomm.Next(1, 8);
             ChangeColor(newColor);
-			yield return waitOneSecond;
+			yield return waitTwoSeconds;
         }
     }
     private IEnumerator StartRun(SensorBase caideng)
