@@ -61,15 +61,15 @@ public class HSiDuChiShui : EventBase2
             {
                 if (!collidedObjs.Contains(collisionEvent) && collisionEvent.Triggered)
                 {
-                    var temp = WuziCollision.IndexOf(collisionEvent as CarCollision);
+                    var wuziIndex = WuziCollision.IndexOf(collisionEvent as CarCollision);
                     for (int i = 0; i < WuziCollision.Count; i++)
                     {
                         // While one supply item is being held, the other zones are detached with
                         // SetParent(null). They then stop reporting to this event, so only one
                         // pickup runs at a time.
-                        if (i != temp) WuziCollision[i].SetParent(null);
+                        if (i != wuziIndex) WuziCollision[i].SetParent(null);
                     }
-                    StartCoroutine(WuziTouchCheck(temp));
+                    StartCoroutine(WuziTouchCheck(wuziIndex));
                     // Clears any building contact that was half counted, so a delivery timer
                     // cannot carry over into a new pickup.
                     ResetCollider(JianZhuCollision);
