@@ -359,8 +359,7 @@ public class StepperMotor : MotorBase
         var jmt = jm.targetVelocity;
         if (jmt == 0) return 0;
         // Inverts the SetData mapping: 110 gives back 10.
-        var ret = (jmt - 50 * Mathf.Sign(jmt)) / 6;
-        return ret;
+        return (jmt - 50 * Mathf.Sign(jmt)) / 6;
     }
 
     public override void ResetData()
@@ -543,8 +542,7 @@ public class SmallMotor : MotorBase
             return 0;
         }
         // 650, the clamp limit, reports as 100.
-        var ret = jmt / 6.5f;
-        return ret;
+        return jmt / 6.5f;
     }
 
     public override void ResetData()
