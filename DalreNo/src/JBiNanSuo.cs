@@ -100,7 +100,7 @@ public class JBiNanSuo : EventBase2
     {
         checkList.Add(caideng);
         // Waits for this light to read 2; timing starts only when it does.
-        while (caideng.GetData() != 2 && eState.Equals(EvenState.Ongoing))
+        while (caideng.GetData() != (float)CaiDeng.Color.green && eState.Equals(EvenState.Ongoing))
         {
             yield return null;
         }
@@ -113,7 +113,7 @@ public class JBiNanSuo : EventBase2
         }
         while (eState.Equals(EvenState.Ongoing) && checkList.Contains(caideng))
         {
-            if (caideng.GetData() == 2)
+            if (caideng.GetData() == (float)CaiDeng.Color.green)
             {
                 yield return null;
                 // Roughly three seconds of a steady 2 is needed; the state is rechecked because

@@ -101,7 +101,7 @@ public class JChongJianJiaYuan : EventBase2
                 yield break;
             }
 
-            if( this.ZhuanZhouCollision.Triggered && caideng.GetData() == 5f )
+            if( this.ZhuanZhouCollision.Triggered && caideng.GetData() == (float)CaiDeng.Color.purple )
                 break;
 
             yield return null;
@@ -116,7 +116,7 @@ public class JChongJianJiaYuan : EventBase2
             this.soundTool = SoundTool.GetInstance();
 
             // Any break in lamp 5, the "beep" clip or its playback restarts the 5 s hold timer.
-            if (caideng.GetData () != 5f ||
+            if (caideng.GetData () != (float)CaiDeng.Color.purple ||
                 !this.soundTool.AudioSource_Beep.clip.name.Equals ("beep") ||
                 !this.soundTool.AudioSource_Beep.isPlaying) 
             {

@@ -130,7 +130,7 @@ public class JTanCeQi : EventBase2
                 yield break;
             }
 
-            if( this.CangmensuoCollison.Triggered && caideng.GetData()==3f )
+            if( this.CangmensuoCollison.Triggered && caideng.GetData()==(float)CaiDeng.Color.blue )
                 break;
 
             yield return null;
@@ -143,7 +143,7 @@ public class JTanCeQi : EventBase2
         {
             // Lamp changing away from 3 before the hold completes fails the task once no lamp
             // remains.
-            if( caideng.GetData() != 3f )
+            if( caideng.GetData() != (float)CaiDeng.Color.blue )
             {
                 this.checkList.Remove(caideng);
                 if (this.checkList.Count == 0 && this.eState.Equals(EvenState.Ongoing))
@@ -184,7 +184,7 @@ public class JTanCeQi : EventBase2
             }
 
             // Lamp value 1 with the lever contact starts stage two.
-            if( this.CaozuoganCollison.Triggered && caideng.GetData()==1f )
+            if( this.CaozuoganCollison.Triggered && caideng.GetData()==(float)CaiDeng.Color.red )
                 break;
 
             yield return null;
@@ -194,7 +194,7 @@ public class JTanCeQi : EventBase2
 
         while( this.eState.Equals(EvenState.Ongoing) )
         {
-            if( caideng.GetData() != 1f )
+            if( caideng.GetData() != (float)CaiDeng.Color.red )
             {
                 this.checkList.Remove(caideng);
                 if (this.checkList.Count == 0 && this.eState.Equals(EvenState.Ongoing))

@@ -133,7 +133,7 @@ public class JiaoTongShiGu : SignBase
                                             // Values 1 and 3 are the only readings tracked. A
                                             // single sensor has to report both, in any order,
                                             // across frames.
-                                            if (v.GetData() == 1)
+                                            if (v.GetData() == (float)CaiDeng.Color.red)
                                             {
                                                 if (!red.Contains(v))
                                                 {
@@ -145,7 +145,7 @@ public class JiaoTongShiGu : SignBase
                                                     blueLight = true;
                                                 }
                                             }
-                                            else if (v.GetData() == 3)
+                                            else if (v.GetData() == (float)CaiDeng.Color.blue)
                                             {
                                                 if (!blue.Contains(v))
                                                 {
@@ -164,7 +164,7 @@ public class JiaoTongShiGu : SignBase
                                 {
                                     foreach (var v in caidengs)
                                     {
-                                        if (v.GetData() == 1)
+                                        if (v.GetData() == (float)CaiDeng.Color.red)
                                         {
                                             if (!red.Contains(v))
                                             {
@@ -176,7 +176,7 @@ public class JiaoTongShiGu : SignBase
                                                 blueLight = true;
                                             }
                                         }
-                                        else if (v.GetData() == 3)
+                                        else if (v.GetData() == (float)CaiDeng.Color.blue)
                                         {
                                             if (!blue.Contains(v))
                                             {
