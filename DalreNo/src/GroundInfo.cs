@@ -303,9 +303,9 @@ public class GroundInfo : Translatable
     /// <returns></returns>
     public float GetFinalScore(float duration, float score = 0f)
     {
-        var callResult = __Hotfix0_GetFinalScore;
-        if (callResult != null) {
-            return callResult(this, duration, score);
+        var hotfix = __Hotfix0_GetFinalScore;
+        if (hotfix != null) {
+            return hotfix(this, duration, score);
         }
         // Caps duration so the bonus never goes negative for an overrun. With SimulationTime -1,
         // every positive duration becomes -1 and the bonus is (-1 - -1) * ratio = 0.
@@ -342,9 +342,9 @@ public class GroundInfo : Translatable
     /// <returns></returns>
     public float CalculateScorePointCount0(float duration)
     {  
-        var callResult = __Hotfix0_CalculateScorePointCount0;
-        if (callResult != null) {
-            return callResult(this, duration);
+        var hotfix = __Hotfix0_CalculateScorePointCount0;
+        if (hotfix != null) {
+            return hotfix(this, duration);
         }
         bool add_Map = false;
         bool add_duration = true;
@@ -403,9 +403,9 @@ public class GroundInfo : Translatable
     /// <returns></returns>
     public float CalculateScorePointCount11(float duration)
     {
-        var callResult = __Hotfix0_CalculateScorePointCount11;
-        if (callResult != null) {
-            return callResult(this, duration);
+        var hotfix = __Hotfix0_CalculateScorePointCount11;
+        if (hotfix != null) {
+            return hotfix(this, duration);
         }
         bool add = true;
         SignBase[] signs = FindObjectOfType<DataControl>().signs;
@@ -454,9 +454,9 @@ public class GroundInfo : Translatable
     /// <returns></returns>
     public float CalculateScorePointCount20(float duration,float score = 0.0f)
     {
-        var callResult = __Hotfix0_CalculateScorePointCount20;
-        if (callResult != null) {
-            return callResult(this, duration, score);
+        var hotfix = __Hotfix0_CalculateScorePointCount20;
+        if (hotfix != null) {
+            return hotfix(this, duration, score);
         }
         // The field 1.1 time bonus is computed first and is available to the formula as
         // "durationScore".
@@ -470,9 +470,9 @@ public class GroundInfo : Translatable
     /// <returns></returns>
     public float CalculateScorePointCount30(float duration,float score = 0.0f)
     {
-        var callResult = __Hotfix0_CalculateScorePointCount30;
-        if (callResult != null) {
-            return callResult(this, duration, score);
+        var hotfix = __Hotfix0_CalculateScorePointCount30;
+        if (hotfix != null) {
+            return hotfix(this, duration, score);
         }
         // Duration arrives already capped by GetFinalScore.
         if (luaGetFinalScore != null)
@@ -1112,9 +1112,9 @@ public class SensorCoefficients
     /// </summary>
     public Dictionary<int, float> GetCS()
     {
-        var callResult = __Hotfix0_GetCS;
-        if (callResult != null) {
-            return callResult(this);
+        var hotfix = __Hotfix0_GetCS;
+        if (hotfix != null) {
+            return hotfix(this);
         }
         Dictionary<int, float> CS = new Dictionary<int, float>();
         foreach (Coefficients c in coefficients)

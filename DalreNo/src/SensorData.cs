@@ -34,9 +34,9 @@ public class SensorData
     //获取数据
     public string GetValue()
     {
-        var callResult = __Hotfix0_GetValue;
-        if (callResult != null) {
-            return callResult(this);
+        var hotfix = __Hotfix0_GetValue;
+        if (hotfix != null) {
+            return hotfix(this);
         }
         return sb.GetData().ToString();
     }
