@@ -199,9 +199,9 @@ namespace DalreNo
         /// <summary>
         /// The parameter is the failure message despite its name.
         /// </summary>
-        public void BaseTaskFiled(string sucessMsg)
+        public void BaseTaskFiled(string filedMsg)
         {
-            base.TaskFiled(sucessMsg);
+            base.TaskFiled(filedMsg);
         }
 
         public void BaseResetEvent()

@@ -190,9 +190,9 @@ namespace DalreNo
             base.TaskSucess(sucessMsg);
         }
 
-        public void BaseTaskFiled(string sucessMsg)
+        public void BaseTaskFiled(string filedMsg)
         {
-            base.TaskFiled(sucessMsg);
+            base.TaskFiled(filedMsg);
         }
 
         public void BaseResetEvent()

@@ -178,9 +178,9 @@ public void BaseTaskSuccess(string sucessMsg){
 if (__Hotfix0_BaseTaskSuccess != null) { __Hotfix0_BaseTaskSuccess (this, sucessMsg); return; } 
 base.TaskSucess(sucessMsg);
 }
-public void BaseTaskFiled(string sucessMsg){
-if (__Hotfix0_BaseTaskFiled != null) { __Hotfix0_BaseTaskFiled (this, sucessMsg); return; } 
-base.TaskFiled(sucessMsg);
+public void BaseTaskFiled(string filedMsg){
+if (__Hotfix0_BaseTaskFiled != null) { __Hotfix0_BaseTaskFiled (this, filedMsg); return; } 
+base.TaskFiled(filedMsg);
 }
 public void BaseResetEvent(){
 if (__Hotfix0_BaseResetEvent != null) { __Hotfix0_BaseResetEvent (this); return; } 
