@@ -44,12 +44,12 @@ namespace DalreNo
         {
             luaEnv = SingletonObject<LuaManager>.instance.LuaEnvInstance;
             scriptEnv = luaEnv.NewTable();
-            LuaTable newTable = luaEnv.NewTable();
+            LuaTable meta = luaEnv.NewTable();
             // Reads fall through to the Lua globals, but globals the script defines stay in
             // scriptEnv, so two task scripts cannot overwrite each other's functions.
-            newTable.Set("__index", luaEnv.Global);
-            scriptEnv.SetMetaTable(newTable);
-            newTable.Dispose();
+            meta.Set("__index", luaEnv.Global);
+            scriptEnv.SetMetaTable(meta);
+            meta.Dispose();
             scriptEnv.Set("self", this);
             // Injections are set before the script runs, so its top-level code can already use
             // them by name.
@@ -58,7 +58,7 @@ namespace DalreNo
             luaEnv.DoString(luaScript.text, "XJianSheShuCaiDaPeng", scriptEnv);
             // A handler the script does not define comes back null, and that event is then
             // ignored.
-            System.Action action1 = scriptEnv.Get<System.Action>("awake");
+            System.Action luaAwake = scriptEnv.Get<System.Action>("awake");
             scriptEnv.Get<string, System.Action>("start", out luaStart);
             scriptEnv.Get<string, System.Action>("update", out luaUpdate);
             scriptEnv.Get<string, System.Action>("ondestroy", out luaOnDestroy);
@@ -71,9 +71,9 @@ namespace DalreNo
             scriptEnv.Get<string, System.Action<string>>("settaskactive", out luaSetTaskActive);
             // "awake" runs only after every other handler is bound, so it may trigger events that
             // reach the script.
-            if (null == action1)
+            if (null == luaAwake)
                 return;
-            action1();
+            luaAwake();
         }
 
         private void Start()

@@ -44,19 +44,19 @@ namespace DalreNo
         {
             luaEnv = SingletonObject<LuaManager>.instance.LuaEnvInstance;
             scriptEnv = luaEnv.NewTable();
-            LuaTable newTable = luaEnv.NewTable();
+            LuaTable meta = luaEnv.NewTable();
             // Globals are readable through __index, while the script's own definitions stay in
             // scriptEnv, apart from other task scripts.
-            newTable.Set("__index", luaEnv.Global);
-            scriptEnv.SetMetaTable(newTable);
-            newTable.Dispose();
+            meta.Set("__index", luaEnv.Global);
+            scriptEnv.SetMetaTable(meta);
+            meta.Dispose();
             scriptEnv.Set("self", this);
             foreach (Injection injection in injections)
                 scriptEnv.Set<string, GameObject>(injection.name, injection.value);
             luaEnv.DoString(luaScript.text, "XNongYaoPenSa", scriptEnv);
             // Any handler the script leaves undefined is null, and its event is then dropped by
             // the guards below.
-            System.Action action1 = scriptEnv.Get<System.Action>("awake");
+            System.Action luaAwake = scriptEnv.Get<System.Action>("awake");
             scriptEnv.Get<string, System.Action>("start", out luaStart);
             scriptEnv.Get<string, System.Action>("update", out luaUpdate);
             scriptEnv.Get<string, System.Action>("ondestroy", out luaOnDestroy);
@@ -68,9 +68,9 @@ namespace DalreNo
             scriptEnv.Get<string, System.Action>("roboleave", out luaRoboLeave);
             scriptEnv.Get<string, System.Action<string>>("settaskactive", out luaSetTaskActive);
             // "awake" is called last, so the handlers are already bound when it runs.
-            if (null == action1)
+            if (null == luaAwake)
                 return;
-            action1();
+            luaAwake();
         }
 
         private void Start()

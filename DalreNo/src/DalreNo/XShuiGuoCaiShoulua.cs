@@ -46,16 +46,16 @@ namespace DalreNo
         {
             luaEnv = SingletonObject<LuaManager>.instance.LuaEnvInstance;
             scriptEnv = luaEnv.NewTable();
-            LuaTable newTable = luaEnv.NewTable();
-            newTable.Set("__index", luaEnv.Global);
-            scriptEnv.SetMetaTable(newTable);
-            newTable.Dispose();
+            LuaTable meta = luaEnv.NewTable();
+            meta.Set("__index", luaEnv.Global);
+            scriptEnv.SetMetaTable(meta);
+            meta.Dispose();
             scriptEnv.Set("self", this);
             foreach (Injection injection in injections)
                 scriptEnv.Set<string, GameObject>(injection.name, injection.value);
             luaEnv.DoString(luaScript.text, "XShuiGuoCaiShou", scriptEnv);
             // A handler missing from the script stays null, and its event is skipped.
-            System.Action action1 = scriptEnv.Get<System.Action>("awake");
+            System.Action luaAwake = scriptEnv.Get<System.Action>("awake");
             scriptEnv.Get<string, System.Action>("start", out luaStart);
             scriptEnv.Get<string, System.Action>("update", out luaUpdate);
             scriptEnv.Get<string, System.Action>("ondestroy", out luaOnDestroy);
@@ -67,9 +67,9 @@ namespace DalreNo
             scriptEnv.Get<string, System.Action>("roboleave", out luaRoboLeave);
             scriptEnv.Get<string, System.Action<string>>("settaskactive", out luaSetTaskActive);
             // "awake" runs after all handlers are bound, so any event it raises is delivered.
-            if (null == action1)
+            if (null == luaAwake)
                 return;
-            action1();
+            luaAwake();
         }
 
         private void Start()
