@@ -12,7 +12,7 @@ public class ZLaJiFenJian : EventBase2
     
     public GameObject LocalBlock;
 
-    WaitForSeconds waitFor01seconds = new WaitForSeconds(1f);
+    WaitForSeconds waitFor1second = new WaitForSeconds(1f);
 
     //垃圾分类模式：1、红蓝 2、绿色黄色
     public int model;
@@ -169,8 +169,8 @@ public class ZLaJiFenJian : EventBase2
                 }
             }
 
-            // Despite its name, this wait lasts one second, so the colour changes once per second.
-            yield return waitFor01seconds;
+            // The colour changes once per second.
+            yield return waitFor1second;
         }
     }
 }

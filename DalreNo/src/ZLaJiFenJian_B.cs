@@ -14,7 +14,7 @@ public class ZLaJiFenJian_B : EventBase2
     //垃圾
     public GameObject Rubbish;
     public GameObject LocalBlock;
-    private WaitForSeconds waitFor01seconds = new WaitForSeconds(1f);
+    private WaitForSeconds waitFor1second = new WaitForSeconds(1f);
     public int model;
     public int RubbishLife;
     //生成状态
@@ -176,7 +176,7 @@ public class ZLaJiFenJian_B : EventBase2
                         break;
                 }
                 // The colour changes at most once per second while the vehicle is out of range.
-                yield return waitFor01seconds;
+                yield return waitFor1second;
             }
             else 
             {
