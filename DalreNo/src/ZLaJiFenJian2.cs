@@ -139,7 +139,7 @@ public class ZLaJiFenJian2:EventBase2  {
                     carHJ.carPackage.Add(this.showBox);
                     MsgBox.ShowMsg(SingletonObject<LocalizationManager>.instance.GetString("zljfj_successpickup"), 2);
                     // Hiding the object ends this frame's processing; the loop exits through the
-                    // break on line 301.
+                    // break below.
                     this.gameObject.SetActive(false);
                 }
                 break;

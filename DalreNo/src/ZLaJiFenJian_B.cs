@@ -163,7 +163,7 @@ public class ZLaJiFenJian_B : EventBase2
                 switch (this.model)
                 {
                     case 1:
-                        // Next's upper bound is exclusive, so this gives 1 or 2; line 152 gives 3
+                        // Next's upper bound is exclusive, so this gives 1 or 2; case 2 gives 3
                         // or 4.
                         int n = random.Next(1, 3);              
                         Rubbish.GetComponent<ZLaJiFenJian2_B>().SetColor(n);
