@@ -78,18 +78,18 @@ public class ZHuanWeiGongRen : EventBase2
     
     bool isOutBlock(){
         // The check is a 3 by 3 square on x and z around the pad, and height is ignored.
-        var disvalue = Mathf.Abs(CarHJ.GetInstance().transform.position.x - yellowbottomInBrick.transform.position.x);
-        var disvalue1 = Mathf.Abs(CarHJ.GetInstance().transform.position.z - yellowbottomInBrick.transform.position.z);
-        if (disvalue < 1.5 && disvalue1 < 1.5)
+        var distanceX = Mathf.Abs(CarHJ.GetInstance().transform.position.x - yellowbottomInBrick.transform.position.x);
+        var distanceZ = Mathf.Abs(CarHJ.GetInstance().transform.position.z - yellowbottomInBrick.transform.position.z);
+        if (distanceX < 1.5 && distanceZ < 1.5)
             return false;
         return true;
     }
 
     bool isOutBottom(){
         // This uses a tighter 1.6 by 1.6 square than isOutBlock for the drop-off pad.
-        var disvalue = Mathf.Abs(CarHJ.GetInstance().transform.position.x - yellowbottom.position.x);
-        var disvalue1 = Mathf.Abs(CarHJ.GetInstance().transform.position.z - yellowbottom.position.z);
-        if (disvalue < 0.8 && disvalue1 < 0.8)
+        var distanceX = Mathf.Abs(CarHJ.GetInstance().transform.position.x - yellowbottom.position.x);
+        var distanceZ = Mathf.Abs(CarHJ.GetInstance().transform.position.z - yellowbottom.position.z);
+        if (distanceX < 0.8 && distanceZ < 0.8)
             return false;
         return true;
     }

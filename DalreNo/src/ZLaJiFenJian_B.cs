@@ -141,9 +141,9 @@ public class ZLaJiFenJian_B : EventBase2
     }
     private bool isOutBlock() {
         // Range is a 1.5-unit square on x and z around LocalBlock; height is ignored.
-        float dis = Mathf.Abs(CarHJ.GetInstance().transform.position.x - LocalBlock.transform.position.x);
-        float dis1 = Mathf.Abs(CarHJ.GetInstance().transform.position.z - LocalBlock.transform.position.z);
-        if (dis < 1.5 && dis1 < 1.5)
+        float distanceX = Mathf.Abs(CarHJ.GetInstance().transform.position.x - LocalBlock.transform.position.x);
+        float distanceZ = Mathf.Abs(CarHJ.GetInstance().transform.position.z - LocalBlock.transform.position.z);
+        if (distanceX < 1.5 && distanceZ < 1.5)
         {
             return false;
         }
