@@ -333,35 +333,35 @@ public class WebCam : Translatable
         base64Image = Convert.ToBase64String(imgInfo);
         // Both failure callbacks record a score of 0, so the frame is still uploaded and counts as
         // bad.
-        Utils.CompareFaceHttpASync(this, Public.instance.userInfo.face_img_base64, base64Image, DoAuthCallback, (arg) =>
+        Utils.CompareFaceHttpASync(this, Public.instance.userInfo.face_img_base64, base64Image, DoAuthCallback, (message) =>
         {
             DoAuthCallback(0);
-        }, (arg1, arg2) =>
+        }, (responseCode, error) =>
         {
             DoAuthCallback(0);
             SetTips(DalreNo.SingletonObject<LocalizationManager>.instance.GetString("network transmission exception"), false);
-            Debug.LogError(arg2);
+            Debug.LogError(error);
         });
     }
 
     /// <summary>
     /// 接口直接回调，无需主线程处理
     /// </summary>
-    /// <param name="a"></param>
-    private void DoAuthCallback (float a)
+    /// <param name="score"></param>
+    private void DoAuthCallback (float score)
     {
-        Debug.Log(a);
-        compareScore = a;
+        Debug.Log(score);
+        compareScore = score;
         // The same threshold decides the good or bad count in RecordMonitor, and compareScore
         // keeps this value until that check.
-        if (a < DalreNo.Public.instance.compareFaceScore)
+        if (score < DalreNo.Public.instance.compareFaceScore)
         {
             SetTips(DalreNo.SingletonObject<LocalizationManager>.instance.GetString("face comparison failed"), false);
         }
         var _url = DalreNo.Public.instance.sendCameraImg;
         var _roundId = DalreNo.Public.instance.eventInfo.roundInfo.round_id;
         var _postData = "uid=" + Public.instance.userInfo.id + "&group_id=" + Public.instance.eventInfo.gameInfo.group_id +
-            "&imgBase64data=" + System.Net.WebUtility.UrlEncode(base64Image) + "&face_score=" + a.ToString(System.Globalization.CultureInfo.InvariantCulture) +
+            "&imgBase64data=" + System.Net.WebUtility.UrlEncode(base64Image) + "&face_score=" + score.ToString(System.Globalization.CultureInfo.InvariantCulture) +
             "&broken_duration=" + stopWorkingTime.ToString(System.Globalization.CultureInfo.InvariantCulture) + "&round_id=" + _roundId;
         // Downtime is cleared as soon as the request is built, so each stretch of downtime is
         // reported only once.
@@ -372,10 +372,9 @@ public class WebCam : Translatable
     /// <summary>
     /// 获取图片上传的结果
     /// </summary>
-    /// <param name="obj">网络返回数据</param>
-    void UpLoadImageCallback (string obj)
+    /// <param name="json">网络返回数据</param>
+    void UpLoadImageCallback (string json)
     {
-        string json = obj;
         Debug.Log(json);
         HttpResultData resultData = null;
         try
