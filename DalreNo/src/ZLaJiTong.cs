@@ -349,7 +349,7 @@ public class ZLaJiTong : EventBase2
     {
         this.checkList.Add(caideng);
         var carhj = CarHJ.GetInstance();
-        bool flag = false; //上一帧传感器数据是否不为2
+        bool wasOn = false; //上一帧传感器数据是否不为2
         while (this.start && !isOutLaJiTong())
         {
             if (!checkList.Contains(caideng))
@@ -371,17 +371,17 @@ public class ZLaJiTong : EventBase2
         // tolerated miss moves Firstime to now, so the three-second count starts over.
         var remain = 3;
         // Grey and blue bins expect the reading to alternate between 2 and anything else every
-        // half second; the flag records whether the previous sample was not 2, so two equal kinds
+        // half second; wasOn records whether the previous sample was not 2, so two equal kinds
         // of sample in a row count as a miss.
         while (this.eState.Equals(EvenState.Ongoing) && checkList.Contains(caideng) && !isOutLaJiTong())
         {
-            flag = true;
+            wasOn = true;
             if (caideng.GetData() == 2f)
             {
-                flag = false;
+                wasOn = false;
             }
             yield return waitFor0_5seconds;
-            if (flag)
+            if (wasOn)
             {
                 if (caideng.GetData() != 2f)
                 {

@@ -305,7 +305,7 @@ public class ZLaJiTong_C : EventBase2
             }
             yield return null;
         }
-        bool flag = false;  // flag 为True表示 caideng 应回到 2
+        bool wasOn = false;  // wasOn 为True表示 caideng 应回到 2
         int state = 0;  // 记录检测次数 达到5次表示完成
         int waittime = 3;  //超过waittime次 caideng 状态不对，表示异常，退出
 
@@ -313,11 +313,11 @@ public class ZLaJiTong_C : EventBase2
         {
             if (caideng.GetData() == 2)
             {
-                flag = false;
+                wasOn = false;
             }
             else
             {
-                flag = true;
+                wasOn = true;
             }
             yield return waitFor0_5seconds;
 
@@ -325,7 +325,7 @@ public class ZLaJiTong_C : EventBase2
 
             // A miss is a light that did not change state during the half second: it stayed at 2
             // when it should have left 2, or stayed off 2 when it should have returned.
-            if ((!flag && caideng.GetData() == 2) || (flag && caideng.GetData() != 2))
+            if ((!wasOn && caideng.GetData() == 2) || (wasOn && caideng.GetData() != 2))
             {
                 waittime -= 1;
                 // 异常结束流程
