@@ -12,7 +12,7 @@ public class ZHuanWeiGongRen : EventBase2
     public Transform yellowbottom;
     Vector3 oriEul;
     Vector3 oriP;
-    bool flag = false;
+    bool isReset = false;
     // Start is called before the first frame update
     void Start()
     {
@@ -29,7 +29,7 @@ public class ZHuanWeiGongRen : EventBase2
             e.SetParent(this);
         }
         GongRen.SetActive(true);
-        flag = true;
+        isReset = true;
     }
 
     public override void Collide(CollisionEvent collisionEvent){
@@ -49,11 +49,11 @@ public class ZHuanWeiGongRen : EventBase2
     {
         if(start)
         {
-            // Clearing flag while running lets the else branch reset the event exactly once after
-            // start turns false.
-            if (start&&flag)
+            // Clearing isReset while running lets the else branch reset the event exactly once
+            // after start turns false.
+            if (start&&isReset)
             {
-                flag = false;
+                isReset = false;
             }
 
             // The task begins once the car is inside the brick pad area, and is scored once it
@@ -69,9 +69,9 @@ public class ZHuanWeiGongRen : EventBase2
             }
         }
         else{
-            if(!flag){
+            if(!isReset){
                 ResetEvent();
-                flag = true;
+                isReset = true;
             }
         }
     }

@@ -24,7 +24,7 @@ public class ZHuanWeiGongRen_B : EventBase2
 
     private Vector3 oriP; //原始坐标
 
-    private bool flag;
+    private bool isReset;
 
     void Start()
     {
@@ -48,7 +48,7 @@ public class ZHuanWeiGongRen_B : EventBase2
         }
 
         GongRen.SetActive(true);
-        flag = true;
+        isReset = true;
     }
 
     public override void Collide(CollisionEvent collisionEvent)
@@ -76,9 +76,9 @@ public class ZHuanWeiGongRen_B : EventBase2
     {
         if (this.start)
         {
-            if (flag)
+            if (isReset)
             {
-                flag = false;
+                isReset = false;
             }
 
             // While the car is inside the area the task starts once; leaving it while Ongoing
@@ -96,11 +96,11 @@ public class ZHuanWeiGongRen_B : EventBase2
         {
             // The reset waits until the car is outside the area, so a stopped run cannot reset the
             // event while the car still sits on it.
-            if (!flag
+            if (!isReset
                 && isOutBlock())
             {
                 ResetEvent();
-                flag = true;
+                isReset = true;
             }
         }
     }

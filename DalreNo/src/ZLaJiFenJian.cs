@@ -17,7 +17,7 @@ public class ZLaJiFenJian : EventBase2
     //垃圾分类模式：1、红蓝 2、绿色黄色
     public int model;
 
-    private bool flag;
+    private bool isReset;
     private int count = 0;
 
     private Vector3 oriEul;
@@ -50,7 +50,7 @@ public class ZLaJiFenJian : EventBase2
                 break;
         }
 
-        flag = true;
+        isReset = true;
     }
 
     // Update is called once per frame
@@ -59,14 +59,14 @@ public class ZLaJiFenJian : EventBase2
         if (start == true)
         {
             //  开始前重置边框以及垃圾位姿
-            if (start && flag == true)
+            if (start && isReset == true)
             {
-                // This block runs once per start, because flag is set again only after the run
+                // This block runs once per start, because isReset is set again only after the run
                 // stops.
                 count++;
                 StartCoroutine(StartFlash());
                 Debug.Log(count);
-                flag = false;
+                isReset = false;
             }
 
             if (!isOutBlock() && this.eState.Equals(EvenState.NotStarted))
@@ -84,9 +84,9 @@ public class ZLaJiFenJian : EventBase2
         }
         else
         {
-            if (flag == false)
+            if (isReset == false)
             {
-                flag = true;
+                isReset = true;
                 Rubbish.SetActive(true);
                 //垃圾和边框显示
                 ResetEvent();

@@ -18,7 +18,7 @@ public class ZLaJiFenJian_B : EventBase2
     public int model;
     public int RubbishLife;
     //生成状态
-    private bool flag;
+    private bool isReset;
     private Vector3 oriEul;
     private Vector3 oriP;
 
@@ -29,7 +29,7 @@ public class ZLaJiFenJian_B : EventBase2
         // Pushes colour and lift count to the rubbish before the first frame; both are pushed
         // again on reset.
         SetModel();
-        flag = true;
+        isReset = true;
     }
 
     // Update is called once per frame
@@ -39,12 +39,12 @@ public class ZLaJiFenJian_B : EventBase2
         if (this.start)
         {
             //生成垃圾
-            if (this.start && flag)
+            if (this.start && isReset)
             {
-                // Starts colour cycling once per run; the flag stays false until the task is
+                // Starts colour cycling once per run; isReset stays false until the task is
                 // stopped, so the coroutine is not stacked each frame.
                 StartCoroutine(this.StartFlash());
-                flag = false;
+                isReset = false;
             }
             //判断垃圾是否已脱离范围
             if (!this.isOutBlock() && this.eState.Equals(EvenState.NotStarted))
@@ -63,11 +63,11 @@ public class ZLaJiFenJian_B : EventBase2
         }
         else
         {
-            // Runs once per stop: the flag marks that a run happened, so the reset is not repeated
-            // every frame.
-            if (flag == false)
+            // Runs once per stop: a false isReset marks that a run happened, so the reset is not
+            // repeated every frame.
+            if (isReset == false)
             {
-                flag = true;
+                isReset = true;
                 ResetEvent();
             }
         }

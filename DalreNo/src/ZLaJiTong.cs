@@ -47,7 +47,7 @@ public class ZLaJiTong : EventBase2
     /// <summary>
     /// 判断是否第一次离开垃圾桶
     /// </summary>
-    private bool flag;
+    private bool isReset;
     /// <summary>
     /// 初始判断
     /// </summary>
@@ -58,7 +58,7 @@ public class ZLaJiTong : EventBase2
         // already hit.
         ChuPengCollision.Triggered = false;
         ChuPengCollision.OutTrigger = false;
-        flag = true;
+        isReset = true;
         // SetColor 1..4 picks colorList[0..3]; colorList needs at least as many entries as the
         // colour chosen. Any other value leaves the bin's material as it is.
         switch (SetColor)
@@ -91,9 +91,9 @@ public class ZLaJiTong : EventBase2
     {
         if (start)
         {
-            if (start && flag)
+            if (start && isReset)
             {
-                flag = false;
+                isReset = false;
             }
             // The task restarts each time the car comes back inside the bin area while it is not
             // running.
@@ -113,12 +113,12 @@ public class ZLaJiTong : EventBase2
         }
         else
         {
-            // When the task is stopped, this resets once per stop; flag stops it repeating every
+            // When the task is stopped, this resets once per stop; isReset stops it repeating every
             // frame.
-            if (flag == false)
+            if (isReset == false)
             {
                 ResetEvent();
-                flag = true;
+                isReset = true;
             }
         }
     }

@@ -16,7 +16,7 @@ public class ZQingLiZaWu : EventBase2
     public List<GameObject> ZaWu;  // 垃圾模型
     private List<Vector3> oriEul;  // 存储垃圾模型最初旋转角度信息
     private List<Vector3> oriP;  // 存储垃圾最初位置信息
-    private bool flag;
+    private bool isReset;
     Dictionary<GameObject, bool> ZaWuState;
 
 
@@ -38,16 +38,16 @@ public class ZQingLiZaWu : EventBase2
             item1.SetParent(this);
         }
         gameObject.SetActive(true);
-        flag = true;
+        isReset = true;
     }
 
     public void Update()
     {
         if (start)
         {
-            if (start && flag)
+            if (start && isReset)
             {
-                flag = false;
+                isReset = false;
                 colliders = new List<Collider>(Colliders.GetComponentsInChildren<Collider>());
                 // The rule list for each line is set only when the task starts, because the
                 // colliders are read on that first running frame.
@@ -84,10 +84,10 @@ public class ZQingLiZaWu : EventBase2
                 return;
             }        
         }
-        else if (!flag)
+        else if (!isReset)
         {
             ResetEvent();
-            flag = true;
+            isReset = true;
         }
     }
 

@@ -33,7 +33,7 @@ public class ZQingLiZaWu_B : EventBase2 {
 	//     垃圾原始位置
 	private List<Vector3> oriP = new List<Vector3> ();
 
-	bool flag;
+	bool isReset;
     /*
      * ZaWu.Count   垃圾总数量
      */
@@ -77,7 +77,7 @@ public class ZQingLiZaWu_B : EventBase2 {
 
 		gameObject.SetActive (true);
 
-		flag = true;
+		isReset = true;
 		// Only colliders under Colliders count as valid contacts for each piece's bottom trigger.
 		colliders = new List<Collider> (Colliders.GetComponentsInChildren<Collider>());
 		foreach (CollisionEvent g in LineBottomCollision) {
@@ -89,10 +89,10 @@ public class ZQingLiZaWu_B : EventBase2 {
 	//    控制垃圾开启物理效果
 	public void Update() {
 		if (start) {
-			// flag makes physics switch on once per run and lets the reset below fire once per
+			// isReset makes physics switch on once per run and lets the reset below fire once per
 			// stop.
-			if(start && flag){
-				flag = false;
+			if(start && isReset){
+				isReset = false;
 				foreach (GameObject startg in ZaWuRigidbody) {
 					startg.GetComponent<Rigidbody> ().isKinematic = false;
 				}
@@ -104,9 +104,9 @@ public class ZQingLiZaWu_B : EventBase2 {
 			} else if (IsOutBlock () && eState.Equals(SignBase.EvenState.Ongoing)) {
 				StartCoroutine (StartCount ());
             }
-		}else if(!flag){
+		}else if(!isReset){
 			ResetEvent();
-			flag = true;
+			isReset = true;
 		}
 	}
 

@@ -9,7 +9,7 @@ public class ZQingLiZaWu_B_Contorl : EventBase2 {
 	[HideInInspector]
 	public List<ZQingLiZaWu_B> SuccessfulClearList = new List<ZQingLiZaWu_B> ();
 
-	bool flag;
+	bool isReset;
 
 	[HideInInspector]
 	public int totalzawu;
@@ -22,7 +22,7 @@ public class ZQingLiZaWu_B_Contorl : EventBase2 {
 			zawuList.Add (z);
 		}
 
-		flag = true;
+		isReset = true;
 		// Fixed at Start, the count a full clear bonus compares against.
 		totalzawu = zawuList.Count;
 	}
@@ -42,16 +42,16 @@ public class ZQingLiZaWu_B_Contorl : EventBase2 {
 	/// </summary>
 	void Update(){
 		if (start) {
-			if (start && flag) {
-				flag = false;
+			if (start && isReset) {
+				isReset = false;
 				zawuList.Clear ();
 				SuccessfulClearList.Clear ();
 				foreach (ZQingLiZaWu_B z in GetComponentsInChildren<ZQingLiZaWu_B>()) {
 					zawuList.Add (z);
 				}
 			}
-		}else if(!flag){
-			flag = true;
+		}else if(!isReset){
+			isReset = true;
 			zawuList.Clear ();
 			SuccessfulClearList.Clear ();
 			foreach (ZQingLiZaWu_B z in GetComponentsInChildren<ZQingLiZaWu_B>()) {
