@@ -33,9 +33,9 @@ public class ZQingLiZaWu : EventBase2
             oriP.Add(item.transform.localPosition);
             item.GetComponent<Rigidbody>().isKinematic = true;
         }
-        foreach (var item1 in this.GetComponentsInChildren<CollisionEvent>())
+        foreach (var item in this.GetComponentsInChildren<CollisionEvent>())
         {
-            item1.SetParent(this);
+            item.SetParent(this);
         }
         gameObject.SetActive(true);
         isReset = true;

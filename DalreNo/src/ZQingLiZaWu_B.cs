@@ -49,21 +49,21 @@ public class ZQingLiZaWu_B : EventBase2 {
     //存储垃圾模型
 	void Start(){
 		Transform tempTrans;
-		foreach (GameObject gg1 in ZaWu) {
+		foreach (GameObject piece in ZaWu) {
 			// Pieces without a "ZaWurigbody" child are skipped, so they are never reset or scored.
-			tempTrans = gg1.transform.Find ("ZaWurigbody");
+			tempTrans = piece.transform.Find ("ZaWurigbody");
 			if (tempTrans != null) {
 				ZaWuRigidbody.Add (tempTrans.gameObject);
 			}
 		}
 
-		foreach (GameObject gg2 in ZaWuRigidbody) {
-			oriEul.Add (gg2.transform.localEulerAngles);
-			oriP.Add (gg2.transform.localPosition);
+		foreach (GameObject body in ZaWuRigidbody) {
+			oriEul.Add (body.transform.localEulerAngles);
+			oriP.Add (body.transform.localPosition);
 			// Pieces stay kinematic until the run starts so they cannot be knocked about
 			// beforehand.
-			gg2.GetComponent<Rigidbody> ().isKinematic = true;
-			LineBottomCollision.Add (gg2.GetComponentInChildren<CollisionEvent2> ());
+			body.GetComponent<Rigidbody> ().isKinematic = true;
+			LineBottomCollision.Add (body.GetComponentInChildren<CollisionEvent2> ());
 		}
 
 		foreach(CollisionEvent c in LineBottomCollision){
@@ -71,8 +71,8 @@ public class ZQingLiZaWu_B : EventBase2 {
 			c.OutTrigger = false;
 		}
 
-		foreach(CollisionEvent c1 in GetComponentsInChildren<CollisionEvent>()){
-			c1.SetParent (this);
+		foreach(CollisionEvent c in GetComponentsInChildren<CollisionEvent>()){
+			c.SetParent (this);
 		}
 
 		gameObject.SetActive (true);
@@ -93,8 +93,8 @@ public class ZQingLiZaWu_B : EventBase2 {
 			// stop.
 			if(start && isReset){
 				isReset = false;
-				foreach (GameObject startg in ZaWuRigidbody) {
-					startg.GetComponent<Rigidbody> ().isKinematic = false;
+				foreach (GameObject body in ZaWuRigidbody) {
+					body.GetComponent<Rigidbody> ().isKinematic = false;
 				}
 			}
 			// Entering the spot starts the task; leaving it while Ongoing scores it, and the Done
