@@ -12,7 +12,7 @@ namespace UnityEngine
 	/// </summary>
 	public class RCU
 	{
-		private static object o = new  object();
+		private static object gate = new  object();
 		public static List<Thread> threads = new List<Thread>();
 		private static CarHJ car;
 		public static bool isStop=false;
@@ -28,7 +28,7 @@ namespace UnityEngine
 		{
 			// The lock keeps concurrent script threads from racing on the lazy car lookup and on
 			// the shared thread list.
-			lock (o)
+			lock (gate)
 			{
 				if (car == null)
 				{
