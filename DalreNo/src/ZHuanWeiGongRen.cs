@@ -12,7 +12,7 @@ public class ZHuanWeiGongRen : EventBase2
     public Transform yellowbottom;
     Vector3 oriEul;
     Vector3 oriP;
-    bool flag = false;
+    bool isReset = false;
     // Start is called before the first frame update
     void Start()
     {
@@ -29,7 +29,7 @@ public class ZHuanWeiGongRen : EventBase2
             e.SetParent(this);
         }
         GongRen.SetActive(true);
-        flag = true;
+        isReset = true;
     }
 
     public override void Collide(CollisionEvent collisionEvent){
@@ -49,11 +49,11 @@ public class ZHuanWeiGongRen : EventBase2
     {
         if(start)
         {
-            // Clearing flag while running lets the else branch reset the event exactly once after
-            // start turns false.
-            if (start&&flag)
+            // Clearing isReset while running lets the else branch reset the event exactly once
+            // after start turns false.
+            if (start&&isReset)
             {
-                flag = false;
+                isReset = false;
             }
 
             // The task begins once the car is inside the brick pad area, and is scored once it
@@ -69,27 +69,27 @@ public class ZHuanWeiGongRen : EventBase2
             }
         }
         else{
-            if(!flag){
+            if(!isReset){
                 ResetEvent();
-                flag = true;
+                isReset = true;
             }
         }
     }
     
     bool isOutBlock(){
         // The check is a 3 by 3 square on x and z around the pad, and height is ignored.
-        var disvalue = Mathf.Abs(CarHJ.GetInstance().transform.position.x - yellowbottomInBrick.transform.position.x);
-        var disvalue1 = Mathf.Abs(CarHJ.GetInstance().transform.position.z - yellowbottomInBrick.transform.position.z);
-        if (disvalue < 1.5 && disvalue1 < 1.5)
+        var distanceX = Mathf.Abs(CarHJ.GetInstance().transform.position.x - yellowbottomInBrick.transform.position.x);
+        var distanceZ = Mathf.Abs(CarHJ.GetInstance().transform.position.z - yellowbottomInBrick.transform.position.z);
+        if (distanceX < 1.5 && distanceZ < 1.5)
             return false;
         return true;
     }
 
     bool isOutBottom(){
         // This uses a tighter 1.6 by 1.6 square than isOutBlock for the drop-off pad.
-        var disvalue = Mathf.Abs(CarHJ.GetInstance().transform.position.x - yellowbottom.position.x);
-        var disvalue1 = Mathf.Abs(CarHJ.GetInstance().transform.position.z - yellowbottom.position.z);
-        if (disvalue < 0.8 && disvalue1 < 0.8)
+        var distanceX = Mathf.Abs(CarHJ.GetInstance().transform.position.x - yellowbottom.position.x);
+        var distanceZ = Mathf.Abs(CarHJ.GetInstance().transform.position.z - yellowbottom.position.z);
+        if (distanceX < 0.8 && distanceZ < 0.8)
             return false;
         return true;
     }

@@ -14,11 +14,11 @@ public class ZLaJiFenJian_B : EventBase2
     //垃圾
     public GameObject Rubbish;
     public GameObject LocalBlock;
-    private WaitForSeconds waitFor01seconds = new WaitForSeconds(1f);
+    private WaitForSeconds waitFor1second = new WaitForSeconds(1f);
     public int model;
     public int RubbishLife;
     //生成状态
-    private bool flag;
+    private bool isReset;
     private Vector3 oriEul;
     private Vector3 oriP;
 
@@ -29,7 +29,7 @@ public class ZLaJiFenJian_B : EventBase2
         // Pushes colour and lift count to the rubbish before the first frame; both are pushed
         // again on reset.
         SetModel();
-        flag = true;
+        isReset = true;
     }
 
     // Update is called once per frame
@@ -39,12 +39,12 @@ public class ZLaJiFenJian_B : EventBase2
         if (this.start)
         {
             //生成垃圾
-            if (this.start && flag)
+            if (this.start && isReset)
             {
-                // Starts colour cycling once per run; the flag stays false until the task is
+                // Starts colour cycling once per run; isReset stays false until the task is
                 // stopped, so the coroutine is not stacked each frame.
                 StartCoroutine(this.StartFlash());
-                flag = false;
+                isReset = false;
             }
             //判断垃圾是否已脱离范围
             if (!this.isOutBlock() && this.eState.Equals(EvenState.NotStarted))
@@ -63,11 +63,11 @@ public class ZLaJiFenJian_B : EventBase2
         }
         else
         {
-            // Runs once per stop: the flag marks that a run happened, so the reset is not repeated
-            // every frame.
-            if (flag == false)
+            // Runs once per stop: a false isReset marks that a run happened, so the reset is not
+            // repeated every frame.
+            if (isReset == false)
             {
-                flag = true;
+                isReset = true;
                 ResetEvent();
             }
         }
@@ -141,9 +141,9 @@ public class ZLaJiFenJian_B : EventBase2
     }
     private bool isOutBlock() {
         // Range is a 1.5-unit square on x and z around LocalBlock; height is ignored.
-        float dis = Mathf.Abs(CarHJ.GetInstance().transform.position.x - LocalBlock.transform.position.x);
-        float dis1 = Mathf.Abs(CarHJ.GetInstance().transform.position.z - LocalBlock.transform.position.z);
-        if (dis < 1.5 && dis1 < 1.5)
+        float distanceX = Mathf.Abs(CarHJ.GetInstance().transform.position.x - LocalBlock.transform.position.x);
+        float distanceZ = Mathf.Abs(CarHJ.GetInstance().transform.position.z - LocalBlock.transform.position.z);
+        if (distanceX < 1.5 && distanceZ < 1.5)
         {
             return false;
         }
@@ -163,7 +163,7 @@ public class ZLaJiFenJian_B : EventBase2
                 switch (this.model)
                 {
                     case 1:
-                        // Next's upper bound is exclusive, so this gives 1 or 2; line 152 gives 3
+                        // Next's upper bound is exclusive, so this gives 1 or 2; case 2 gives 3
                         // or 4.
                         int n = random.Next(1, 3);              
                         Rubbish.GetComponent<ZLaJiFenJian2_B>().SetColor(n);
@@ -176,7 +176,7 @@ public class ZLaJiFenJian_B : EventBase2
                         break;
                 }
                 // The colour changes at most once per second while the vehicle is out of range.
-                yield return waitFor01seconds;
+                yield return waitFor1second;
             }
             else 
             {

@@ -47,7 +47,7 @@ public class ZLaJiTong : EventBase2
     /// <summary>
     /// 判断是否第一次离开垃圾桶
     /// </summary>
-    private bool flag;
+    private bool isReset;
     /// <summary>
     /// 初始判断
     /// </summary>
@@ -58,7 +58,7 @@ public class ZLaJiTong : EventBase2
         // already hit.
         ChuPengCollision.Triggered = false;
         ChuPengCollision.OutTrigger = false;
-        flag = true;
+        isReset = true;
         // SetColor 1..4 picks colorList[0..3]; colorList needs at least as many entries as the
         // colour chosen. Any other value leaves the bin's material as it is.
         switch (SetColor)
@@ -91,9 +91,9 @@ public class ZLaJiTong : EventBase2
     {
         if (start)
         {
-            if (start && flag)
+            if (start && isReset)
             {
-                flag = false;
+                isReset = false;
             }
             // The task restarts each time the car comes back inside the bin area while it is not
             // running.
@@ -113,12 +113,12 @@ public class ZLaJiTong : EventBase2
         }
         else
         {
-            // When the task is stopped, this resets once per stop; flag stops it repeating every
+            // When the task is stopped, this resets once per stop; isReset stops it repeating every
             // frame.
-            if (flag == false)
+            if (isReset == false)
             {
                 ResetEvent();
-                flag = true;
+                isReset = true;
             }
         }
     }
@@ -349,7 +349,7 @@ public class ZLaJiTong : EventBase2
     {
         this.checkList.Add(caideng);
         var carhj = CarHJ.GetInstance();
-        bool flag = false; //上一帧传感器数据是否不为2
+        bool wasOn = false; //上一帧传感器数据是否不为2
         while (this.start && !isOutLaJiTong())
         {
             if (!checkList.Contains(caideng))
@@ -371,17 +371,17 @@ public class ZLaJiTong : EventBase2
         // tolerated miss moves Firstime to now, so the three-second count starts over.
         var remain = 3;
         // Grey and blue bins expect the reading to alternate between 2 and anything else every
-        // half second; the flag records whether the previous sample was not 2, so two equal kinds
+        // half second; wasOn records whether the previous sample was not 2, so two equal kinds
         // of sample in a row count as a miss.
         while (this.eState.Equals(EvenState.Ongoing) && checkList.Contains(caideng) && !isOutLaJiTong())
         {
-            flag = true;
+            wasOn = true;
             if (caideng.GetData() == 2f)
             {
-                flag = false;
+                wasOn = false;
             }
             yield return waitFor0_5seconds;
-            if (flag)
+            if (wasOn)
             {
                 if (caideng.GetData() != 2f)
                 {
