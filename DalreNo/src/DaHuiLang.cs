@@ -15,7 +15,7 @@ public class DaHuiLang : SignBase
     [SerializeField]
     private CollisionEvent obj;
     private UnityEngine.Renderer bottomRender;
-    bool moving;
+    bool holding;
 
     // Use this for initialization
     void Start()
@@ -55,17 +55,17 @@ public class DaHuiLang : SignBase
                 int num = 0;
                 for (int i = 0; i < lstm.Count; i++)
                 {
-                    // A nonzero reading before moving is set just stops the scan, so num falls
+                    // A nonzero reading before holding is set just stops the scan, so num falls
                     // short and the timer does not start yet.
                     if (lstm[i].GetData() != 0)
                     {
-                        if (moving == false)
+                        if (holding == false)
                         {
                             break;
                         }
                         else
                         {
-                            // Once moving is set, any motor reading other than zero fails the
+                            // Once holding is set, any motor reading other than zero fails the
                             // attempt, even during the one-second wait.
                             bottom.Triggered = false;
                             eState = EvenState.Undone;
@@ -79,10 +79,10 @@ public class DaHuiLang : SignBase
                     num++;
                 }
                 // Starts the wait only once, when all motors read zero and the sound has played;
-                // moving keeps the coroutine from starting twice.
-                if (num == lstm.Count && moving == false && SoundTool.GetLieQiangPlayed())
+                // holding keeps the coroutine from starting twice.
+                if (num == lstm.Count && holding == false && SoundTool.GetLieQiangPlayed())
                 {
-                    moving = true;
+                    holding = true;
                     StartCoroutine(Done());
                 }
             }
@@ -111,7 +111,7 @@ public class DaHuiLang : SignBase
         bottom.Triggered = false;
         bottomRender.enabled = false;
         obj.Triggered = false;
-        // Clearing moving lets the next attempt start its wait again.
-        moving = false;
+        // Clearing holding lets the next attempt start its wait again.
+        holding = false;
     }
 }

@@ -6,7 +6,7 @@ using System.Linq;
 public class EDaHuiLang : EventBase {
 	
 	public int defaultScore=10;
-	private bool moving;
+	private bool holding;
 
 	public override void Collide(CollisionEvent collisionEvent){
 
@@ -46,7 +46,7 @@ public class EDaHuiLang : EventBase {
 	public override void ResetEvent ()
 	{
 		base.ResetEvent ();
-		moving = false;
+		holding = false;
 	}
 
 	// Update is called once per frame
@@ -62,7 +62,7 @@ public class EDaHuiLang : EventBase {
 				// A turning motor before the stop is just ignored; once the stop is counted, any
 				// motor turning fails.
 				if (ms [index].GetData () != 0) {
-					if (!moving) {
+					if (!holding) {
 						break;
 					} else {
 						TaskFiled (T ("Wolf failed2"));
@@ -74,8 +74,8 @@ public class EDaHuiLang : EventBase {
 
 			// i reaches ms.Count only when no motor is turning. With an empty motor list this
 			// holds at once.
-			if (i == ms.Count && !moving && SoundTool.GetLieQiangPlayed ()) {
-				moving = true;
+			if (i == ms.Count && !holding && SoundTool.GetLieQiangPlayed ()) {
+				holding = true;
 				// Success comes one second later, and only if nothing failed in between.
 				StartCoroutine (Done ());
 			} 

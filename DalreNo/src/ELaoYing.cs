@@ -9,7 +9,7 @@ public class ELaoYing : EventBase {
 
 	private Color changeColor;
 	private float startTime;
-	private bool moving;
+	private bool holding;
 
 	public override void Collide(CollisionEvent collisionEvent){
 
@@ -51,7 +51,7 @@ public class ELaoYing : EventBase {
 	{
 		base.ResetEvent ();
 		startTime = 0;
-		moving = false;
+		holding = false;
 	}
 
 	// Update is called once per frame
@@ -63,7 +63,7 @@ public class ELaoYing : EventBase {
 			for(int index=0;index<ms.Count;index++)
 			{
 				if (ms [index].GetData () != 0) {
-					if (!moving) {
+					if (!holding) {
 						break;
 					} else {
 						TaskFiled (T ("Eagle failed"));
@@ -75,10 +75,10 @@ public class ELaoYing : EventBase {
 
 			// All motors are stopped. The first frame showing the cue colour starts the timer.
 			if (i == ms.Count) {
-				if (!moving) {
+				if (!holding) {
 					Color tempColor = CarHJ.GetInstance ().GetColor ();
 					if (tempColor.Equals (changeColor)) {
-						moving = true;
+						holding = true;
 						startTime = Time.realtimeSinceStartup;
 					}
 				} else {

@@ -13,7 +13,7 @@ public class LaoYing : SignBase
     [SerializeField] CollisionEvent obj; 
     Renderer bottomRender;
     float startTime = 0;
-    bool moving=false;
+    bool holding=false;
     /// <summary>
     /// Values 1 to 8 map to colours in SetColor; any other value leaves changeColor at its default.
     /// </summary>
@@ -63,7 +63,7 @@ public class LaoYing : SignBase
                         if (list[i].GetData() != 0) {
                           // A turning motor before the hold starts only ends the scan. Num stays
                           // below the count, so the colour is not checked this frame.
-                          if(!moving) break;
+                          if(!holding) break;
                           else {
                                 // Any motor moving once the hold has begun fails the task at once.
                                 eState = EvenState.Undone;
@@ -80,12 +80,12 @@ public class LaoYing : SignBase
                     if (Num == list.Count)
                     {
                         
-                        if (!moving)
+                        if (!holding)
                         {                            
                             Color c = CarHJ.GetInstance().GetColor();
                             if (c.Equals(changeColor))
                             {
-                                moving = true;
+                                holding = true;
                                 // Real time is used, so the hold is measured in wall-clock time
                                 // rather than scaled game time.
                                 startTime = Time.realtimeSinceStartup;
@@ -126,7 +126,7 @@ public class LaoYing : SignBase
     public override void ResetEvent()
     {
         base.ResetEvent();
-        moving = false;
+        holding = false;
         bottom.Triggered = false;
         bottomRender.enabled = false;
         // This clears bottom.Triggered a second time, which changes nothing.
