@@ -150,7 +150,7 @@ public class EJiaoTongShiGu : EventBase
                                     {
                                         caidengs.Add(sensorBase);
 
-                                        if (sensorBase.GetData() == 1)
+                                        if (sensorBase.GetData() == (float)CaiDeng.Color.red)
                                         {
                                             if (!red.Contains(sensorBase))
                                             {
@@ -162,7 +162,7 @@ public class EJiaoTongShiGu : EventBase
                                                 blueLight = true;
                                             }
                                         }
-                                        else if (sensorBase.GetData() == 3)
+                                        else if (sensorBase.GetData() == (float)CaiDeng.Color.blue)
                                         {
                                             if (!blue.Contains(sensorBase))
                                             {
@@ -181,7 +181,7 @@ public class EJiaoTongShiGu : EventBase
                             {
                                 foreach (SensorBase caideng in this.caidengs)
                                 {
-                                    if (caideng.GetData() == 1)
+                                    if (caideng.GetData() == (float)CaiDeng.Color.red)
                                     {
                                         if (!red.Contains(caideng))
                                         {
@@ -193,7 +193,7 @@ public class EJiaoTongShiGu : EventBase
                                             blueLight = true;
                                         }
                                     }
-                                    else if (caideng.GetData() == 3)
+                                    else if (caideng.GetData() == (float)CaiDeng.Color.blue)
                                     {
                                         if (!blue.Contains(caideng))
                                         {

@@ -48,7 +48,7 @@ public class SuiDap : SignBase
                 {
                     // Only CaiDeng sensors count. With none fitted, the task fails on its first
                     // ongoing frame.
-                    if (item.GetType().Equals(typeof(CaiDeng)) && item.GetData()==7)
+                    if (item.GetType().Equals(typeof(CaiDeng)) && item.GetData()==(float)CaiDeng.Color.white)
                     {
                         isExitColor = true;
                         break;
