@@ -175,14 +175,14 @@ public class TestUtils : MonoBehaviour
 			brick.boundingBox.vertexs = new Vector3[8];
 			// Vertices 0 to 3 form the top face (+Y) and 4 to 7 the bottom face, with the same x/z
 			// pattern.
-			brick.boundingBox.vertexs[0] = new Vector3(halfX, halfY, 0f - halfZ);
-			brick.boundingBox.vertexs[1] = new Vector3(0f - halfX, halfY, 0f - halfZ);
-			brick.boundingBox.vertexs[2] = new Vector3(0f - halfX, halfY, halfZ);
+			brick.boundingBox.vertexs[0] = new Vector3(halfX, halfY, -halfZ);
+			brick.boundingBox.vertexs[1] = new Vector3(-halfX, halfY, -halfZ);
+			brick.boundingBox.vertexs[2] = new Vector3(-halfX, halfY, halfZ);
 			brick.boundingBox.vertexs[3] = new Vector3(halfX, halfY, halfZ);
-			brick.boundingBox.vertexs[4] = new Vector3(halfX, 0f - halfY, 0f - halfZ);
-			brick.boundingBox.vertexs[5] = new Vector3(0f - halfX, 0f - halfY, 0f - halfZ);
-			brick.boundingBox.vertexs[6] = new Vector3(0f - halfX, 0f - halfY, halfZ);
-			brick.boundingBox.vertexs[7] = new Vector3(halfX, 0f - halfY, halfZ);
+			brick.boundingBox.vertexs[4] = new Vector3(halfX, -halfY, -halfZ);
+			brick.boundingBox.vertexs[5] = new Vector3(-halfX, -halfY, -halfZ);
+			brick.boundingBox.vertexs[6] = new Vector3(-halfX, -halfY, halfZ);
+			brick.boundingBox.vertexs[7] = new Vector3(halfX, -halfY, halfZ);
 			// The array is sized to the JSON point count, but its entries stay null.
 			brick.featurePoints = new FeaturePoint[brickJson.featurePoints.Length];
 		}
